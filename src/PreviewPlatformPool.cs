@@ -1,0 +1,45 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Same pooling rules as PlatformPool, but for preview platforms. Every object must carry PrefData.
+/// </summary>
+public class PreviewPlatformPool : MonoBehaviour
+{
+	//인스턴스
+	private static PreviewPlatformPool _instance = null;
+	public static PreviewPlatformPool Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = FindObjectOfType(typeof(PreviewPlatformPool)) as PreviewPlatformPool;
+			}
+			return _instance;
+		}
+	}
+
+	List<GameObject> _poolCount = new List<GameObject>();
+
+	public void Push( ref GameObject createdObj )
+	{
+		createdObj.transform.SetParent(transform);
+		_poolCount.Add(createdObj);
+	}
+	/// <summary>
+	/// Only an inactive object with a matching PrefData.Index is reused. It is activated here, and
+	/// null comes back when none matches.
+	/// </summary>
+	public GameObject Pop(int index)
+	{
+		GameObject inActiveObj = null;	
+		for(int i=0; i<_poolCount.Count; i++){
+			if(!_poolCount[i].activeInHierarchy && _poolCount[i].GetComponent<PrefData>().Index == index){
+				_poolCount[i].SetActive(true);
+				return _poolCount[i];
+			}
+		}
+		return inActiveObj;
+	}
+}
