@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Stores.ServerApi;
 
 /// <summary>
 /// Plays the intro panels one at a time and moves to gameplay after the sixth; taps are ignored

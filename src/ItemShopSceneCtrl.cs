@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Stores.ServerApi;
 using UnityEngine.Advertisements;
 
 public class ItemShopSceneCtrl : SceneCtrl<ItemShopSceneCtrl> {

@@ -1324,7 +1324,7 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
     {
         base.OnEnable();
 
-        if (GameManager.Instance.mode == FiberType.Develop)
+        if (GameManager.Instance.mode == BUILDMODE.TEST)
         {
             BGMCtrl.Instance.Mute(true);
             // Develop mode mutes music and shows the dev save and reload controls.

@@ -161,7 +161,7 @@ public class LevelStartBoxCtrl : BoxCtrl<LevelStartBoxCtrl>
 			tempAction();
 	}
 	
-	static public void ShowPopup(bool isThemaWorld, System.Action confirmAction, System.Action cancelAction)
+	static public void ShowPopup(bool isThemaWorld, System.Action confirmAction, System.Action cancelAction = null)
 	{
 		if( _instance == null ) 
 		{

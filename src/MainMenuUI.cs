@@ -4,8 +4,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-using SubmitLevelToServerBoxPrefab.PItemFrame;
-using Problem;
 
 public class MainMenuUI : BaseUI<MainMenuUI>
 {

@@ -126,9 +126,9 @@ public class MessageBoxCtrl : BoxCtrl<MessageBoxCtrl>
 		ShowMessage(msg, true, null, null);
 	}
 
-	public static void ShowMessage(string msg, System.Action confirmAction)
+	public static void ShowMessage(string msg, System.Action Yes)
 	{
-		ShowMessage(msg, true, confirmAction, null);
+		ShowMessage(msg, true, Yes, null);
 	}
 
 	public static void ShowMessage(string msg, bool isOneBtn, System.Action confirmAction)

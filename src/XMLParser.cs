@@ -1,15 +1,15 @@
 using UnityEngine;
 
-public class XMLParser : MonoBehaviour
+public partial class XMLParser : MonoBehaviour
 {
     /// <summary>
-    /// Loads Resources/xml/&lt;name&gt; as text. It returns null when the asset is missing, but
+    /// Loads Resources/Xml/&lt;name&gt; as text. It returns null when the asset is missing, but
     /// malformed XML throws from LoadXml. A null XmlResolver stops external entities from being
     /// resolved.
     /// </summary>
     protected System.Xml.XmlDocument LoadXML(string xmlFileName)
     {
-        string xmlPath = "xml/";
+        string xmlPath = "Xml/";
 
         TextAsset textAsset = (TextAsset)Resources.Load(xmlPath + xmlFileName, typeof(TextAsset));
         System.Xml.XmlDocument xmlDoc = null;

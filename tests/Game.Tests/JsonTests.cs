@@ -1,0 +1,28 @@
+using Xunit;
+
+public class JsonTests
+{
+	[Fact]
+	public void RequestCarriesUpperCaseFieldNames()
+	{
+		UserDataCtrl.setUserNum(12);
+		string json = new Send104().convertJson();
+		Assert.Contains("\"PROTOCOL\":104", json);
+		Assert.Contains("\"USERNUM\":12", json);
+		Assert.Contains("\"AUTHENTICODE\"", json);
+	}
+
+	[Fact]
+	public void ReplyWithNestedArraysParsesBack()
+	{
+		string json = "{\"STATUS\":0,\"NICKNAME\":\"\\u306f\\u306a\",\"HART\":7,\"SERVER_TIME\":1765600000000,"
+			+ "\"ITEM\":[{\"ITEM_INDEX\":4,\"ITEM_COUNT\":2}],\"PASS\":[{\"LEVEL_INDEX\":30},{\"LEVEL_INDEX\":50}],\"UNKNOWN\":1}";
+		Response105 r = BaseResponse.covert<Response105>(json);
+		Assert.True(r.isSuccess);
+		Assert.Equal("はな", r.NICKNAME);
+		Assert.Equal(7, r.HART);
+		Assert.Equal(1765600000000L, r.SERVER_TIME);
+		Assert.Equal(4, r.ITEM[0].ITEM_INDEX);
+		Assert.Equal(new[] { 30, 50 }, System.Array.ConvertAll(r.PASS, p => p.LEVEL_INDEX));
+	}
+}
