@@ -1,4 +1,4 @@
-// Stand-in for Unity's PlayerPrefs: ints and strings kept in PlayerPrefs.txt in Application.persistentDataPath, written on every change.
+// Stand-in for Unity's PlayerPrefs: ints and strings kept in PlayerPrefs.txt in Folder (the device's preferences, beside the app's files), written on every change.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -11,7 +11,10 @@ namespace UnityEngine
 		static Dictionary<string, object> prefs;
 		static string loadedFrom;
 
-		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+		// The host's data folder; the game's own files sit apart in Application.persistentDataPath, as on a device.
+		public static string Folder;
+
+		static string FilePath { get { return Path.Combine(Folder ?? Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
 		// One "key<TAB>i|s<TAB>value" line per entry, read when first needed (again if the data folder changes).
 		static Dictionary<string, object> Prefs

@@ -14,6 +14,8 @@ namespace UnityEngine.SceneManagement
 		static List<GameObject> recording;
 
 		public static void RegisterScene(string name, Action build) { builders[name] = build; }
+		// The names of the loaded scenes (the host's show command lists them).
+		public static IEnumerable<string> LoadedScenes { get { return roots.Keys; } }
 
 		internal static void Created(GameObject g) { recording?.Add(g); }
 
@@ -40,7 +42,7 @@ namespace UnityEngine.SceneManagement
 		[Obsolete("Use SceneManager.UnloadSceneAsync.")]
 		public static bool UnloadScene(string sceneName)
 		{
-			if (!roots.TryGetValue(sceneName, out var list)) return false;
+			if (sceneName == null || !roots.TryGetValue(sceneName, out var list)) return false;
 			roots.Remove(sceneName);
 			foreach (var g in list) if (!g.dontDestroy && g.transform.parent == null) Object.Destroy(g);
 			return true;

@@ -24,6 +24,7 @@ namespace UnityEngine.UI
 {
 	using UnityEngine.EventSystems;
 
+	[RequireComponent(typeof(RectTransform))]
 	public class Graphic : UIBehaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
