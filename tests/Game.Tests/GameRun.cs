@@ -24,10 +24,12 @@ public sealed class GameRun
 		// The protocol number of every request, in order (the path for uploads).
 		public readonly List<string> Requests = new List<string>();
 
-		public static async Task<Server> Start()
+		// edit changes the copy of the server's data file (e.g. to ask for another login reply).
+		public static async Task<Server> Start(Func<string, string> edit = null)
 		{
 			string data = Path.Combine(NewFolder(), "serverdata.json");
-			File.Copy(Path.Combine(AppContext.BaseDirectory, "serverdata.json"), data);
+			string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "serverdata.json"));
+			File.WriteAllText(data, edit == null ? text : edit(text));
 			var s = new Server { app = GameServer.Program.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", data }) };
 			s.app.Use(async (HttpContext ctx, Func<Task> next) =>
 			{

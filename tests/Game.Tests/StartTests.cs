@@ -83,4 +83,16 @@ public class StartTests
 		Assert.Contains("Application.Quit", run.Output);
 		Assert.Single(run.Shows);
 	}
+
+	[Theory]
+	[InlineData(1, "アップデートをして下さい。", "OpenURL: http://game-server.example:8787/update")]
+	[InlineData(3, "今日も楽しく遊んでね。", "Application.Quit")]
+	public async Task OtherLoginRepliesReachTheirBranches(int result, string message, string afterOk)
+	{
+		await using var server = await GameRun.Server.Start(d => d.Replace("\"loginResult\": 0", "\"loginResult\": " + result));
+		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Login, "show", "click MessageBoxCtrl.OnConfirm");
+		Assert.Contains(message, run.Shows[0]);
+		Assert.DoesNotContain("_pressToNextMsgBox", run.Shows[0]);
+		Assert.Contains(afterOk, run.Output);
+	}
 }
