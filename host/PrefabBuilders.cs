@@ -140,7 +140,6 @@ public static class PrefabBuilders
 		var pref = g.AddComponent<PrefData>();
 		Get<SpriteRenderer>(pref, "_spriteRenderer").sprite = Art(index.ToString(), size, kind == 2 ? 0f : 0.5f);
 		if (kind == 6) return g;
-		g.tag = "InGameObjects";
 		if (kind == 1) g.AddComponent<CircleCollider2D>().radius = size.x / 2;
 		else
 		{
@@ -149,6 +148,8 @@ public static class PrefabBuilders
 			if (kind == 2) box.offset = new Vector2(0, size.y / 2);
 		}
 		if (kind == 4) return g;
+		// Moving things are in-game objects (they set bombs off; a character dies only while so tagged); static platforms are not.
+		g.tag = "InGameObjects";
 		g.AddComponent<Rigidbody2D>();
 		if (kind == 2) g.AddComponent<CharacterBehaviour>();
 		else if (kind != 1) g.AddComponent<PropBehaviour>();

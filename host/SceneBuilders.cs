@@ -115,8 +115,9 @@ public static class SceneBuilders
 		int i = path.LastIndexOf('.');
 		if (i >= 0) { o = Get(o, path.Substring(0, i)); path = path.Substring(i + 1); }
 		var f = F(o.GetType(), path);
-		var g = f.GetValue(o) is Component c ? c.gameObject : f.GetValue(o) as GameObject;
-		if (g != null && g.name == path && !ReferenceEquals(g, v) && !ReferenceEquals(f.GetValue(o), v)) { g.SetActive(false); Object.Destroy(g); }
+		var old = f.GetValue(o);
+		var g = old as GameObject ?? (old as Component)?.gameObject;
+		if (g != null && g.name == path && !ReferenceEquals(old, v)) { g.SetActive(false); Object.Destroy(g); }
 		f.SetValue(o, v);
 	}
 
@@ -185,8 +186,9 @@ public static class SceneBuilders
 
 	static void PlayGame(GameObject r)
 	{
-		On<PlayGameSceneCtrl>(r);
+		var c = On<PlayGameSceneCtrl>(r);
 		var info = Add<LevelInfoUI>("LevelInfoUI", r);
+		Set(info, "_lastChanceGO", Get(c, "_lastChance"));
 		In(info._nonPreTest, info, "_pauseMenu");
 		In(info._preTest, info, "_preTestPauseMenu");
 		Results(r);
@@ -259,7 +261,10 @@ public static class SceneBuilders
 		st.AddComponent<CanvasScaler>();
 		st.AddComponent<GraphicRaycaster>();
 		st.AddComponent<Canvas>();
-		Set(so, "_btnSetList", Objs<LevelEditorCtrl.SelectObjUI.SelectObjBtnSet>(6, st, "BtnSet"));
+		var sets = Objs<LevelEditorCtrl.SelectObjUI.SelectObjBtnSet>(6, st, "BtnSet");
+		Set(so, "_btnSetList", sets);
+		string[] sides = { "Upper", "Under", "LeftSide", "RightSide", "LeftSideUnder", "RightSideUnder" };
+		for (int i = 0; i < 6; i++) Add<Button>("Rotation" + sides[i], sets[i]._go);
 		var d = Get(c, "_editDummyObject");
 		var dg = Get<GameObject>(d, "_go");
 		Set(d, "_circleRenderer", dg.AddComponent<SpriteRenderer>());

@@ -39,6 +39,7 @@ namespace UnityEngine
 			var sb = new StringBuilder();
 			foreach (var kv in Prefs)
 				sb.Append(Escape(kv.Key)).Append(kv.Value is int i ? "\ti\t" + i.ToString(CultureInfo.InvariantCulture) : "\ts\t" + Escape((string)kv.Value)).Append('\n');
+			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 			File.WriteAllText(FilePath, sb.ToString());
 		}
 

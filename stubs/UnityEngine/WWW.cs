@@ -56,7 +56,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (tex == null) { tex = new Texture2D(2, 2); tex.LoadImage(bytes); }
+				if (tex == null) { tex = new Texture2D(2, 2); tex.LoadImage(bytes ?? new byte[0]); }
 				return tex;
 			}
 		}
