@@ -120,7 +120,7 @@ static class Commands
 		else throw new ArgumentException(path + " holds no Text or InputField");
 	}
 
-	// "Type", "Type#n" (the n-th live instance) or "Type.field.field...".
+	// "Type", "Type#n" (the n-th live instance) or "Type.field.field..." (a name that is no field picks the child object of that name).
 	static object Value(string path)
 	{
 		var type = Parse(path, out int n, out var names);
@@ -163,6 +163,8 @@ static class Commands
 			var p = t.GetProperty(name, Declared);
 			if (p != null) return p.GetValue(o);
 		}
+		var tr = o is GameObject g ? g.transform : (o as Component)?.transform;
+		for (int i = 0; tr != null && i < tr.childCount; i++) if (tr.GetChild(i).name == name) return tr.GetChild(i).gameObject;
 		throw new MissingMemberException(type.Name, name);
 	}
 

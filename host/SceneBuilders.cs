@@ -211,6 +211,7 @@ public static class SceneBuilders
 		Box(rk, "_levelListScrollView", "_currRemainTimeText");
 		var bf = Rows<BrowserUIFrame>(rk._levelListScrollView, 600, 800, 600, 100);
 		bf._star._countText = new[] { Add<Text>("Rating", bf.gameObject) };
+		Add<Text>("Search", rk._go); // the search box's text, which the search button passes to SortByName
 		var el = c._elseUICtrl;
 		el._titleList = Many<GameObject>(7, el._go, "Title");
 		Many<MapListBoxFrame>(12, el._listBoxParent, "Map");

@@ -52,8 +52,19 @@ public class SpeedUpBtn : MonoBehaviour
 			return;
 
 		BGMCtrl.Instance.SetButtonSound();
+		if (UserDataCtrl.Instance.getMemberType() == 0 && !UserDataCtrl.Instance.ChkHeart(GameManager.Instance._speedUpPrice))
+		{
+			MessageBoxCtrl.ShowMessage(LocalizeTableManager.Instance.GetLocalize("WORLDMAP_006"));
+			return;
+		}
 		_isSpeedUp = true;
-		GameManager.Instance.SetTimeScaleDouble();
 		DisableBtn();
+		// The same purchase as the story stage's speed-up (LevelInfoUI.OnSpeedup).
+		ServerRequest._instance.requestPurchaseWealth(3, 0, "0", (obj) =>
+		{
+			if (UserDataCtrl.Instance.getMemberType() == 0)
+				UserDataCtrl.Instance.PaymentHeart(GameManager.Instance._speedUpPrice);
+			GameManager.Instance.SetTimeScaleDouble();
+		});
 	}
 }

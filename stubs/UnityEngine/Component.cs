@@ -112,12 +112,13 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName) { Coroutine.StopAll(this, methodName); }
 
-		public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-
-		IEnumerator InvokeLater(string methodName, float time)
+		// Unlike a coroutine, an Invoke also runs while the object is inactive; only destroying it cancels it.
+		public void Invoke(string methodName, float time)
 		{
-			yield return new WaitForSeconds(time);
-			Call(methodName);
+			double at = Time.timeDouble + time;
+			Action tick = null;
+			tick = () => { if (destroyed || Time.timeDouble >= at) { EngineLoop.OnFrame -= tick; if (!destroyed) Call(methodName); } };
+			EngineLoop.OnFrame += tick;
 		}
 	}
 }

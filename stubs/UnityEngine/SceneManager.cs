@@ -1,4 +1,4 @@
-// Stand-in for Unity's SceneManager: scenes are builders the host registers; loading runs one, unloading destroys what it built.
+// Stand-in for Unity's SceneManager: scenes are builders the host registers; loading runs one, unloading destroys what the first loaded scene of that name built.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,12 +10,12 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-		static readonly Dictionary<string, List<GameObject>> roots = new Dictionary<string, List<GameObject>>();
+		static readonly List<KeyValuePair<string, List<GameObject>>> roots = new List<KeyValuePair<string, List<GameObject>>>();
 		static List<GameObject> recording;
 
 		public static void RegisterScene(string name, Action build) { builders[name] = build; }
 		// The names of the loaded scenes (the host's show command lists them).
-		public static IEnumerable<string> LoadedScenes { get { return roots.Keys; } }
+		public static IEnumerable<string> LoadedScenes { get { return roots.Select(r => r.Key); } }
 
 		internal static void Created(GameObject g) { recording?.Add(g); }
 
@@ -31,7 +31,7 @@ namespace UnityEngine.SceneManagement
 				try { builders[sceneName](); }
 				finally
 				{
-					roots[sceneName] = recording.Where(g => g.transform.parent == null).ToList();
+					roots.Add(new KeyValuePair<string, List<GameObject>>(sceneName, recording.Where(g => g.transform.parent == null).ToList()));
 					recording = outer;
 					op.isDone = true;
 				}
@@ -42,8 +42,10 @@ namespace UnityEngine.SceneManagement
 		[Obsolete("Use SceneManager.UnloadSceneAsync.")]
 		public static bool UnloadScene(string sceneName)
 		{
-			if (sceneName == null || !roots.TryGetValue(sceneName, out var list)) return false;
-			roots.Remove(sceneName);
+			int i = roots.FindIndex(r => r.Key == sceneName);
+			if (i < 0) return false;
+			var list = roots[i].Value;
+			roots.RemoveAt(i);
 			foreach (var g in list) if (!g.dontDestroy && g.transform.parent == null) Object.Destroy(g);
 			return true;
 		}
