@@ -104,7 +104,7 @@ static class Commands
 
 	static object Fit(object o, System.Type p)
 	{
-		if (o is GameObject g && typeof(Component).IsAssignableFrom(p)) return g.GetComponent(p);
+		if (o is GameObject g && typeof(Component).IsAssignableFrom(p)) return (object)g.GetComponent(p) ?? g;
 		if (o is Component c && p == typeof(GameObject)) return c.gameObject;
 		return o;
 	}
