@@ -30,9 +30,6 @@ public sealed class GameRun
 			string data = Path.Combine(NewFolder(), "serverdata.json");
 			string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "serverdata.json"));
 			File.WriteAllText(data, edit == null ? text : edit(text));
-			// The preset maps the data file names, in maps/ beside it.
-			Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(data), "maps"));
-			foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "maps"))) File.Copy(f, Path.Combine(Path.GetDirectoryName(data), "maps", Path.GetFileName(f)));
 			var s = new Server { app = GameServer.Program.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", data }) };
 			s.app.Use(async (HttpContext ctx, Func<Task> next) =>
 			{
