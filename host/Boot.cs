@@ -67,7 +67,8 @@ static class Boot
 		sprites._nonPremiumSpeedUp = Arts("_nonPremiumSpeedUp", 2);
 		sprites._nonPremiumManualUp = Arts("_nonPremiumManualUp", 2);
 		sprites._itemFrame = Arts("_itemFrame", 6);
-		sprites._vehicleSprite = Arts("_vehicleSprite", 4);
+		// The dropped block's number is read from this sprite's name (the vehicles' dummies are named so too).
+		sprites._vehicleSprite = new List<Sprite> { Art("503101"), Art("503111"), Art("503121"), Art("503131") };
 		sprites._trophyRankIcon = Arts("_trophyRankIcon", 6).ToArray();
 
 		var ingame = Add("Ingame", root);
