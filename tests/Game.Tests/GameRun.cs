@@ -61,13 +61,17 @@ public sealed class GameRun
 	}
 
 	// Runs `dotnet Host.dll --mode <mode> --data <data>` with http_proxy at the server and the commands on standard input.
-	public static GameRun Play(string proxy, string mode, string data, params string[] commands)
+	public static GameRun Play(string proxy, string mode, string data, params string[] commands) { return Play(null, proxy, mode, data, commands); }
+
+	// env: settings for the game's process (e.g. GAME_PLAY_ACCOUNT, GAME_GALLERY_IMAGE).
+	public static GameRun Play(IDictionary<string, string> env, string proxy, string mode, string data, params string[] commands)
 	{
 		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
 			StandardInputEncoding = new UTF8Encoding(false), StandardOutputEncoding = Encoding.UTF8 };
 		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--mode", mode, "--data", data }) psi.ArgumentList.Add(a);
 		psi.Environment["http_proxy"] = psi.Environment["HTTP_PROXY"] = proxy;
 		foreach (var k in new[] { "no_proxy", "NO_PROXY", "GAME_PLAY_ACCOUNT", "GAME_NATION" }) psi.Environment.Remove(k);
+		foreach (var e in env ?? new Dictionary<string, string>()) psi.Environment[e.Key] = e.Value;
 		using (var p = Process.Start(psi))
 		{
 			var output = p.StandardOutput.ReadToEndAsync();
