@@ -27,9 +27,13 @@ public sealed class GameRun
 		// edit changes the copy of the server's data file (e.g. to ask for another login reply).
 		public static async Task<Server> Start(Func<string, string> edit = null)
 		{
-			string data = Path.Combine(NewFolder(), "serverdata.json");
-			string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "serverdata.json"));
-			File.WriteAllText(data, edit == null ? text : edit(text));
+			// An edited copy stays beside the original, whose images/ and maps/ it names.
+			string data = Path.Combine(AppContext.BaseDirectory, "serverdata.json");
+			if (edit != null)
+			{
+				string text = edit(File.ReadAllText(data));
+				File.WriteAllText(data = Path.Combine(AppContext.BaseDirectory, "serverdata-" + Guid.NewGuid().ToString("N") + ".json"), text);
+			}
 			var s = new Server { app = GameServer.Program.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", data }) };
 			s.app.Use(async (HttpContext ctx, Func<Task> next) =>
 			{
