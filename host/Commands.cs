@@ -44,6 +44,12 @@ static class Commands
 				Input.QueueTouch(p, TouchPhase.Began);
 				Input.QueueTouch(p, TouchPhase.Ended);
 				break;
+			case "drag":
+				Vector2 a = new Vector2(Number(w[1]), Number(w[2])), b = new Vector2(Number(w[3]), Number(w[4]));
+				Input.QueueTouch(a, TouchPhase.Began);
+				for (int i = 1; i <= 4; i++) Input.QueueTouch(a + (b - a) * (i / 4f), TouchPhase.Moved);
+				Input.QueueTouch(b, TouchPhase.Ended);
+				break;
 			case "key":
 				if (w[1] != "escape") throw new ArgumentException("only: key escape");
 				Input.QueueKeyDown(KeyCode.Escape);
@@ -137,7 +143,8 @@ static class Commands
 		{
 			string head = string.Join("+", parts, 0, k);
 			int hash = head.IndexOf('#');
-			n = hash < 0 ? 0 : int.Parse(head.Substring(hash + 1));
+			n = 0;
+			if (hash >= 0 && !int.TryParse(head.Substring(hash + 1), out n)) continue;
 			if (hash >= 0) head = head.Substring(0, hash);
 			foreach (var a in assemblies)
 				foreach (var t in a.GetTypes())

@@ -2903,9 +2903,9 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
             return;
         }
 
-        _editorUI.SavePopupState(false);
-
         SaveFile();
+
+        _editorUI.SavePopupState(false);
     }
 
     public void OnBack()

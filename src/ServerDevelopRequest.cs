@@ -683,8 +683,8 @@ public class ServerDevelopRequest : ServerRequest
 
 		D.Log("usermap size : " + byteArray.Length.ToString());
 		request.Headers.Add("filesize:" + byteArray.Length.ToString());
-		request.Headers.Add("title:" + maptitle);
-		request.Headers.Add("nickname:" + UserDataCtrl.Instance.GetNickname());
+		request.Headers.Add("title:" + System.Uri.EscapeDataString(maptitle));
+		request.Headers.Add("nickname:" + System.Uri.EscapeDataString(UserDataCtrl.Instance.GetNickname()));
 		request.ContentType = "image/png";
 		request.ContentLength = byteArray.Length;
 
