@@ -11,6 +11,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 
 public sealed class GameRun
 {
@@ -23,6 +24,8 @@ public sealed class GameRun
 		public string Url;
 		// The protocol number of every request, in order (the path for uploads).
 		public readonly List<string> Requests = new List<string>();
+		// The server's state (accounts, maps, winners), for a test to seed what would take long to play.
+		public GameServer.Game Game { get { return app.Services.GetRequiredService<GameServer.Game>(); } }
 
 		// edit changes the copy of the server's data file (e.g. to ask for another login reply).
 		public static async Task<Server> Start(Func<string, string> edit = null)
