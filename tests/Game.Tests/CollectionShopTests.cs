@@ -26,6 +26,8 @@ public class CollectionShopTests
 
 	static string[] Results(string output) { return output.Split('\n').Where(l => l.StartsWith("= ")).Select(l => l.Substring(2).TrimEnd('\r')).ToArray(); }
 
+	const string NewMark = "click MainMenuUI._collectionNew.get_activeSelf";
+
 	[Fact]
 	public async Task CollectionOpensClearedPagesAndLockedOnesLeadToTheirWorld()
 	{
@@ -34,13 +36,13 @@ public class CollectionShopTests
 		var me = Player(server, data, "ねこ", "getNewStorybook\ti\t1\n");
 		me.Worlds[0] = 20;
 		me.Worlds[1] = 0;
-		var run = GameRun.Play(server.Url, "RELEASE", data, LogIn.Concat(new[] { "click MainMenuUI.OnCollection", "wait 2" })
+		var run = GameRun.Play(server.Url, "RELEASE", data, LogIn.Concat(new[] { NewMark, "click MainMenuUI.OnCollection", "wait 2" })
 			.Concat(Enumerable.Range(1, 10).Select(i => "click StorybookItemFrame#" + i + ".get_IsOpen"))
 			.Concat(new[] { "click CollectionSceneCtrl.OnStorybookPage StorybookItemFrame#2", "wait 2", "show", "click StorybookBoxCtrl.OnCancel",
 				"click CollectionSceneCtrl.OnStorybookPage StorybookItemFrame#4", "show", "click MessageBoxCtrl.OnConfirm", "wait 3", "show",
-				"key escape", "wait 3", "key escape", "wait 3", "click MainMenuUI.OnCollection", "wait 2",
+				"key escape", "wait 3", "key escape", "wait 3", NewMark, "click MainMenuUI.OnCollection", "wait 2",
 				"click CollectionSceneCtrl.OnStorybookPage StorybookItemFrame#6", "show", "click MessageBoxCtrl.OnConfirm", "wait 4", "show" }).ToArray());
-		Assert.Equal(new[] { "True", "True" }.Concat(Enumerable.Repeat("False", 8)), Results(run.Output));
+		Assert.Equal(new[] { "True", "True", "True" }.Concat(Enumerable.Repeat("False", 9)), Results(run.Output));
 		Assert.Contains("StorybookBox(Clone)/_box/page_2(Clone)/text: ストーリー 2", run.Shows[0]);
 		Assert.Contains("_msg: 工具ワールドの10ステージを\\nクリアしてください！", run.Shows[1]);
 		Assert.Contains("scene: 02_BasicStage\npopups: \nText: 02_BasicStage/_worldNameText: 工具ワールド", run.Shows[2]);
