@@ -158,7 +158,9 @@ public static class SceneBuilders
 		Currency(Get<GameCurrencyInfo>(ui, "_gameCurrencyInfo"));
 		var mb = Get(ui, "_missionBox");
 		Box(mb, "_scrollView", "_challengeCountText", "_completeCountText");
-		Rows<ChallengeItemFrame>(Get<Component>(mb, "_scrollView"), 600, 800, 600, 100);
+		var cf = Rows<ChallengeItemFrame>(Get<Component>(mb, "_scrollView"), 600, 800, 600, 100);
+		In(cf._challengeDesc, cf, "_challengeDescText", "_hour");
+		In(cf._completeDesc, cf, "_completeDescText");
 		var pb = Get(ui, "_presentBox");
 		var pgo = Get<GameObject>(pb, "_go");
 		Set(pb, "_tapTitleText", Many<Text>(5, pgo, "Tab"));

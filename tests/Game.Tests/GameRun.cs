@@ -30,6 +30,9 @@ public sealed class GameRun
 			string data = Path.Combine(NewFolder(), "serverdata.json");
 			string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "serverdata.json"));
 			File.WriteAllText(data, edit == null ? text : edit(text));
+			// The files it names (images/, maps/) go beside the copy.
+			foreach (var f in new[] { "images", "maps" }.Select(d => Path.Combine(AppContext.BaseDirectory, d)).Where(Directory.Exists).SelectMany(Directory.GetFiles))
+				File.Copy(f, Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(data), Path.GetFileName(Path.GetDirectoryName(f)))).FullName, Path.GetFileName(f)));
 			var s = new Server { app = GameServer.Program.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", data }) };
 			s.app.Use(async (HttpContext ctx, Func<Task> next) =>
 			{
