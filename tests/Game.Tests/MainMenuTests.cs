@@ -49,4 +49,70 @@ public class MainMenuTests
 		Assert.Equal("104 110 166 152 140 156 156 110 158 104 110 110 158", Protocols(server));
 		foreach (var key in new[] { "aleadyGetRecommender\ti\t1", "attendance\ti\t1", "today\ti\t" + System.DateTime.Now.Day + "\n" }) Assert.Contains(key, run.Prefs);
 	}
+
+	[Fact]
+	public async Task SettingsTipsLinksBackKeyAndTheHiddenGiftPersistAcrossARestart()
+	{
+		await using var server = await GameRun.Server.Start();
+		string data = GameRun.NewFolder();
+		var taps = Enumerable.Repeat("touch 100 100", 10).ToArray();
+		var run = GameRun.Play(server.Url, "RELEASE", data, Enter("うし").Concat(Play("click RecommenderBoxCtrl.OnCancel", "click MainMenuUI.OnSettingPopup", "show",
+			"click MainMenuUI.OffSound", "click AudioListener.get_volume", "click MainMenuUI.OnSound", "click AudioListener.get_volume", "click MainMenuUI.OffSound",
+			"click MainMenuUI.OnTipPopup", "click MainMenuUI.OnNextTip", "show", "click MainMenuUI.OnPrevTip", "click MainMenuUI.OnPrevTip", "show", "key escape", "show",
+			"click MainMenuUI.OnPrivacyPolicyPage", "click MainMenuUI.OnFacebook", "click MessageBoxCtrl.OnConfirm")).Concat(taps).Concat(Play("show", "click GiftBoxCtrl.OnConfirm"))
+			.Concat(taps).Concat(Play("show", "key escape", "show", "click MessageBoxCtrl.OnConfirm", "show")).ToArray());
+		Assert.Contains("popups: _settingPopup\n", run.Shows[4]);
+		Assert.Contains("> click AudioListener.get_volume\n= 0\n", run.Output);
+		Assert.Contains("> click AudioListener.get_volume\n= 1\n", run.Output);
+		Assert.Contains("_tipPopup/_pageText: 2/6", run.Shows[5]);
+		Assert.Contains("_tipPopup/_pageText: 6/6", run.Shows[6]);
+		Assert.Contains("popups: \n", run.Shows[7]);
+		Assert.Contains("OpenURL: http://studio.example/V4/privacypolicy/", run.Output);
+		Assert.Contains("OpenURL: https://www.facebook.com/", run.Output);
+		Assert.Contains("popups: GiftBoxCtrl\n", run.Shows[8]);
+		Assert.Contains("popups: \n", run.Shows[9]);
+		Assert.Contains("ゲームを終了しますか？", run.Shows[10]);
+		Assert.Contains("Application.Quit", run.Output);
+		Assert.Equal(11, run.Shows.Count);
+		Assert.Contains("soundOn\ti\t0", run.Prefs);
+		Assert.Contains("getPreapplyCharacter\ti\t1", run.Prefs);
+		var again = GameRun.Play(server.Url, "RELEASE", data, new[] { "wait 5", "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5", "click EventBoxCtrl.OnCancel",
+			"click StarterSaleBoxCtrl.OnCancel", "wait 1", "show", "click AudioListener.get_volume" }.Concat(taps).Concat(Play("show")).ToArray());
+		Assert.Contains("popups: \n", again.Shows[0]);
+		Assert.Contains("= 0\n", again.Output);
+		Assert.Contains("popups: \n", again.Shows[1]);
+	}
+
+	[Fact]
+	public async Task CouponMailAndMissions()
+	{
+		await using var server = await GameRun.Server.Start();
+		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Enter("とり").Concat(Play("click RecommenderBoxCtrl.OnCancel", "click MainMenuUI.OnSettingPopup",
+			"click MainMenuUI.OnCouponPopup", "click MainMenuUI.OnRequestCouponReward", "wait 1", "show", "click MessageBoxCtrl.OnConfirm",
+			"type MainMenuUI._couponPopup._inputFieldText welcome", "click MainMenuUI.OnRequestCouponReward", "wait 1", "show", "click MessageBoxCtrl.OnConfirm",
+			"click MainMenuUI.OnRequestCouponReward", "wait 1", "show", "click MessageBoxCtrl.OnConfirm", "key escape",
+			"click MainMenuUI.OnPresent", "wait 1", "click MainMenuUI.OnTapAdminReward", "show", "click MainMenuUI.OnGetPresentReward PresentItemFrame#0", "wait 1", "show",
+			"click GiftBoxCtrl.OnConfirm", "click MainMenuUI.OnGetAllPresentReward", "wait 1", "show", "click MessageBoxCtrl.OnConfirm", "key escape",
+			"click MainMenuUI.OnMission", "wait 1", "show", "click MainMenuUI.ShowCurrChallengeMission ChallengeItemFrame#1", "wait 1", "show", "key escape",
+			"click MainMenuUI.OnMission", "wait 1", "click MainMenuUI.GetRewardCurrChallengeMission ChallengeItemFrame#1", "wait 1", "show", "click GiftBoxCtrl.OnConfirm",
+			"click MainMenuUI.DeleteCurrChallengeMission ChallengeItemFrame#1", "click MessageBoxCtrl.OnConfirm", "wait 1", "show")).ToArray());
+		File.WriteAllText("/tmp/i5-out.txt", run.Output);
+		Assert.Contains("無効なクーポンコードです。", run.Shows[4]);
+		Assert.Contains("クーポンを使いました！", run.Shows[5]);
+		Assert.Contains("このクーポンはすでに使われています。", run.Shows[6]);
+		Assert.Contains("item_0/_descText: はじめてのプレゼント", run.Shows[7]);
+		Assert.Contains("item_1/_descText: クーポンのプレゼント", run.Shows[7]);
+		Assert.Contains("_currHeart: 41\n", run.Shows[8]);
+		Assert.Contains("GiftBox(Clone)/_countText: +10個", run.Shows[8]);
+		Assert.DoesNotContain("クーポンのプレゼント", run.Shows[8]);
+		Assert.Contains("プレゼントをすべて受け取りました。", run.Shows[9]);
+		Assert.DoesNotContain("_descText", run.Shows[9]);
+		Assert.Contains("_challengeCountText: 4\n", run.Shows[10]);
+		Assert.Contains("item_0/_challengeDesc/_challengeDescText: プロフィールを見よう", run.Shows[10]);
+		Assert.Contains("popups: ProfileBoxCtrl\n", run.Shows[11]);
+		Assert.Contains("_currHeart: 42\n", run.Shows[12]);
+		Assert.Contains("_challengeCountText: 3\n", run.Shows[12]);
+		Assert.Contains("_challengeCountText: 2\n", run.Shows[13]);
+		Assert.EndsWith("154 154 110 154 110 112 112 158 144 158 162 158 160 158", Protocols(server));
+	}
 }
