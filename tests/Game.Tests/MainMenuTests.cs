@@ -115,4 +115,26 @@ public class MainMenuTests
 		Assert.Contains("_challengeCountText: 2\n", run.Shows[13]);
 		Assert.EndsWith("154 154 110 154 110 112 112 158 144 158 162 158 160 158", Protocols(server));
 	}
+
+	[Fact]
+	public async Task EventPagesUnpaidStarterAttendanceAdAndTheFreeGift()
+	{
+		await using var server = await GameRun.Server.Start(d => d.Replace("\"img\": \"event1.png\" }", "\"img\": \"event1.png\" }, { \"img\": \"default.png\" }"));
+		const string page = "click EventBoxCtrl._image.sprite.rect.get_width";
+		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), "wait 5", "type TitleSceneCtrl._nicknameText さる",
+			"click TitleSceneCtrl.RequestSignNickname TitleSceneCtrl._nicknameText", "wait 1", "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5",
+			page, "click EventBoxCtrl.NextPage", "wait 1", page, "click EventBoxCtrl.NextPage", "click EventBoxCtrl.PrevPage", "wait 1", page, "click EventBoxCtrl.OnNoMoreToday", "wait 1",
+			"click StarterSaleBoxCtrl.PurchaseCurrGoods", "wait 1", "show", "click StarterSaleBoxCtrl.OnCancel", "wait 1", "click MainMenuUI.ShowAttendanceAdvertise", "wait 1", "show",
+			"click GiftBoxCtrl.OnConfirm", "click RecommenderBoxCtrl.OnCancel", "click GameCurrencyInfo.GetPresent", "wait 1", "show", "click GiftBoxCtrl.OnConfirm",
+			"click GameCurrencyInfo.GetPresent", "wait 1", "show");
+		File.WriteAllText("/tmp/i5-out.txt", run.Output);
+		Assert.Equal(new[] { "= 480", "= 128", "= 480" }, run.Output.Split('\n').Where(l => l.StartsWith("= ")));
+		Assert.Contains("AppStore: purchase starter not paid", run.Output);
+		Assert.Contains("popups: StarterSaleBoxCtrl\n", run.Shows[0]);
+		Assert.Contains("_currHeart: 32\n", run.Shows[1]);
+		Assert.Contains("GiftBox(Clone)/_countText: +1個", run.Shows[1]);
+		Assert.Contains("_currHeart: 33\n", run.Shows[2]);
+		Assert.Contains("popups: \n", run.Shows[3]);
+		Assert.Equal("104 110 166 152 140 136 108 104 110", Protocols(server));
+	}
 }
