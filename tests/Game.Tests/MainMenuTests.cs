@@ -1,5 +1,8 @@
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -30,7 +33,6 @@ public class MainMenuTests
 			"click MessageBoxCtrl.OnConfirm", "type RecommenderBoxCtrl._inputFieldText ねこ", "click RecommenderBoxCtrl.OnConfirm", "wait 1", "show", "click MessageBoxCtrl.OnConfirm",
 			"click MainMenuUI._preventInput.get_activeSelf", "click MainMenuUI.OnCollection", "click MainMenuUI.OnTrophy", "wait 3", "show", "click CollectionSceneCtrl.OnBack", "wait 3", "show",
 			"click StarterSaleBoxCtrl.OnCancel", "wait 1", "show")).ToArray());
-		File.WriteAllText("/tmp/i5-out.txt", run.Output + run.Prefs);
 		Assert.False(File.Exists(Path.Combine(data, "files", "old.png")));
 		Assert.Contains("scene: 01_MainMenu\npopups: EventBoxCtrl\n", run.Shows[0]);
 		Assert.Contains("popups: StarterSaleBoxCtrl\n", run.Shows[1]);
@@ -96,7 +98,6 @@ public class MainMenuTests
 			"click MainMenuUI.OnMission", "wait 1", "show", "click MainMenuUI.ShowCurrChallengeMission ChallengeItemFrame#1", "wait 1", "show", "key escape",
 			"click MainMenuUI.OnMission", "wait 1", "click MainMenuUI.GetRewardCurrChallengeMission ChallengeItemFrame#1", "wait 1", "show", "click GiftBoxCtrl.OnConfirm",
 			"click MainMenuUI.DeleteCurrChallengeMission ChallengeItemFrame#1", "click MessageBoxCtrl.OnConfirm", "wait 1", "show")).ToArray());
-		File.WriteAllText("/tmp/i5-out.txt", run.Output);
 		Assert.Contains("無効なクーポンコードです。", run.Shows[4]);
 		Assert.Contains("クーポンを使いました！", run.Shows[5]);
 		Assert.Contains("このクーポンはすでに使われています。", run.Shows[6]);
@@ -127,7 +128,6 @@ public class MainMenuTests
 			"click StarterSaleBoxCtrl.PurchaseCurrGoods", "wait 1", "show", "click StarterSaleBoxCtrl.OnCancel", "wait 1", "click MainMenuUI.ShowAttendanceAdvertise", "wait 1", "show",
 			"click GiftBoxCtrl.OnConfirm", "click RecommenderBoxCtrl.OnCancel", "click GameCurrencyInfo.GetPresent", "wait 1", "show", "click GiftBoxCtrl.OnConfirm",
 			"click GameCurrencyInfo.GetPresent", "wait 1", "show");
-		File.WriteAllText("/tmp/i5-out.txt", run.Output);
 		Assert.Equal(new[] { "= 480", "= 128", "= 480" }, run.Output.Split('\n').Where(l => l.StartsWith("= ")));
 		Assert.Contains("AppStore: purchase starter not paid", run.Output);
 		Assert.Contains("popups: StarterSaleBoxCtrl\n", run.Shows[0]);
@@ -136,5 +136,29 @@ public class MainMenuTests
 		Assert.Contains("_currHeart: 33\n", run.Shows[2]);
 		Assert.Contains("popups: \n", run.Shows[3]);
 		Assert.Equal("104 110 166 152 140 136 108 104 110", Protocols(server));
+	}
+
+	[Fact]
+	public async Task TheRatingPromptShowsOnAReturnToTheMenuFromStageFive()
+	{
+		await using var server = await GameRun.Server.Start();
+		string data = GameRun.NewFolder();
+		var first = GameRun.Play(server.Url, "RELEASE", data, Enter("へび").Append("click RecommenderBoxCtrl.OnCancel").ToArray());
+		// Stages 1 to 4 cleared, as the game reports a clear (P118), so that stage 5 is open.
+		var http = new HttpClient();
+		string key = first.Prefs.Split('\n').First(l => l.StartsWith("ACCOUNT_USERKEY")).Split('\t')[2];
+		var login = await http.PostAsync(server.Url + "/Contact.aspx", new StringContent("{\"PROTOCOL\":100,\"USER_KEY\":\"" + key + "\"}", Encoding.UTF8, "application/json"));
+		string token = (string)JsonNode.Parse(await login.Content.ReadAsStringAsync())["AUTHENTICODE"];
+		for (int level = 1; level <= 4; level++)
+			await http.PostAsync(server.Url + "/Contact.aspx", new StringContent("{\"PROTOCOL\":118,\"AUTHENTICODE\":\"" + token + "\",\"MODE_INFO\":0,\"CLEAR_INFO\":1,\"CLEAR_LEVEL\":" + level + ",\"WORLD\":0}", Encoding.UTF8, "application/json"));
+		var run = GameRun.Play(server.Url, "RELEASE", data, Play("wait 5", "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5", "click EventBoxCtrl.OnCancel",
+			"click StarterSaleBoxCtrl.OnCancel", "wait 1", "show", "click MainMenuUI.OnPlay").Concat(Enumerable.Repeat("click MainMenuUI.OnNextTip", 7)).Concat(Play("wait 3",
+			"click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#1", "wait 3", "click BasicStageSceneCtrl.OnEnterStage UIFrameStageIcon#5", "wait 3", "click LevelStartBoxCtrl.OnConfirm",
+			"click LevelInfoUI.OnMain", "wait 3", "click WorldMapSceneCtrl.OnBack", "wait 5", "show", "click AppStoreGradeBoxCtrl.OnConfirm", "wait 1", "show")).ToArray());
+		Assert.DoesNotContain("AppStoreGradeBoxCtrl", run.Shows[0]);
+		Assert.Contains("scene: 01_MainMenu\npopups: AppStoreGradeBoxCtrl\n", run.Shows[1]);
+		Assert.Contains("OpenURL: http://game-server.example:8787/update", run.Output);
+		Assert.Contains("popups: \n", run.Shows[2]);
+		Assert.Contains("gradeAppStoreRating\ti\t1", run.Prefs);
 	}
 }
