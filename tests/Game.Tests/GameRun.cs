@@ -11,6 +11,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 
 public sealed class GameRun
 {
@@ -23,13 +24,19 @@ public sealed class GameRun
 		public string Url;
 		// The protocol number of every request, in order (the path for uploads).
 		public readonly List<string> Requests = new List<string>();
+		// The server's state (accounts, maps, winners), for a test to seed what would take long to play.
+		public GameServer.Game Game { get { return app.Services.GetRequiredService<GameServer.Game>(); } }
 
 		// edit changes the copy of the server's data file (e.g. to ask for another login reply).
 		public static async Task<Server> Start(Func<string, string> edit = null)
 		{
-			string data = Path.Combine(NewFolder(), "serverdata.json");
-			string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "serverdata.json"));
-			File.WriteAllText(data, edit == null ? text : edit(text));
+			// An edited copy stays beside the original, whose images/ and maps/ it names.
+			string data = Path.Combine(AppContext.BaseDirectory, "serverdata.json");
+			if (edit != null)
+			{
+				string text = edit(File.ReadAllText(data));
+				File.WriteAllText(data = Path.Combine(AppContext.BaseDirectory, "serverdata-" + Guid.NewGuid().ToString("N") + ".json"), text);
+			}
 			var s = new Server { app = GameServer.Program.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", data }) };
 			s.app.Use(async (HttpContext ctx, Func<Task> next) =>
 			{
@@ -61,13 +68,17 @@ public sealed class GameRun
 	}
 
 	// Runs `dotnet Host.dll --mode <mode> --data <data>` with http_proxy at the server and the commands on standard input.
-	public static GameRun Play(string proxy, string mode, string data, params string[] commands)
+	public static GameRun Play(string proxy, string mode, string data, params string[] commands) { return Play(null, proxy, mode, data, commands); }
+
+	// env: settings for the game's process (e.g. GAME_PLAY_ACCOUNT, GAME_GALLERY_IMAGE).
+	public static GameRun Play(IDictionary<string, string> env, string proxy, string mode, string data, params string[] commands)
 	{
 		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
 			StandardInputEncoding = new UTF8Encoding(false), StandardOutputEncoding = Encoding.UTF8 };
 		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--mode", mode, "--data", data }) psi.ArgumentList.Add(a);
 		psi.Environment["http_proxy"] = psi.Environment["HTTP_PROXY"] = proxy;
 		foreach (var k in new[] { "no_proxy", "NO_PROXY", "GAME_PLAY_ACCOUNT", "GAME_NATION" }) psi.Environment.Remove(k);
+		foreach (var e in env ?? new Dictionary<string, string>()) psi.Environment[e.Key] = e.Value;
 		using (var p = Process.Start(psi))
 		{
 			var output = p.StandardOutput.ReadToEndAsync();
