@@ -11,7 +11,7 @@ using Xunit;
 // The collection (storybook) and the item shop (issue 8), played from the start as a player would.
 public class CollectionShopTests
 {
-	public static readonly string[] LogIn = { "wait 5", "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5" };
+	public static readonly string[] LogIn = { "wait 5", "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5", "click EventBoxCtrl.OnCancel", "wait 1" };
 	static readonly string[] Buys = { "Heart40", "Heart80", "Heart200", "Heart500", "Heart1000", "Heart2000", "VIPPackage", "GoldPackage" };
 
 	// A player the server already knows (progress and trophies seeded instead of played), whose key is in the folder's prefs.
