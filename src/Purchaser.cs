@@ -49,6 +49,7 @@ public class Purchaser : MonoBehaviour
 			if (!isPaid)
 			{
 				D.Log("Purchase failed : " + goods);
+				MessageBoxCtrl.ShowMessage("購入できませんでした。");
 				return;
 			}
 

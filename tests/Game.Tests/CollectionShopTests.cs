@@ -67,6 +67,7 @@ public class CollectionShopTests
 		Assert.Contains("_cashShop/Price5: ¥4,800", run.Shows[0]);
 		Assert.DoesNotContain("_packageShop", run.Shows[0]);
 		Assert.Contains("_packageShop/Price6: ¥1,200\nText: 06_ItemShop/_packageShop/Price7: ¥2,400", run.Shows[1]);
+		Assert.Contains("購入できませんでした。", run.Shows[1]);
 		Assert.DoesNotContain("_cashShop", run.Shows[1]);
 		Assert.Equal(new[] { "True", "31", "True", "False" }, Results(run.Output));
 		Assert.Equal(8, run.Output.Split('\n').Count(l => l.StartsWith("AppStore: purchase ") && l.EndsWith(" not paid")));

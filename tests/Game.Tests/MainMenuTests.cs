@@ -125,12 +125,13 @@ public class MainMenuTests
 		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), "wait 5", "type TitleSceneCtrl._nicknameText さる",
 			"click TitleSceneCtrl.RequestSignNickname TitleSceneCtrl._nicknameText", "wait 1", "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5",
 			page, "click EventBoxCtrl.NextPage", "wait 1", page, "click EventBoxCtrl.NextPage", "click EventBoxCtrl.PrevPage", "wait 1", page, "click EventBoxCtrl.OnNoMoreToday", "wait 1",
-			"click StarterSaleBoxCtrl.PurchaseCurrGoods", "wait 1", "show", "click StarterSaleBoxCtrl.OnCancel", "wait 1", "click MainMenuUI.ShowAttendanceAdvertise", "wait 1", "show",
+			"click StarterSaleBoxCtrl.PurchaseCurrGoods", "wait 1", "show", "click MessageBoxCtrl.OnConfirm", "click StarterSaleBoxCtrl.OnCancel", "wait 1", "click MainMenuUI.ShowAttendanceAdvertise", "wait 1", "show",
 			"click GiftBoxCtrl.OnConfirm", "click RecommenderBoxCtrl.OnCancel", "click GameCurrencyInfo.GetPresent", "wait 1", "show", "click GiftBoxCtrl.OnConfirm",
 			"click GameCurrencyInfo.GetPresent", "wait 1", "show");
 		Assert.Equal(new[] { "= 480", "= 128", "= 480" }, run.Output.Split('\n').Where(l => l.StartsWith("= ")));
 		Assert.Contains("AppStore: purchase starter not paid", run.Output);
-		Assert.Contains("popups: StarterSaleBoxCtrl\n", run.Shows[0]);
+		Assert.Contains("popups: MessageBoxCtrl, StarterSaleBoxCtrl\n", run.Shows[0]);
+		Assert.Contains("購入できませんでした。", run.Shows[0]);
 		Assert.Contains("_currHeart: 32\n", run.Shows[1]);
 		Assert.Contains("GiftBox(Clone)/_countText: +1個", run.Shows[1]);
 		Assert.Contains("_currHeart: 33\n", run.Shows[2]);
