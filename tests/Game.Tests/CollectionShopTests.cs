@@ -11,7 +11,7 @@ using Xunit;
 // The collection (storybook) and the item shop (issue 8), played from the start as a player would.
 public class CollectionShopTests
 {
-	public static readonly string[] LogIn = { "wait 5", "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5" };
+	public static readonly string[] LogIn = { "wait 5", "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5", "click EventBoxCtrl.OnCancel", "wait 1" };
 	static readonly string[] Buys = { "Heart40", "Heart80", "Heart200", "Heart500", "Heart1000", "Heart2000", "VIPPackage", "GoldPackage" };
 
 	// A player the server already knows (progress and trophies seeded instead of played), whose key is in the folder's prefs.
@@ -67,6 +67,7 @@ public class CollectionShopTests
 		Assert.Contains("_cashShop/Price5: ¥4,800", run.Shows[0]);
 		Assert.DoesNotContain("_packageShop", run.Shows[0]);
 		Assert.Contains("_packageShop/Price6: ¥1,200\nText: 06_ItemShop/_packageShop/Price7: ¥2,400", run.Shows[1]);
+		Assert.Contains("購入できませんでした。", run.Shows[1]);
 		Assert.DoesNotContain("_cashShop", run.Shows[1]);
 		Assert.Equal(new[] { "True", "31", "True", "False" }, Results(run.Output));
 		Assert.Equal(8, run.Output.Split('\n').Count(l => l.StartsWith("AppStore: purchase ") && l.EndsWith(" not paid")));
