@@ -7,7 +7,8 @@ using Xunit;
 public class UserLevelTests
 {
 	static readonly string[] Enter = { "wait 5", "type TitleSceneCtrl._nicknameText ねこ", "click TitleSceneCtrl.RequestSignNickname TitleSceneCtrl._nicknameText", "wait 1",
-		"click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5", "click MainMenuUI.OnUserMap", "wait 5" };
+		"click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5", "click EventBoxCtrl.OnCancel", "wait 1", "click StarterSaleBoxCtrl.OnCancel", "wait 1",
+		"click MainMenuUI.HideAttendance", "wait 1", "click RecommenderBoxCtrl.OnCancel", "wait 1", "click MainMenuUI.OnUserMap", "wait 5" };
 	// Preview the chosen map, play it (one block dropped in the middle), and let the cloud pass.
 	static readonly string[] Play = { "wait 3", "click UserLevelPreviwBoxCtrl.OnConfirm", "wait 3", "show", "click LevelStartBoxCtrl.OnConfirm", "wait 3", "touch 640 500", "wait 1" };
 
