@@ -23,7 +23,8 @@ public class UserLevelTests
 		await using var server = await GameRun.Server.Start(d => d.Replace("\"presetMaps\": [", "\"presetMaps\": [" + string.Concat(Enumerable.Repeat("{ \"nickname\": \"さぶろう\", \"title\": \"もっと\", \"file\": \"preset1.bytes\" },", 10))));
 		var run = Run(server, GameRun.NewFolder(), "click RecommendBoxCtrl.OnCancel", "click UserLevelSceneCtrl.OnCategoryHard", "wait 1", "show", "click UserLevelElseUICtrl._go.Title1.get_activeSelf",
 			"click UserLevelElseUICtrl.NextPage", "show", "click UserLevelElseUICtrl.PrevPage", "click UserLevelSceneCtrl.OnBack", "show", "click UserLevelSceneCtrl.OnCategoryRanking", "wait 1", "show",
-			"click UserLevelRankingUICtrl.SortByRating", "wait 1", "show", "click UserLevelRankingUICtrl.SortByMyMap", "wait 1", "show",
+			"click UserLevelRankingUICtrl.SortByRating", "wait 1", "show", "click UserLevelRankingUICtrl.SortByCount", "wait 1", "show", "click UserLevelRankingUICtrl.SortByRandom", "wait 1",
+			"click UserLevelRankingUICtrl.SortByMyMap", "wait 1", "show",
 			"type UserLevelRankingUICtrl._go.Search ブロック", "click UserLevelRankingUICtrl.SortByName UserLevelRankingUICtrl._go.Search", "wait 1", "show",
 			"click UserLevelRankingUICtrl.SortByName UserLevelRankingUICtrl._go.Search", "wait 1", "show", "click UserLevelRankingUICtrl.ShowWeeklyRewardPopup", "show", "key escape", "show");
 		Assert.Contains("_currPageText: 1/2", run.Shows[0]);
@@ -35,14 +36,16 @@ public class UserLevelTests
 		Assert.Matches(@"_currRemainTimeText: \d\d\d?:\d\d:\d\d", run.Shows[3]);
 		Assert.Contains("item_0/_title: ブロック山", run.Shows[3]);
 		Assert.Contains("item_0/Rating: +12", run.Shows[4]);
-		Assert.DoesNotContain("item_0", run.Shows[5]);
-		Assert.Contains("item_0/_title: ブロック山", run.Shows[6]);
-		Assert.DoesNotContain("item_1", run.Shows[6]);
-		Assert.DoesNotContain("Search:", run.Shows[6]);
-		Assert.Contains("item_1/_title", run.Shows[7]);
-		Assert.Contains("popups: _weeklyRewardPopup", run.Shows[8]);
-		Assert.DoesNotContain("_weeklyRewardPopup", run.Shows[9]);
-		Assert.Equal(6, server.Requests.Count(r => r == "106"));
+		Assert.Contains("item_0/_count: 7", run.Shows[5]);
+		Assert.Contains("item_1/_count: 7", run.Shows[5]);
+		Assert.DoesNotContain("item_0", run.Shows[6]);
+		Assert.Contains("item_0/_title: ブロック山", run.Shows[7]);
+		Assert.DoesNotContain("item_1", run.Shows[7]);
+		Assert.DoesNotContain("Search:", run.Shows[7]);
+		Assert.Contains("item_1/_title", run.Shows[8]);
+		Assert.Contains("popups: _weeklyRewardPopup", run.Shows[9]);
+		Assert.DoesNotContain("_weeklyRewardPopup", run.Shows[10]);
+		Assert.Equal(8, server.Requests.Count(r => r == "106"));
 	}
 
 	[Fact]
