@@ -55,6 +55,9 @@ public sealed class GameRun
 		public ValueTask DisposeAsync() { return app.DisposeAsync(); }
 	}
 
+	// A server data file without the preset maps, for jobs that count maps, missions or players.
+	public static string NoPresetMaps(string data) { return data.Replace("\"presetMaps\": [", "\"presetMapsOff\": ["); }
+
 	public static string NewFolder() { return Directory.CreateTempSubdirectory("game").FullName; }
 
 	// A proxy address where nothing answers: the server is stopped.

@@ -88,7 +88,7 @@ public class MainMenuTests
 	[Fact]
 	public async Task CouponMailAndMissions()
 	{
-		await using var server = await GameRun.Server.Start();
+		await using var server = await GameRun.Server.Start(GameRun.NoPresetMaps);
 		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Enter("とり").Concat(Play("click RecommenderBoxCtrl.OnCancel", "click MainMenuUI.OnSettingPopup",
 			"click MainMenuUI.OnCouponPopup", "click MainMenuUI.OnRequestCouponReward", "wait 1", "show", "click MessageBoxCtrl.OnConfirm",
 			"type MainMenuUI._couponPopup._inputFieldText welcome", "click MainMenuUI.OnRequestCouponReward", "wait 1", "show", "click MessageBoxCtrl.OnConfirm",

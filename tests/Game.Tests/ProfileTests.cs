@@ -39,7 +39,7 @@ public class ProfileTests
 	[Fact]
 	public async Task OwnProfileShowsThreeNewestMapsTakesACommentAndAPictureScaledTo128()
 	{
-		await using var server = await GameRun.Server.Start();
+		await using var server = await GameRun.Server.Start(GameRun.NoPresetMaps);
 		string data = GameRun.NewFolder();
 		GameRun.Play(server.Url, "RESET", data, new[] { "wait 5" }.Concat(GameRun.SignUp("ねこ")).ToArray());
 		await UploadMaps(server.Url, data, 1, 2, 3, 4);
@@ -72,7 +72,7 @@ public class ProfileTests
 	[Fact]
 	public async Task AnotherPlayersProfileFromAMissionTakesAHeartAndTheyGetAMailAfterTheLimitTheServerRefuses()
 	{
-		await using var server = await GameRun.Server.Start(t => t.Replace("\"heartsPerDay\": 5", "\"heartsPerDay\": 1"));
+		await using var server = await GameRun.Server.Start(t => GameRun.NoPresetMaps(t).Replace("\"heartsPerDay\": 5", "\"heartsPerDay\": 1"));
 		string other = GameRun.NewFolder();
 		GameRun.Play(server.Url, "RESET", other, new[] { "wait 5" }.Concat(GameRun.SignUp("いぬ")).ToArray());
 		await UploadMaps(server.Url, other, 5, 6);

@@ -14,7 +14,7 @@ public class TrophyTests
 	[Fact]
 	public async Task TrophyScreenShowsRankListsProfileAndLastWeeksWinnersOncePerRun()
 	{
-		await using var server = await GameRun.Server.Start();
+		await using var server = await GameRun.Server.Start(GameRun.NoPresetMaps);
 		string data = GameRun.NewFolder();
 		var me = CollectionShopTests.Player(server, data, "ねこ");
 		me.Trophy = 5;
