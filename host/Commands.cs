@@ -137,7 +137,8 @@ static class Commands
 		{
 			string head = string.Join("+", parts, 0, k);
 			int hash = head.IndexOf('#');
-			n = hash < 0 ? 0 : int.Parse(head.Substring(hash + 1));
+			n = 0;
+			if (hash >= 0 && !int.TryParse(head.Substring(hash + 1), out n)) continue;
 			if (hash >= 0) head = head.Substring(0, hash);
 			foreach (var a in assemblies)
 				foreach (var t in a.GetTypes())

@@ -319,6 +319,12 @@ public class Game
 				if (bird) AddMail(me, g, null, g.Title);
 				return new { RESULT = 0, PLAY_INFO = 0, BIRD_EVENT = bird ? 1 : 0, REWARD = new[] { new { REWARD_TYPE = g.Type, INDEX = g.Index, COUNT = bird ? g.Count : 0 } } };
 			}
+			case 134:
+			{
+				var m = me.Mail.FindLast(x => x.MAIL_TYPE == Data.BirdReward.MailType);
+				if (m != null) { me.Mail.Remove(m); Give(me, m.REWARD_TYPE, m.COUNT); }
+				return new { RESULT = 0 };
+			}
 			case 136:
 			{
 				int ad = I("ADS_INDEX");
