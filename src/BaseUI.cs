@@ -10,7 +10,7 @@ public class BaseUI<T> : MonoBehaviour where T : class
 	{
 		get
 		{
-			if (_instance == null)
+			if (_instance as Object == null)
 			{
 				_instance = FindObjectOfType(typeof(T)) as T;
 			}

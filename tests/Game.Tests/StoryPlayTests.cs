@@ -28,7 +28,9 @@ public class StoryPlayTests
 			"click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#1", "wait 2", "show", "click BasicStageSceneCtrl.NextPage", "show", "click BasicStageSceneCtrl.PrevPage",
 			"click BasicStageSceneCtrl.OnEnterStage UIFrameStageIcon#1", "wait 2", "show" }
 			.Concat(Intro).Append("show").Concat(Start)
-			.Concat(new[] { Above, "wait 12", "click SuccessUI.OnGetReward", "wait 4", "show", "click SuccessUI.OnWorld", "wait 3", "show" }).ToArray()));
+			.Concat(new[] { Above, "wait 12", "click SuccessUI.OnGetReward", "wait 4", "show", "click SuccessUI.OnStage", "wait 3", "click UIFrameStageIcon#1._checkImage.get_enabled",
+				"click UIFrameStageIcon#2._lockImage.get_enabled", "click UIFrameStageIcon#3._lockImage.get_enabled", "click BasicStageSceneCtrl.OnEnterStage UIFrameStageIcon#2", "wait 3",
+				"click LevelStartBoxCtrl.OnConfirm", "wait 5", "touch 586 648", "wait 0.3", "touch 586 560", "touch 694 432", "wait 12", "click SuccessUI.OnWorld", "wait 3", "show" }).ToArray()));
 		Assert.Contains("World1/_stageCountText: 0/30", run.Shows[0]);
 		Assert.Contains("World5/_stageCountText: 0/10", run.Shows[0]);
 		Assert.Contains("get_IsLock\n= True\n> click UIFrameWorldMapIcon#1.get_IsLock\n= False", run.Output);
@@ -39,8 +41,9 @@ public class StoryPlayTests
 		Assert.Contains("scene: 02_PlayGame", run.Shows[4]);
 		Assert.Contains("_levelIndexText: ステージ1", run.Shows[4]);
 		Assert.Contains("_presentCount: +1個", run.Shows[5]);
-		Assert.Contains("World1/_stageCountText: 1/30", run.Shows[6]);
-		Assert.Equal(new[] { "128", "118" }, server.Requests.SkipWhile(r => r != "128").Take(2));
+		Assert.Contains("_checkImage.get_enabled\n= True\n> click UIFrameStageIcon#2._lockImage.get_enabled\n= False\n> click UIFrameStageIcon#3._lockImage.get_enabled\n= True\n", run.Output);
+		Assert.Contains("World1/_stageCountText: 2/30", run.Shows[6]);
+		Assert.Equal(new[] { "128", "118", "128", "118" }, server.Requests.SkipWhile(r => r != "128").Where(r => r != "104" && r != "110"));
 	}
 
 	[Fact]
@@ -63,13 +66,15 @@ public class StoryPlayTests
 	}
 
 	[Fact]
-	public async Task ALockedWorldIsPretestedWithoutAServerCallThenBoughtAndTooFewHeartsLeadToTheShop()
+	public async Task ALockedWorldIsPretestedWithoutAServerCallThenBoughtItsHintsCostAHeartOrAnAdAndTooFewHeartsLeadToTheShop()
 	{
-		await using var server = await GameRun.Server.Start();
-		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Map("click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#2", "wait 1", "show",
+		await using var server = await GameRun.Server.Start(t => t.Replace("\"startHearts\": 30", "\"startHearts\": 40"));
+		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Map(new[] { "click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#2", "wait 1", "show",
 			"click ThemaOpenBoxCtrl.OnPretest", "wait 3", "show", Above, "wait 12", "show", "click ThemaOpenBoxCtrl.OnConfirm", "wait 3", "show", "click NewBlockListBoxCtrl.OnConfirm", "wait 3", "show",
-			"click BasicStageSceneCtrl.OnBack", "wait 2", "click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#5", "wait 1", "click ThemaOpenBoxCtrl.OnConfirm", "wait 1", "show",
-			"click MessageBoxCtrl.OnConfirm", "wait 3", "show"));
+			"click BasicStageSceneCtrl.OnEnterStage UIFrameStageIcon#1", "wait 2" }.Concat(Intro).Concat(new[] { "click LevelStartBoxCtrl.OnConfirm", "wait 5", Aside, "wait 12", "show",
+			"click UserDataCtrl.GetHeart", "click HintMessageBoxCtrl.OnHintByHeart", "wait 1", "click UserDataCtrl.GetHeart", "show", "click HintBoxCtrl.OnCancel", "click FailUI.OnHint",
+			"click HintMessageBoxCtrl.OnHintByAd", "wait 1", "click HintBoxCtrl.OnCancel", "click FailUI.OnMain", "wait 3", "click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#5", "wait 1", "click ThemaOpenBoxCtrl.OnConfirm", "wait 1", "show",
+			"click MessageBoxCtrl.OnConfirm", "wait 3", "show" }).ToArray()));
 		Assert.Contains("ThemaOpenBox(Clone)/_priceText: 30個", run.Shows[0]);
 		Assert.Contains("ステージ1", run.Shows[1]);
 		Assert.DoesNotContain("LevelStartBoxCtrl", run.Shows[1]);
@@ -77,9 +82,13 @@ public class StoryPlayTests
 		Assert.Contains("NewBlockListBoxCtrl", run.Shows[3]);
 		Assert.Contains("scene: 02_BasicStage", run.Shows[4]);
 		Assert.Contains("_worldNameText: 工具ワールド", run.Shows[4]);
-		Assert.Contains("キャンディが足りません。", run.Shows[5]);
-		Assert.Contains("scene: 06_ItemShop", run.Shows[6]);
-		Assert.Equal(new[] { "114" }, server.Requests.SkipWhile(r => r != "110").Where(r => r == "114" || r == "128" || r == "118"));
+		Assert.Contains("_twoBtnGo/heart: -1", run.Shows[5]);
+		Assert.Contains("GetHeart\n= 11\n", run.Output);
+		Assert.Contains("GetHeart\n= 10\n", run.Output);
+		Assert.Contains("hint_31(Clone)", run.Shows[6]);
+		Assert.Contains("キャンディが足りません。", run.Shows[7]);
+		Assert.Contains("scene: 06_ItemShop", run.Shows[8]);
+		Assert.Equal(new[] { "114", "128", "118", "136" }, server.Requests.SkipWhile(r => r != "110").Where(r => r == "114" || r == "128" || r == "118" || r == "136"));
 	}
 
 	[Fact]
