@@ -108,4 +108,21 @@ public class StoryPlayTests
 		Assert.Contains("ステージ2", run.Shows[0]);
 		Assert.Equal(new[] { "128", "134", "114", "114", "118", "128" }, server.Requests.SkipWhile(r => r != "128").Where(r => r != "104" && r != "110"));
 	}
+
+	[Fact]
+	public async Task ClearingWorld5sTenStagesOpensStorybookPage10AndTheWorldClearBox()
+	{
+		await using var server = await GameRun.Server.Start(t => t.Replace("\"birdEvery\": 5", "\"birdEvery\": 0").Replace("\"startHearts\": 30", "\"startHearts\": 70"));
+		// The characters' x in stages 91 to 100; one block is dropped above each.
+		float[][] xs = { new[] { 0f }, new[] { -0.75f, 0.75f }, new[] { -1.5f, 0, 1.5f }, new[] { -1f }, new[] { -0.75f, 0.75f }, new[] { -1.5f, 0, 1.5f }, new[] { 1f }, new[] { -0.75f, 0.75f }, new[] { -1.5f, 0, 1.5f }, new[] { 0f } };
+		var play = xs.SelectMany((x, i) => (i > 0 ? new[] { "click SuccessUI.OnNextLevel", "wait 3" } : new string[0]).Concat(new[] { "click LevelStartBoxCtrl.OnConfirm", "wait 5" })
+			.Concat(x.SelectMany(v => new[] { "touch " + (640 + 72 * v) + " 432", "wait 0.5" })).Concat(new[] { "wait 12" }).Concat(i == 9 ? new[] { "show", "click StorybookBoxCtrl.OnCancel", "wait 1" } : new string[0])
+			.Concat(new[] { "click SuccessUI.OnGetReward", "wait 5" }));
+		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Map(new[] { "click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#5", "wait 1", "click ThemaOpenBoxCtrl.OnConfirm", "wait 3",
+			"click NewBlockListBoxCtrl.OnConfirm", "wait 3", "click BasicStageSceneCtrl.OnEnterStage UIFrameStageIcon#1", "wait 2" }.Concat(Intro).Concat(play).Concat(new[] { "click SuccessUI.OnStage", "wait 3", "show" }).ToArray()));
+		Assert.Contains("page_10(Clone)/text: ストーリー 10", run.Shows[0]);
+		Assert.Contains("getNewStorybook\ti\t1", run.Prefs);
+		Assert.Contains("WorldClearBoxCtrl", run.Shows[1]);
+		Assert.Equal(10, server.Requests.Count(r => r == "118"));
+	}
 }
