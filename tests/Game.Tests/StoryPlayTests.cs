@@ -53,7 +53,9 @@ public class StoryPlayTests
 		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Map(Stage1.Concat(Start)
 			.Concat(new[] { "click LevelInfoUI.OnPause", "click Time.get_timeScale", "click LevelInfoUI.OnReturn", "click Time.get_timeScale", Aside, "wait 12", "show",
 				"click HintMessageBoxCtrl.OnHintByHeart", "wait 1", "show", "click HintBoxCtrl.OnCancel", "click FailUI.OnShowAd", "wait 1", "click UserDataCtrl.GetHeart",
-				"click FailUI.OnPlay", "wait 3", "show" }).ToArray()));
+				"click FailUI.OnPlay", "wait 3", "show", "click GiftBoxCtrl.OnConfirm", "click LevelStartBoxCtrl.OnConfirm", "wait 3", "click LevelInfoUI.OnPause", "click LevelInfoUI.OnReplay", "wait 3", "show",
+				"click LevelStartBoxCtrl.OnConfirm", "wait 3", "click LevelInfoUI.OnPause", "click LevelInfoUI.OnWorld", "wait 3", "show", "click BasicStageSceneCtrl.OnEnterStage UIFrameStageIcon#1", "wait 3",
+				"click LevelStartBoxCtrl.OnConfirm", "wait 3", "click LevelInfoUI.OnPause", "click LevelInfoUI.OnMain", "wait 3", "show" }).ToArray()));
 		Assert.Contains("get_timeScale\n= 0\n> click LevelInfoUI.OnReturn\n> click Time.get_timeScale\n= 1\n", run.Output);
 		Assert.Contains("HintMessageBoxCtrl", run.Shows[0]);
 		Assert.Contains("heart: 無料", run.Shows[0]);
@@ -62,7 +64,10 @@ public class StoryPlayTests
 		Assert.Contains("GiftBox(Clone)/_countText: +2個", run.Shows[2]);
 		Assert.Contains("LevelStartBoxCtrl", run.Shows[2]);
 		Assert.DoesNotContain("118", server.Requests);
-		Assert.Equal(new[] { "128", "136", "128" }, server.Requests.SkipWhile(r => r != "128"));
+		Assert.Contains("LevelStartBoxCtrl", run.Shows[3]);
+		Assert.Contains("scene: 02_BasicStage", run.Shows[4]);
+		Assert.Contains("scene: 02_WorldMap", run.Shows[5]);
+		Assert.Equal(new[] { "128", "136", "128", "128", "128" }, server.Requests.SkipWhile(r => r != "128").Where(r => r != "104" && r != "110"));
 	}
 
 	[Fact]
