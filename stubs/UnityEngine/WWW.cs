@@ -45,8 +45,10 @@ namespace UnityEngine
 			catch (Exception e) { error = e.Message; }
 		}
 
-		// The frame loop does not sleep, so each poll gives the reply up to 20 ms of real time; a game timeout still spans real seconds.
-		public bool isDone { get { return task.Wait(20); } }
+		// The frame loop does not sleep: the first poll gives the reply up to 5 s of real time (so a reply lands on the same game frame
+		// however busy the machine is), later polls 20 ms each; a game timeout still spans real seconds.
+		bool polled;
+		public bool isDone { get { bool done = task.Wait(polled ? 20 : 5000); polled = true; return done; } }
 		public override bool keepWaiting { get { return !isDone; } }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }

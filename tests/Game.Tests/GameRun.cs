@@ -57,6 +57,8 @@ public sealed class GameRun
 
 	// A server data file without the preset maps, for jobs that count maps, missions or players.
 	public static string NoPresetMaps(string data) { return data.Replace("\"presetMaps\": [", "\"presetMapsOff\": ["); }
+	// ... and one without events, for jobs that go straight from the title to play.
+	public static string NoEvents(string data) { return data.Replace("\"events\": [", "\"eventsOff\": ["); }
 
 	public static string NewFolder() { return Directory.CreateTempSubdirectory("game").FullName; }
 

@@ -23,7 +23,7 @@ public class StoryPlayTests
 	[Fact]
 	public async Task MapStagesIntroThenAClearedStageWithItsReward()
 	{
-		await using var server = await GameRun.Server.Start();
+		await using var server = await GameRun.Server.Start(GameRun.NoEvents);
 		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Map(new[] { "show", "click UIFrameWorldMapIcon#2.get_IsLock", "click UIFrameWorldMapIcon#1.get_IsLock",
 			"click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#1", "wait 2", "show", "click BasicStageSceneCtrl.NextPage", "show", "click BasicStageSceneCtrl.PrevPage",
 			"click BasicStageSceneCtrl.OnEnterStage UIFrameStageIcon#1", "wait 2", "show" }
@@ -49,7 +49,7 @@ public class StoryPlayTests
 	[Fact]
 	public async Task PauseThenRainOnTheCharacterFailsWithAFreeHintAContinueAdAndAReplay()
 	{
-		await using var server = await GameRun.Server.Start();
+		await using var server = await GameRun.Server.Start(GameRun.NoEvents);
 		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Map(Stage1.Concat(Start)
 			.Concat(new[] { "click LevelInfoUI.OnPause", "click Time.get_timeScale", "click LevelInfoUI.OnReturn", "click Time.get_timeScale", Aside, "wait 12", "show",
 				"click HintMessageBoxCtrl.OnHintByHeart", "wait 1", "show", "click HintBoxCtrl.OnCancel", "click FailUI.OnShowAd", "wait 1", "click UserDataCtrl.GetHeart",
@@ -73,7 +73,7 @@ public class StoryPlayTests
 	[Fact]
 	public async Task ALockedWorldIsPretestedWithoutAServerCallThenBoughtItsHintsCostAHeartOrAnAdAndTooFewHeartsLeadToTheShop()
 	{
-		await using var server = await GameRun.Server.Start(t => t.Replace("\"startHearts\": 30", "\"startHearts\": 40"));
+		await using var server = await GameRun.Server.Start(t => GameRun.NoEvents(t).Replace("\"startHearts\": 30", "\"startHearts\": 40"));
 		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Map(new[] { "click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#2", "wait 1", "show",
 			"click ThemaOpenBoxCtrl.OnPretest", "wait 3", "show", Above, "wait 12", "show", "click ThemaOpenBoxCtrl.OnConfirm", "wait 3", "show", "click NewBlockListBoxCtrl.OnConfirm", "wait 3", "show",
 			"click BasicStageSceneCtrl.OnEnterStage UIFrameStageIcon#1", "wait 2" }.Concat(Intro).Concat(new[] { "click LevelStartBoxCtrl.OnConfirm", "wait 5", Aside, "wait 12", "show",
@@ -99,7 +99,7 @@ public class StoryPlayTests
 	[Fact]
 	public async Task TheBirdsEggPaysThenSpeedUpAndLastChanceSaveTheStageAndTooFewHeartsAreRefused()
 	{
-		await using var server = await GameRun.Server.Start(t => t.Replace("\"birdEvery\": 5", "\"birdEvery\": 1").Replace("\"startHearts\": 30", "\"startHearts\": 7"));
+		await using var server = await GameRun.Server.Start(t => GameRun.NoEvents(t).Replace("\"birdEvery\": 5", "\"birdEvery\": 1").Replace("\"startHearts\": 30", "\"startHearts\": 7"));
 		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Map(Stage1.Concat(Start.Take(3))
 			.Concat(new[] { "click UserDataCtrl.GetHeart", "wait 0.3" }).Concat(Enumerable.Repeat("touch 640 612", 18)).Concat(new[] { "click UserDataCtrl.GetHeart", "wait 4", Aside, "wait 0.5",
 				"click LevelInfoUI.OnSpeedup", "click Time.get_timeScale", "click LevelInfoUI.OnManual", "click UserDataCtrl.GetHeart", "wait 1", "click LevelInfoUI._lastChanceGO.get_activeSelf",
@@ -117,7 +117,7 @@ public class StoryPlayTests
 	[Fact]
 	public async Task ClearingWorld5sTenStagesOpensStorybookPage10AndTheWorldClearBox()
 	{
-		await using var server = await GameRun.Server.Start(t => t.Replace("\"birdEvery\": 5", "\"birdEvery\": 0").Replace("\"startHearts\": 30", "\"startHearts\": 70"));
+		await using var server = await GameRun.Server.Start(t => GameRun.NoEvents(t).Replace("\"birdEvery\": 5", "\"birdEvery\": 0").Replace("\"startHearts\": 30", "\"startHearts\": 70"));
 		// The characters' x in stages 91 to 100; one block is dropped above each.
 		float[][] xs = { new[] { 0f }, new[] { -0.75f, 0.75f }, new[] { -1.5f, 0, 1.5f }, new[] { -1f }, new[] { -0.75f, 0.75f }, new[] { -1.5f, 0, 1.5f }, new[] { 1f }, new[] { -0.75f, 0.75f }, new[] { -1.5f, 0, 1.5f }, new[] { 0f } };
 		var play = xs.SelectMany((x, i) => (i > 0 ? new[] { "click SuccessUI.OnNextLevel", "wait 3" } : new string[0]).Concat(new[] { "click LevelStartBoxCtrl.OnConfirm", "wait 5" })
