@@ -5,6 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Fields;
 
 static class Boot
 {
@@ -136,31 +137,5 @@ static class Boot
 		var list = new List<Sprite>();
 		for (int i = 0; i < count; i++) list.Add(Art(name + i));
 		return list;
-	}
-
-	static FieldInfo Field(object o, string name)
-	{
-		for (var t = o.GetType(); t != null; t = t.BaseType)
-		{
-			var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		throw new MissingFieldException(o.GetType().Name, name);
-	}
-
-	static object Get(object o, string field) { return Field(o, field).GetValue(o); }
-
-	// Sets a serialized field; the blank the engine made for it (a child named after the field) is switched off and destroyed.
-	static void Set(object o, string field, object value)
-	{
-		var f = Field(o, field);
-		var old = f.GetValue(o);
-		f.SetValue(o, value);
-		var blank = old as GameObject ?? (old as Component)?.gameObject;
-		if (blank != null && blank.name == field)
-		{
-			blank.SetActive(false);
-			UnityEngine.Object.Destroy(blank);
-		}
 	}
 }

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using static Fields;
 
 public static class SceneBuilders
 {
@@ -58,7 +59,7 @@ public static class SceneBuilders
 	static T On<T>(GameObject r) where T : Component
 	{
 		var c = r.AddComponent<T>();
-		if (F(c.GetType(), "_currCanvas") != null) Set(c, "_currCanvas", r.GetComponent<Canvas>());
+		if (Find(c.GetType(), "_currCanvas") != null) Set(c, "_currCanvas", r.GetComponent<Canvas>());
 		return c;
 	}
 
@@ -90,36 +91,6 @@ public static class SceneBuilders
 	}
 
 	static void Hidden(IEnumerable<GameObject> l) { foreach (var g in l) g.SetActive(false); }
-
-	static FieldInfo F(Type t, string name)
-	{
-		for (; t != null; t = t.BaseType)
-		{
-			var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		return null;
-	}
-
-	static object Get(object o, string path)
-	{
-		foreach (var n in path.Split('.')) o = F(o.GetType(), n).GetValue(o);
-		return o;
-	}
-
-	static T Get<T>(object o, string path) { return (T)Get(o, path); }
-
-	// Sets a field (a path like "_box._go"); the blank it replaces is removed.
-	static void Set(object o, string path, object v)
-	{
-		int i = path.LastIndexOf('.');
-		if (i >= 0) { o = Get(o, path.Substring(0, i)); path = path.Substring(i + 1); }
-		var f = F(o.GetType(), path);
-		var old = f.GetValue(o);
-		var g = old as GameObject ?? (old as Component)?.gameObject;
-		if (g != null && g.name == path && !ReferenceEquals(old, v)) { g.SetActive(false); Object.Destroy(g); }
-		f.SetValue(o, v);
-	}
 
 	// Moves the objects held in these fields (single, array or list) under the parent.
 	static void In(GameObject parent, object o, params string[] fields)

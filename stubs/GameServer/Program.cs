@@ -46,32 +46,22 @@ public class Program
 			Log(q?["PROTOCOL"]?.ToString(), user, r);
 			return Reply(r);
 		});
-		app.MapPost("/ImageUpload.aspx", async (HttpRequest req) =>
+		// Uploads carry raw bytes and name their player in the usernum header; protocol is the number the log shows.
+		void Upload(string path, string protocol, Func<int, HttpRequest, byte[], JsonObject> store) => app.MapPost(path, async (HttpRequest req) =>
 		{
 			int num = int.TryParse(req.Headers["usernum"], out int n) ? n : 0;
 			byte[] bytes = await Body(req);
 			JsonObject r;
 			lock (game)
 			{
-				r = game.UploadMap(num, Header(req, "title"), bytes, Base(req));
+				r = store(num, req, bytes);
 				game.Save();
 			}
-			Log("120", num, r);
+			Log(protocol, num, r);
 			return Reply(r);
 		});
-		app.MapPost("/ProfilUpload.aspx", async (HttpRequest req) =>
-		{
-			int num = int.TryParse(req.Headers["usernum"], out int n) ? n : 0;
-			byte[] bytes = await Body(req);
-			JsonObject r;
-			lock (game)
-			{
-				r = game.UploadProfile(num, bytes, Base(req));
-				game.Save();
-			}
-			Log("132", num, r);
-			return Reply(r);
-		});
+		Upload("/ImageUpload.aspx", "120", (num, req, bytes) => game.UploadMap(num, Header(req, "title"), bytes, Base(req)));
+		Upload("/ProfilUpload.aspx", "132", (num, req, bytes) => game.UploadProfile(num, bytes, Base(req)));
 		app.MapGet("/maps/{name}", (string name) =>
 		{
 			byte[] bytes;
