@@ -185,7 +185,7 @@ public class SceneMoveCtrl : MonoBehaviour
                                                                     // The recommender panel appears only while
                                                                     // IsAlreadyGetRecommender is 0. Both branches then
                                                                     // end with the same mail, then challenge, sequence.
-                                                                    RecommenderBoxCtrl.ShowMessage(delegate () {
+                                                                    System.Action mailThenMissions = delegate () {
                                                                         // Every path through the main menu ends with this
                                                                         // pair. The mail list comes first and MailInit runs
                                                                         // on its result. The challenge list comes next, and
@@ -213,7 +213,8 @@ public class SceneMoveCtrl : MonoBehaviour
                                                                                 BaseUI<MainMenuUI>.Instance.Init();
                                                                             });
                                                                         });
-                                                                    }, null);
+                                                                    };
+                                                                    RecommenderBoxCtrl.ShowMessage(mailThenMissions, mailThenMissions);
                                                                 }
                                                                 else
                                                                 {
@@ -259,7 +260,7 @@ public class SceneMoveCtrl : MonoBehaviour
                                                             // 추천인 패널 보여주기
                                                             if (LocalDataManager.Instance.IsAlreadyGetRecommender == 0)
                                                             {
-                                                                RecommenderBoxCtrl.ShowMessage(delegate () {
+                                                                System.Action mailThenMissions = delegate () {
                                                                     ServerRequest._instance.requestMailList(delegate (object mailList){
                                                                         BaseUI<MainMenuUI>.Instance.MailInit();
                                                                         ServerRequest._instance.requestChallengeList(delegate (object challengeList)
@@ -273,7 +274,8 @@ public class SceneMoveCtrl : MonoBehaviour
                                                                             BaseUI<MainMenuUI>.Instance.Init();
                                                                         });
                                                                     });
-                                                                }, null);
+                                                                };
+                                                                RecommenderBoxCtrl.ShowMessage(mailThenMissions, mailThenMissions);
                                                             }
                                                             else
                                                             {
@@ -319,7 +321,7 @@ public class SceneMoveCtrl : MonoBehaviour
                                                     // 추천인 패널 보여주기
                                                     if (LocalDataManager.Instance.IsAlreadyGetRecommender == 0)
                                                     {
-                                                        RecommenderBoxCtrl.ShowMessage(delegate ()
+                                                        System.Action mailThenMissions = delegate ()
                                                         {
                                                             ServerRequest._instance.requestMailList(delegate (object mailList)
                                                             {
@@ -335,7 +337,8 @@ public class SceneMoveCtrl : MonoBehaviour
                                                                     BaseUI<MainMenuUI>.Instance.Init();
                                                                 });
                                                             });
-                                                        }, null);
+                                                        };
+                                                        RecommenderBoxCtrl.ShowMessage(mailThenMissions, mailThenMissions);
                                                     }
                                                     else
                                                     {
@@ -757,7 +760,7 @@ public class SceneMoveCtrl : MonoBehaviour
                                                                     // 추천인 패널 보여주기
                                                                     if (LocalDataManager.Instance.IsAlreadyGetRecommender == 0)
                                                                     {
-                                                                        RecommenderBoxCtrl.ShowMessage(delegate () {
+                                                                        System.Action mailThenMissions = delegate () {
                                                                             ServerRequest._instance.requestMailList(delegate (object mailList){
                                                                                 BaseUI<MainMenuUI>.Instance.MailInit();
                                                                                 ServerRequest._instance.requestChallengeList(delegate (object challengeList)
@@ -771,7 +774,8 @@ public class SceneMoveCtrl : MonoBehaviour
                                                                                     BaseUI<MainMenuUI>.Instance.Init();
                                                                                 });
                                                                             });
-                                                                        }, null);
+                                                                        };
+                                                                        RecommenderBoxCtrl.ShowMessage(mailThenMissions, mailThenMissions);
                                                                     }
                                                                     else
                                                                     {
@@ -813,7 +817,7 @@ public class SceneMoveCtrl : MonoBehaviour
                                                                 // 추천인 패널 보여주기
                                                                 if (LocalDataManager.Instance.IsAlreadyGetRecommender == 0)
                                                                 {
-                                                                    RecommenderBoxCtrl.ShowMessage(delegate () {
+                                                                    System.Action mailThenMissions = delegate () {
                                                                         ServerRequest._instance.requestMailList(delegate (object mailList){
                                                                             BaseUI<MainMenuUI>.Instance.MailInit();
                                                                             ServerRequest._instance.requestChallengeList(delegate (object challengeList)
@@ -827,7 +831,8 @@ public class SceneMoveCtrl : MonoBehaviour
                                                                                 BaseUI<MainMenuUI>.Instance.Init();
                                                                             });
                                                                         });
-                                                                    }, null);
+                                                                    };
+                                                                    RecommenderBoxCtrl.ShowMessage(mailThenMissions, mailThenMissions);
                                                                 }
                                                                 else
                                                                 {
@@ -872,7 +877,7 @@ public class SceneMoveCtrl : MonoBehaviour
                                                         // 추천인 패널 보여주기
                                                         if (LocalDataManager.Instance.IsAlreadyGetRecommender == 0)
                                                         {
-                                                            RecommenderBoxCtrl.ShowMessage(delegate () {
+                                                            System.Action mailThenMissions = delegate () {
                                                                 ServerRequest._instance.requestMailList(delegate (object mailList){
                                                                     BaseUI<MainMenuUI>.Instance.MailInit();
                                                                     ServerRequest._instance.requestChallengeList(delegate (object challengeList)
@@ -886,7 +891,8 @@ public class SceneMoveCtrl : MonoBehaviour
                                                                         BaseUI<MainMenuUI>.Instance.Init();
                                                                     });
                                                                 });
-                                                            }, null);
+                                                            };
+                                                            RecommenderBoxCtrl.ShowMessage(mailThenMissions, mailThenMissions);
                                                         }
                                                         else
                                                         {

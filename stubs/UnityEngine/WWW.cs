@@ -13,6 +13,7 @@ namespace UnityEngine
 		static readonly HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = true });
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		readonly Task task;
+		readonly int frame = EngineLoop.FrameCount;
 		Texture2D tex;
 
 		public WWW(string url) : this(url, null, null) { }
@@ -45,10 +46,18 @@ namespace UnityEngine
 			catch (Exception e) { error = e.Message; }
 		}
 
-		// The frame loop does not sleep: the first poll gives the reply up to 5 s of real time (so a reply lands on the same game frame
-		// however busy the machine is), later polls 20 ms each; a game timeout still spans real seconds.
+		// As in Unity, never done in the frame that made it. The frame loop does not sleep: the first later poll gives the reply up to
+		// 5 s of real time (so a reply lands on the same game frame however busy the machine is), later polls 20 ms each; a game
+		// timeout still spans real seconds.
 		bool polled;
-		public bool isDone { get { bool done = task.Wait(polled ? 20 : 5000); polled = true; return done; } }
+		public bool isDone
+		{
+			get
+			{
+				if (EngineLoop.FrameCount == frame) return false;
+				bool done = task.Wait(polled ? 20 : 5000); polled = true; return done;
+			}
+		}
 		public override bool keepWaiting { get { return !isDone; } }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }

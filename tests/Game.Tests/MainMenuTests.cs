@@ -13,7 +13,7 @@ public class MainMenuTests
 	static string[] Enter(string name)
 	{
 		return new[] { "wait 5" }.Concat(GameRun.SignUp(name)).Concat(new[] { "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5", "show",
-			"click EventBoxCtrl.OnCancel", "show", "click StarterSaleBoxCtrl.OnCancel", "wait 1", "show", "click MainMenuUI.HideAttendance", "wait 1", "show" }).ToArray();
+			"click EventBoxCtrl.OnCancel", "show", "click StarterSaleBoxCtrl.OnCancel", "wait 1", "show", "key escape", "wait 1", "show" }).ToArray();
 	}
 
 	static string[] Play(params string[] c) { return c; }
@@ -58,11 +58,14 @@ public class MainMenuTests
 		await using var server = await GameRun.Server.Start();
 		string data = GameRun.NewFolder();
 		var taps = Enumerable.Repeat("touch 100 100", 10).ToArray();
-		var run = GameRun.Play(server.Url, "RELEASE", data, Enter("うし").Concat(Play("click RecommenderBoxCtrl.OnCancel", "click MainMenuUI.OnSettingPopup", "show",
+		var run = GameRun.Play(server.Url, "RELEASE", data, Enter("うし").Concat(Play("click RecommenderBoxCtrl.OnCancel", "wait 1", "click MainMenuUI._preventInput.get_activeSelf", "click MainMenuUI.OnSettingPopup", "show",
 			"click MainMenuUI.OffSound", "click AudioListener.get_volume", "click MainMenuUI.OnSound", "click AudioListener.get_volume", "click MainMenuUI.OffSound",
 			"click MainMenuUI.OnTipPopup", "click MainMenuUI.OnNextTip", "show", "click MainMenuUI.OnPrevTip", "click MainMenuUI.OnPrevTip", "show", "key escape", "show",
 			"click MainMenuUI.OnPrivacyPolicyPage", "click MainMenuUI.OnFacebook", "click MessageBoxCtrl.OnConfirm")).Concat(taps).Concat(Play("show", "click GiftBoxCtrl.OnConfirm"))
 			.Concat(taps).Concat(Play("show", "key escape", "show", "click MessageBoxCtrl.OnConfirm", "show")).ToArray());
+		// Closing the referral box runs the same mail and missions requests as a confirm, and frees the menu.
+		Assert.Contains("> click MainMenuUI._preventInput.get_activeSelf\n= False\n", run.Output);
+		Assert.EndsWith("152 140 110 158", Protocols(server));
 		Assert.Contains("popups: _settingPopup\n", run.Shows[4]);
 		Assert.Contains("> click AudioListener.get_volume\n= 0\n", run.Output);
 		Assert.Contains("> click AudioListener.get_volume\n= 1\n", run.Output);
@@ -136,7 +139,7 @@ public class MainMenuTests
 		Assert.Contains("GiftBox(Clone)/_countText: +1個", run.Shows[1]);
 		Assert.Contains("_currHeart: 33\n", run.Shows[2]);
 		Assert.Contains("popups: \n", run.Shows[3]);
-		Assert.Equal("104 110 166 152 140 136 108 104 110", Protocols(server));
+		Assert.Equal("104 110 166 152 140 136 110 158 108 104 110", Protocols(server));
 	}
 
 	[Fact]
