@@ -90,8 +90,10 @@ public class SceneMoveCtrl : MonoBehaviour
     IEnumerator LoadAsyncSyquence(GameScene scene, System.Action complete)
     {
         // Only one transition runs at a time. A request that arrives while another is loading is
-        // discarded, not queued, and its complete callback is never called.
-        if (_isLoading)
+        // discarded, not queued, and its complete callback is never called. The way back to the
+        // title is not: a network failure's box takes it, also when the failed request was the
+        // main menu's refresh, whose load then never ends.
+        if (_isLoading && scene != GameScene.TITLE)
         {
             yield break;
         }

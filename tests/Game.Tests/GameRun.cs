@@ -24,6 +24,9 @@ public sealed class GameRun
 		public string Url;
 		// The protocol number of every request, in order (the path for uploads).
 		public readonly List<string> Requests = new List<string>();
+		// Stops the server (every connection from then on is dropped unanswered) once it holds for the requests so far.
+		public Func<List<string>, bool> StopWhen = r => false;
+		bool stopped;
 		// The server's state (accounts, maps, winners), for a test to seed what would take long to play.
 		public GameServer.Game Game { get { return app.Services.GetRequiredService<GameServer.Game>(); } }
 
@@ -44,8 +47,9 @@ public sealed class GameRun
 				string body = await new StreamReader(ctx.Request.Body, Encoding.UTF8, false, 1024, true).ReadToEndAsync();
 				ctx.Request.Body.Position = 0;
 				var m = Regex.Match(body, "\"PROTOCOL\"\\s*:\\s*\"?(\\d+)");
-				lock (s.Requests) s.Requests.Add(m.Success ? m.Groups[1].Value : ctx.Request.Path.Value);
-				await next();
+				lock (s.Requests) { s.Requests.Add(m.Success ? m.Groups[1].Value : ctx.Request.Path.Value); s.stopped |= s.StopWhen(s.Requests); }
+				if (s.stopped) ctx.Abort();
+				else await next();
 			});
 			await s.app.StartAsync();
 			s.Url = s.app.Urls.First();

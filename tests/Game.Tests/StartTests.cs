@@ -84,6 +84,19 @@ public class StartTests
 		Assert.Single(run.Shows);
 	}
 
+	[Fact]
+	public async Task WhenTheServerStopsOnTheWayBackToTheMenuOkGoesToTheTitle()
+	{
+		await using var server = await GameRun.Server.Start();
+		// The way back from the shop asks for the player's data (104) before the menu loads; the server stops there.
+		server.StopWhen = r => r.Count(p => p == "104") == 2;
+		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), new[] { "wait 5" }.Concat(GameRun.SignUp("しか")).Concat(new[] { "click MessageBoxCtrl.OnConfirm",
+			"click TitleSceneCtrl.PressNext", "wait 5", "click MainMenuUI.OnItemShop", "wait 3", "click ItemShopSceneCtrl.OnBack", "wait 3", "show", "click MessageBoxCtrl.OnConfirm", "wait 3", "show" }).ToArray());
+		Assert.Contains("scene: 06_ItemShop\npopups: MessageBoxCtrl", run.Shows[0]);
+		Assert.Contains("ネットワークが不安定です。", run.Shows[0]);
+		Assert.Contains("scene: 07_Title\n", run.Shows[1]);
+	}
+
 	[Theory]
 	[InlineData(1, "アップデートをして下さい。", "OpenURL: http://game-server.example:8787/update")]
 	[InlineData(3, "今日も楽しく遊んでね。", "Application.Quit")]
