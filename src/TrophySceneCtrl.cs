@@ -243,7 +243,7 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
 
     public void OnShowProfile( TrophyPersonalItemFrame frame )
     {
-        Utility.Instance.OnShowProfile( frame._userTrophy.NICKNAME, frame._userTrophy.USERNUM, true );
+        Utility.Instance.OnShowProfile( frame._userTrophy.NICKNAME, frame._userTrophy.USERNUM, false );
     }
 
     public void ShowWeeklyRewardPopup()

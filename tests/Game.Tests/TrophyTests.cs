@@ -24,16 +24,20 @@ public class TrophyTests
 			var a = CollectionShopTests.Player(server, null, n);
 			(a.Nara, a.Trophy, a.Win, a.Lose) = (nara, t, t + 1, 1);
 		}
+		var hanako = server.Game.S.Accounts.First(a => a.Nick == "はなこ");
+		server.Game.S.Maps.Add(new GameServer.Map { Key = server.Game.S.NextMap++, Owner = hanako.Num, Title = "はなのみち", Date = "2026-12-01",
+			Bytes = System.IO.File.ReadAllBytes(System.IO.Path.Combine(System.AppContext.BaseDirectory, "maps", "preset1.bytes")) });
 		server.Game.S.Winners = server.Game.S.Accounts.Take(3).Select(a => new GameServer.Winner { Num = a.Num, Trophy = a.Trophy + 10 }).ToList();
 		var run = GameRun.Play(server.Url, "RELEASE", data, CollectionShopTests.LogIn.Concat(new[] { "click MainMenuUI.OnTrophy", "wait 3", "show",
 			"click TrophySceneCtrl._currRankIconImage.get_sprite", "click TrophyWinnerBox.OnCancel", "click TrophySceneCtrl.OnPersonalTap", "show",
 			"click TrophySceneCtrl.OnShowProfile TrophyPersonalItemFrame#2", "wait 3", "show", "click UserInfoBoxCtrl.OnCancel", "click TrophySceneCtrl.OnNationTap", "show",
 			"click TrophySceneCtrl.ShowWeeklyRewardPopup", "show", "key escape", "show", "click TrophySceneCtrl.OnUsermap", "wait 3", "click UserLevelSceneCtrl.OnTrophy", "wait 3", "show",
+			"click TrophySceneCtrl.OnPersonalTap", "click TrophySceneCtrl.OnShowProfile TrophyPersonalItemFrame#2", "wait 3", "click UserInfoBoxCtrl.OnSubmitLevel1", "wait 3", "show", "click UserLevelSceneCtrl.OnTrophy", "wait 3",
 			"click TrophySceneCtrl.OnBack", "wait 3", "show" }).ToArray());
 		InOrder(run.Shows[0], "popups: TrophyWinnerBox\n", "_trophyCntText: 5 (50%)", "winner0/_nickname: ねこ", "count0: 15", "winner1/_nickname: はなこ", "count1: 19", "winner2/_nickname: じろう", "count2: 12");
-		Assert.Matches("_myGradeRemainTimeText: 残り \\d\\d:\\d\\d:\\d\\d\n", run.Shows[0]);
+		Assert.Matches("_myGradeRemainTimeText: 残り \\d+:\\d\\d:\\d\\d\n", run.Shows[0]);
 		Assert.Contains("= _trophyRankIcon2 (UnityEngine.Sprite)", run.Output);
-		Assert.Matches("_totalRankRemainTimetext: \\d\\d:\\d\\d:\\d\\d\n", run.Shows[1]);
+		Assert.Matches("_totalRankRemainTimetext: \\d+:\\d\\d:\\d\\d\n", run.Shows[1]);
 		InOrder(run.Shows[1], "popups: \n", "_myPersonalTrophyFrame/_profileIcon/_nickname: ねこ", "item_0/_profileIcon/_nickname: はなこ", "item_0/_trophyCntText: 9",
 			"item_1/_profileIcon/_nickname: ねこ", "item_2/_profileIcon/_nickname: じろう", "item_3/_lowRankText: 4", "item_3/_profileIcon/_nickname: さくら");
 		InOrder(run.Shows[2], "popups: UserInfoBoxCtrl\n", "UserInfoBox(Clone)/_profileIcon/_nickname: はなこ");
@@ -42,8 +46,11 @@ public class TrophyTests
 		Assert.Contains("popups: _weeklyRewardPopup\n", run.Shows[4]);
 		Assert.Contains("popups: \n", run.Shows[5]);
 		Assert.Contains("scene: 14_Trophy\npopups: \n", run.Shows[6]);
-		Assert.Contains("scene: 01_MainMenu", run.Shows[7]);
-		Assert.Equal(new[] { "168", "170", "174", "144", "168", "170" }, server.Requests.Where(r => r == "168" || r == "170" || r == "174" || r == "144"));
+		// A level of another player's profile opened from the trophy list opens in the user levels with its preview.
+		Assert.Contains("scene: 04_UserLevel\n", run.Shows[7]);
+		Assert.Contains("_levelTitle: はなのみち", run.Shows[7]);
+		Assert.Contains("scene: 01_MainMenu", run.Shows[8]);
+		Assert.Equal(new[] { "168", "170", "174", "144", "168", "170", "144", "168", "170" }, server.Requests.Where(r => r == "168" || r == "170" || r == "174" || r == "144"));
 	}
 
 	[Fact]
