@@ -70,7 +70,7 @@ public class FailUI : BaseUI<FailUI> {
 
     private void BasicShow() {
         Show();
-        StartCoroutine("BasicSyquence");
+        StartCoroutine(GameManager.Instance.IsPretest ? "PreTestSyquence" : "BasicSyquence");
     }
 
     /// <summary>

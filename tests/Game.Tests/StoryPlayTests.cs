@@ -78,8 +78,8 @@ public class StoryPlayTests
 			"click ThemaOpenBoxCtrl.OnPretest", "wait 3", "show", Above, "wait 12", "show", "click ThemaOpenBoxCtrl.OnConfirm", "wait 3", "show", "click NewBlockListBoxCtrl.OnConfirm", "wait 3", "show",
 			"click BasicStageSceneCtrl.OnEnterStage UIFrameStageIcon#1", "wait 2" }.Concat(Intro).Concat(new[] { "click LevelStartBoxCtrl.OnConfirm", "wait 5", Aside, "wait 12", "show",
 			"click UserDataCtrl.GetHeart", "click HintMessageBoxCtrl.OnHintByHeart", "wait 1", "click UserDataCtrl.GetHeart", "show", "click HintBoxCtrl.OnCancel", "click FailUI.OnHint",
-			"click HintMessageBoxCtrl.OnHintByAd", "wait 1", "click HintBoxCtrl.OnCancel", "click FailUI.OnMain", "wait 3", "click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#5", "wait 1", "click ThemaOpenBoxCtrl.OnConfirm", "wait 1", "show",
-			"click MessageBoxCtrl.OnConfirm", "wait 3", "show" }).ToArray()));
+			"click HintMessageBoxCtrl.OnHintByAd", "wait 1", "click HintBoxCtrl.OnCancel", "click FailUI.OnMain", "wait 3", "click WorldMapSceneCtrl.OnEnterWorld UIFrameWorldMapIcon#5", "wait 1", "click ThemaOpenBoxCtrl.OnPretest", "wait 3", Aside, "wait 12", "show",
+			"click FailUI._preTestBtnSet.get_activeSelf", "click ThemaOpenBoxCtrl.OnConfirm", "wait 3", "show", "click MessageBoxCtrl.OnConfirm", "wait 3", "show" }).ToArray()));
 		Assert.Contains("ThemaOpenBox(Clone)/_priceText: 30個", run.Shows[0]);
 		Assert.Contains("ステージ1", run.Shows[1]);
 		Assert.DoesNotContain("LevelStartBoxCtrl", run.Shows[1]);
@@ -91,8 +91,12 @@ public class StoryPlayTests
 		Assert.Contains("GetHeart\n= 11\n", run.Output);
 		Assert.Contains("GetHeart\n= 10\n", run.Output);
 		Assert.Contains("hint_31(Clone)", run.Shows[6]);
-		Assert.Contains("キャンディが足りません。", run.Shows[7]);
-		Assert.Contains("scene: 06_ItemShop", run.Shows[8]);
+		// A lost pretest shows the pretest buttons and the world offer, not the hint chooser.
+		Assert.Contains("scene: 02_PlayGame\npopups: ThemaOpenBoxCtrl\n", run.Shows[7]);
+		Assert.Contains("ThemaOpenBox(Clone)/_priceText: 60個", run.Shows[7]);
+		Assert.Contains("_preTestBtnSet.get_activeSelf\n= True\n", run.Output);
+		Assert.Contains("キャンディが足りません。", run.Shows[8]);
+		Assert.Contains("scene: 06_ItemShop", run.Shows[9]);
 		Assert.Equal(new[] { "114", "128", "118", "136" }, server.Requests.SkipWhile(r => r != "110").Where(r => r == "114" || r == "128" || r == "118" || r == "136"));
 	}
 
