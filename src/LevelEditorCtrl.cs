@@ -1801,27 +1801,30 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
         }
 
         MessageBoxCtrl.ShowMessage(LocalizeTableManager.Instance.GetLocalize("USERMAP_UI_007"),
-            Yes: (() =>
-            {
-                List<PrefData> pickingPrefList = new List<PrefData>();
-                pickingPrefList = _createdPlatformList;
-
-                for (int i = 0; i < pickingPrefList.Count; i++)
-                {
-                    Destroy(pickingPrefList[i].gameObject);
-                }
-
-                _createdPlatformList.Clear();
-                _pickedBlockList.Clear();
-
-                SetPickedList(_pickedBlockList);
-                DefaultTapSetting();
-                InitSelect();
-                OnOffGuide(true);
-            })
+            Yes: ClearAll
         );
 
 
+    }
+
+    // Empties the board and the drop queue without asking.
+    private void ClearAll()
+    {
+        List<PrefData> pickingPrefList = new List<PrefData>();
+        pickingPrefList = _createdPlatformList;
+
+        for (int i = 0; i < pickingPrefList.Count; i++)
+        {
+            Destroy(pickingPrefList[i].gameObject);
+        }
+
+        _createdPlatformList.Clear();
+        _pickedBlockList.Clear();
+
+        SetPickedList(_pickedBlockList);
+        DefaultTapSetting();
+        InitSelect();
+        OnOffGuide(true);
     }
 
     public void OnDeleteToDrop(BlockShopItemFrame frame)
@@ -2584,7 +2587,7 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
         {
             return;
         }
-        OnAllClear();
+        ClearAll();
 
         CustomLevelData data = userData._levelData;
 

@@ -135,16 +135,18 @@ public class EditorTests
 			"type LevelEditorCtrl._DebugMsg2 3.5", E + "OnLineSetting LevelEditorCtrl._DebugMsg2", "click GameManager.GetLinePos",
 			"type LevelEditorCtrl._DebugMsg2 4", E + "OnCloudDelaySetting LevelEditorCtrl._DebugMsg2",
 			"type LevelEditorCtrl._DebugMsg2 7", E + "DevSave LevelEditorCtrl._DebugMsg2", "show", "click MessageBoxCtrl.OnConfirm",
-			E + "OnAllClear", "click MessageBoxCtrl.OnConfirm", E + "InitDevTestValue", "click GameManager.GetLinePos",
-			E + "DevReload LevelEditorCtrl._DebugMsg2", "click MessageBoxCtrl.OnConfirm",
-			E + "_createdPlatformList.get_Count", "click GameManager.GetLinePos", E + "_testCloudDelay.ToString" });
+			E + "InitDevTestValue", E + "_testCloudDelay.ToString", "type LevelEditorCtrl._DebugMsg2 1", E + "OnLineSetting LevelEditorCtrl._DebugMsg2", "click GameManager.GetLinePos",
+			"type LevelEditorCtrl._DebugMsg2 7", E + "DevReload LevelEditorCtrl._DebugMsg2", "click MessageBoxCtrl.OnConfirm", "show", E + "_createdPlatformList.get_Count", "click GameManager.GetLinePos", E + "_testCloudDelay.ToString" });
 		var run = GameRun.Play(GameRun.NoServer(), "TEST", data, cmds.ToArray());
 		Assert.Contains("_devBtn.get_activeSelf\n= True", run.Output);
 		Assert.Contains("get_localPosition\n= (1.5, -0.5, ", run.Output);
 		Assert.Contains("_msg: 저장 하시겠어요?", run.Shows[0]);
 		Assert.True(File.Exists(Path.Combine(data, "files", "BasicLevel7")));
 		Assert.Contains("GetLinePos\n= 3.5\n", run.Output);
-		Assert.Contains("GetLinePos\n= 0.9\n", run.Output);
+		Assert.Contains("_testCloudDelay.ToString\n= 2\n", run.Output);
+		Assert.Contains("GetLinePos\n= 1\n", run.Output);
+		// A reload onto a board that holds pieces replaces them with the saved level's, with no box left open.
+		Assert.Contains("popups: \n", run.Shows[1]);
 		Assert.EndsWith("get_Count\n= 2\n> click GameManager.GetLinePos\n= 3.5\n> click LevelEditorCtrl._testCloudDelay.ToString\n= 4\n", run.Output);
 	}
 }
