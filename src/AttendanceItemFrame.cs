@@ -98,8 +98,8 @@ public class AttendanceItemFrame : MonoBehaviour
                 _chkMark.SetActive(true);
                 iTween.ScaleFrom(_chkMark, new Vector3(3, 3, 3), 0.3f);
 
-                // This passes _coinCount to AddHeart. _heartCount is not used in the grant.
-                UserDataCtrl.Instance.AddHeart (_attendData._coinCount);
+                // Coins are paid as hearts, as every coin reward is, together with the day's hearts.
+                UserDataCtrl.Instance.AddHeart (_attendData._coinCount + _attendData._heartCount);
 
                 break;
 

@@ -49,8 +49,7 @@ public class BlockShopCtrl : SceneCtrl<BlockShopCtrl>
     // local field
     private CURRTAP _currTap;
     /// <summary>
-    /// These six buckets are only ever appended to, so each OnEnable adds the resource lists again
-    /// on top of what earlier visits added.
+    /// These six buckets are refilled from the resource lists on each OnEnable.
     /// </summary>
     private List<PrefData> _total1List = new List<PrefData>();
     private List<PrefData> _total2List = new List<PrefData>();
@@ -100,6 +99,8 @@ public class BlockShopCtrl : SceneCtrl<BlockShopCtrl>
     /// </summary>
     private void SortPrefDataList()
     {
+        _total1List.Clear(); _total2List.Clear(); _total3List.Clear();
+        _total4List.Clear(); _total5List.Clear(); _total6List.Clear();
         List<PrefData> specialList = PrefResources.Instance.SpecialList;
         SortByWorld(ref specialList);
         List<PrefData> dynamicList = PrefResources.Instance.DynamicList;

@@ -208,10 +208,9 @@ public class BlockShopScrollView : MonoBehaviour
         if (list.Count <= 0)
             return;
         
-        // Moving right by any amount moves the tail slot to the front. Moving left needs more than
-        // half an item. The saved position then shifts one item width so the next swap needs
-        // another full item of movement.
-        if (contentRect.localPosition.x > preContentPos.x) //right to left
+        // Moving more than half an item either way swaps a slot. The saved position then shifts one
+        // item width so the next swap needs another full item of movement.
+        if (contentRect.localPosition.x > preContentPos.x + itemHalfW) //right to left
         {
             TailToHead ();
         }

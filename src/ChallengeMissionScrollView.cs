@@ -114,6 +114,8 @@ public class ChallengeMissionScrollView : MonoBehaviour
     void onMovedCheck()
     {
         //item height 만큼 이동했으면, item 재배치
+        if(list.Count <= 0)
+            return;
 
         if(contentRect.localPosition.y > preContentPos.y + itemHalfH)
             HeadToTail();

@@ -118,6 +118,7 @@ public class FileIO : MonoBehaviour {
 				file.Close ();
 				return null;
 			}
+			binaryFormatter.Binder = new LevelDataBinder ();
 			UserCustomLevelData p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
 			file.Close ();
 			
@@ -125,6 +126,18 @@ public class FileIO : MonoBehaviour {
 		} else {
 			D.Log("file name :" + fileName + " is not exist");
 			return null;
+		}
+	}
+
+	// A map file comes from other players, so only the level data's own types may be read from it.
+	private class LevelDataBinder : System.Runtime.Serialization.SerializationBinder
+	{
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type type = Type.GetType(typeName + ", " + assemblyName);
+			if (type != typeof(UserCustomLevelData) && type != typeof(CustomLevelData) && type != typeof(LevelObjData) && type != typeof(List<LevelObjData>))
+				throw new System.Runtime.Serialization.SerializationException("Not a level data type: " + typeName);
+			return type;
 		}
 	}
 

@@ -146,7 +146,7 @@ public class GameManager : MonoBehaviour
 
     public void OnSnow()
     {
-        _snowEffect.SetActive(false);
+        _snowEffect.SetActive(true);
     }
 
     public void OffSnow()

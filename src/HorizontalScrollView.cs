@@ -128,9 +128,8 @@ public class HorizontalScrollView : MonoBehaviour
         if (0 >= list.Count)
             return;
 
-        // Moving right past the baseline at all triggers TailToHead, but moving left needs half a
-        // tile plus 50 units, so the two directions are not symmetric.
-        if (contentRect.localPosition.x > preContentPos.x)
+        // Either direction needs half a tile plus 50 units, so a swap never undoes itself.
+        if (contentRect.localPosition.x > preContentPos.x + itemHalfW + 50)
             TailToHead();
         else if (contentRect.localPosition.x < preContentPos.x - itemHalfW - 50)
             HeadToTail();

@@ -32,7 +32,7 @@ public class MainLevelListCtrl : MonoBehaviour {
 
 	public UserCustomLevelData GetLevelData(int index)
 	{
-		return _mainLevelList [index - 1];
+		return index < 1 || index > _mainLevelList.Count ? null : _mainLevelList [index - 1];
 	}
 
 	public List<UserCustomLevelData> GetLevelListByIndex(int startIndex, int lastIndex)

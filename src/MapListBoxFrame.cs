@@ -55,7 +55,7 @@ public class MapListBoxFrame : MonoBehaviour
         // whole padded title has shown.
         while(true)
         {
-            if(endPoint >= descLength)
+            if(endPoint > descLength)
                 endPoint = 0;
             
             try

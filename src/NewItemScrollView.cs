@@ -241,9 +241,8 @@ public class NewItemScrollView : MonoBehaviour {
 		if (list.Count <= 0) {
 			return;
 		}
-		// The thresholds are not symmetric. Any move to the right of the reference triggers
-		// TailToHead, while moving left needs more than half an item.
-		if (contentRect.localPosition.x > preContentPos.x) {
+		// Either direction needs more than half an item, so a swap never undoes itself.
+		if (contentRect.localPosition.x > preContentPos.x + itemHalfW) {
 			TailToHead();
 		} else if (contentRect.localPosition.x < preContentPos.x - itemHalfW) {
 			HeadToTail();

@@ -106,7 +106,7 @@ public class ObjectTableManager : XMLParser
                 prefInfoData.Index =                    int.Parse(node["index"].InnerText);
                 prefInfoData.Name =                     node["name"].InnerText;
                 prefInfoData.Type =                     int.Parse(node["type"].InnerText);
-                prefInfoData.Value1 =                   int.Parse(node["value1"].InnerText);
+                prefInfoData.Value1 =                   float.Parse(node["value1"].InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 prefInfoData.Resourcepath =             node["resourcepath"].InnerText;
 
                 // For a repeated index the first row is kept and the key and value lists stay in

@@ -127,7 +127,7 @@ public class PrefResources : XMLParser
         System.Xml.XmlElement rootXmlElement = xmlDoc.DocumentElement;
 
         // Any element without children, such as a comment, is skipped. A missing child tag makes
-        // the indexer return null and throw, and a non-numeric value makes int.Parse throw.
+        // the indexer return null and throw, and a non-numeric value makes the parse throw.
         foreach (System.Xml.XmlNode innerXmlNode in rootXmlElement)
         {
             if (innerXmlNode.HasChildNodes == true)
@@ -137,8 +137,7 @@ public class PrefResources : XMLParser
                 prefInfoStaticData.Index = int.Parse(innerXmlNode["index"].InnerText);
                 prefInfoStaticData.Name = innerXmlNode["name"].InnerText;
                 prefInfoStaticData.Type = int.Parse(innerXmlNode["type"].InnerText);
-                // Value1 is a float but is parsed as an int, so a value like "1.5" throws.
-                prefInfoStaticData.Value1 = int.Parse(innerXmlNode["value1"].InnerText);
+                prefInfoStaticData.Value1 = float.Parse(innerXmlNode["value1"].InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 prefInfoStaticData.Resourcepath = innerXmlNode["resourcepath"].InnerText;
 
                 prefInfoStaticData.Mass = int.Parse(innerXmlNode["mass"].InnerText);

@@ -61,9 +61,8 @@ public class RecommendBoxCtrl : BoxCtrl<RecommendBoxCtrl>
 		{
 			isCompleteConnection = false;
 
-			// MAP[i] is read before the range check inside the callback, so MAP needs at least as
-			// many entries as _profileIcon.
-			_profileIcon[i].SetOtherProfileIcon(response.MAP[i].NICKNAME, response.MAP[i].IMG_URL, ()=>
+			// An icon past the end of MAP is left blank and its frame is cleared in the callback.
+			_profileIcon[i].SetOtherProfileIcon(i < response.MAP.Length ? response.MAP[i].NICKNAME : null, i < response.MAP.Length ? response.MAP[i].IMG_URL : null, ()=>
 			                                   {
 				// Inside the callback i is the loop variable captured by the lambda; the loop
 				// waits on each callback, so it still matches this pass.
@@ -98,8 +97,9 @@ public class RecommendBoxCtrl : BoxCtrl<RecommendBoxCtrl>
 
 	public void OnSubmitLevel1()
 	{
-		// OnCancel returns early while previews are loading, yet the scene change still goes
-		// ahead.
+		// While previews are loading the box cannot close, so no level is opened either.
+		if (_isCanClose == false)
+			return;
 		OnCancel();
 		SceneMoveCtrl.Instance.GotoScene(GameScene.USERLEVEL, () =>
 		                                 {
@@ -111,6 +111,8 @@ public class RecommendBoxCtrl : BoxCtrl<RecommendBoxCtrl>
 
 	public void OnSubmitLevel2()
 	{
+		if (_isCanClose == false)
+			return;
 		OnCancel();
 		SceneMoveCtrl.Instance.GotoScene(GameScene.USERLEVEL, () =>
 		                                 {
@@ -120,6 +122,8 @@ public class RecommendBoxCtrl : BoxCtrl<RecommendBoxCtrl>
 
 	public void OnSubmitLevel3()
 	{
+		if (_isCanClose == false)
+			return;
 		OnCancel();
 		SceneMoveCtrl.Instance.GotoScene(GameScene.USERLEVEL, () =>
 		                                 {

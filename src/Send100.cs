@@ -33,6 +33,7 @@ public class Send100 : BaseSend
 		this.PROTOCOL = 100;
 		this.AUTHENTICODE = "0";
 		this.USER_KEY = UserDataCtrl.getUser_key();
+		this.CLIENT = 8;
 		this.PUSH_TOKEN = UserDataCtrl.getRegisterID();
 		this.APP_VERSION = appVersion;
 	}

@@ -233,6 +233,8 @@ public class ServerDevelopRequest : ServerRequest
 					UserDataCtrl.setAuthenticode(data.AUTHENTICODE);
 
 					string notice = TransformNoticeString(data.NOTICE);
+					if (notice == null)
+						return;
 
 					switch (data.RESULT)
 					{
@@ -309,10 +311,12 @@ public class ServerDevelopRequest : ServerRequest
 	{
 		if (getNotice == null)
 		{
+			GameManager.Instance.UIBlock(false);
 			MessageBoxCtrl.ShowMessage("サーバーに接続出来ませんでした。しばらく待ってから接続して下さい。", () =>
 			{
 				Application.Quit();
 			});
+			return null;
 		}
 
 		string str = getNotice.Replace("/", "\n");

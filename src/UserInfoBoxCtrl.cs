@@ -167,6 +167,9 @@ public class UserInfoBoxCtrl : BoxCtrl<UserInfoBoxCtrl>
 
     private void SubmitLevelProcess(int index)
     {
+        // While previews are loading the box cannot close, so no level is opened either.
+        if (!_isCanClose)
+            return;
         OnCancel();
         if (_isUserLevelScene)
         {

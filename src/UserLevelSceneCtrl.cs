@@ -738,9 +738,9 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
         // rate holds the last star choice; GradeFlow resets it to 3 each time the popup opens.
         ServerRequest._instance.requestGradeRating(rate, GetCurrMapKey(), review, (obj) =>
         {
-            // A stored back action marks play that came through the seven-argument OnSubmitLevel;
-            // the callback then gets that action, and the map list is not refreshed.
-            if(_currChallengeBackAction != null)
+            // A challenge played through the seven-argument OnSubmitLevel hands its back action to
+            // the callback, and the map list is not refreshed.
+            if(_currLoad == CURRLOAD.CHALLENGE && _currChallengeBackAction != null)
             {
                 if (_completeGradeAtFail != null)
                 {

@@ -216,15 +216,13 @@ namespace SimpleJson
                         if ((valueIsLong && type == typeof(long)) || (valueIsDouble && type == typeof(double)))
                             return value;
                         // A long or double is converted with the invariant culture when the target
-                        // is IConvertible, so a long read into an int field becomes an int. Any
-                        // other target gets the raw number.
+                        // is IConvertible, so a long read into an int field becomes an int. A
+                        // nullable target gets the raw number here and is converted below.
                         if ((valueIsDouble && type != typeof(double)) || (valueIsLong && type != typeof(long)))
                         {
                             obj = typeof(IConvertible).IsAssignableFrom(type) ? Convert.ChangeType(value, type, CultureInfo.InvariantCulture) : value;
                         }
                     }
-
-                    return obj;
                 }
                 if (ReflectionUtils.IsNullableType(type))
                     return ReflectionUtils.ToNullableType(obj, type);
