@@ -311,7 +311,6 @@ public class ServerDevelopRequest : ServerRequest
 	{
 		if (getNotice == null)
 		{
-			GameManager.Instance.UIBlock(false);
 			MessageBoxCtrl.ShowMessage("サーバーに接続出来ませんでした。しばらく待ってから接続して下さい。", () =>
 			{
 				Application.Quit();

@@ -15,7 +15,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 public sealed class GameRun
 {
-	public string Output, Prefs;
+	public string Output, Prefs, Error;
 	public List<string> Shows = new List<string>();
 
 	public sealed class Server : IAsyncDisposable
@@ -95,7 +95,7 @@ public sealed class GameRun
 			foreach (var c in commands) p.StandardInput.WriteLine(c);
 			p.StandardInput.Close();
 			if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException("the host did not finish"); }
-			var run = new GameRun { Output = output.Result };
+			var run = new GameRun { Output = output.Result, Error = error.Result };
 			string prefs = Path.Combine(data, "PlayerPrefs.txt");
 			run.Prefs = File.Exists(prefs) ? File.ReadAllText(prefs) : "";
 			string show = null;

@@ -10,6 +10,17 @@ public class JsonTests
 		Assert.Contains("\"PROTOCOL\":104", json);
 		Assert.Contains("\"USERNUM\":12", json);
 		Assert.Contains("\"AUTHENTICODE\"", json);
+		Assert.Contains("\"CLIENT\":8", new Send100(120).convertJson());
+	}
+
+	public class Nullables { public int? COUNT; public float? RATE; }
+
+	[Fact]
+	public void NumbersParseIntoNullableMembers()
+	{
+		Nullables r = JsonUtility.Deserialize<Nullables>("{\"COUNT\":5,\"RATE\":1.5}");
+		Assert.Equal(5, r.COUNT);
+		Assert.Equal(1.5f, r.RATE);
 	}
 
 	[Fact]

@@ -31,7 +31,7 @@ public class MainMenuTests
 		File.WriteAllText(Path.Combine(data, "files", "old.png"), "cached");
 		var run = GameRun.Play(server.Url, "RELEASE", data, Enter("いぬ").Concat(Play("type RecommenderBoxCtrl._inputFieldText だれか", "click RecommenderBoxCtrl.OnConfirm", "wait 1", "show",
 			"click MessageBoxCtrl.OnConfirm", "type RecommenderBoxCtrl._inputFieldText ねこ", "click RecommenderBoxCtrl.OnConfirm", "wait 1", "show", "click MessageBoxCtrl.OnConfirm",
-			"click MainMenuUI._preventInput.get_activeSelf", "click MainMenuUI.OnCollection", "click MainMenuUI.OnTrophy", "wait 3", "show", "click CollectionSceneCtrl.OnBack", "wait 3", "show",
+			"click MainMenuUI._preventInput.get_activeSelf", "click GameManager._snowEffect.get_activeSelf", "click MainMenuUI.OnCollection", "click MainMenuUI.OnTrophy", "wait 3", "show", "click CollectionSceneCtrl.OnBack", "wait 3", "show",
 			"click StarterSaleBoxCtrl.OnCancel", "wait 1", "show")).ToArray());
 		Assert.False(File.Exists(Path.Combine(data, "files", "old.png")));
 		Assert.Contains("scene: 01_MainMenu\npopups: EventBoxCtrl\n", run.Shows[0]);
@@ -43,6 +43,7 @@ public class MainMenuTests
 		Assert.Contains("RecommenderBoxCtrl", run.Shows[4]);
 		Assert.Contains("ありがとうございました！", run.Shows[5]);
 		Assert.Contains("= False", run.Output);
+		Assert.Contains("> click GameManager._snowEffect.get_activeSelf\n= True", run.Output);
 		// Only one change at a time: the trophy request made during the collection's load is dropped.
 		Assert.Contains("scene: 05_Collection\n", run.Shows[6]);
 		Assert.Contains("scene: 01_MainMenu\npopups: StarterSaleBoxCtrl\n", run.Shows[7]);

@@ -108,4 +108,15 @@ public class StartTests
 		Assert.DoesNotContain("_pressToNextMsgBox", run.Shows[0]);
 		Assert.Contains(afterOk, run.Output);
 	}
+
+	[Fact]
+	public async Task AConnectReplyWithoutANoticeShowsTheFailureBoxWhichOkAnswersByQuitting()
+	{
+		await using var server = await GameRun.Server.Start(d => d.Replace("\"notice\": \"ようこそ！/今日も楽しく遊んでね。\"", "\"notice\": null"));
+		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Login, "show", "click MessageBoxCtrl.OnConfirm");
+		Assert.Contains("サーバーに接続出来ませんでした。", run.Shows[0]);
+		Assert.DoesNotContain("_nicknameMsgBox", run.Shows[0]);
+		Assert.DoesNotContain("Exception", run.Error);
+		Assert.Contains("Application.Quit", run.Output);
+	}
 }

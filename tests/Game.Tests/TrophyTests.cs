@@ -32,7 +32,8 @@ public class TrophyTests
 			"click TrophySceneCtrl._currRankIconImage.get_sprite", "click TrophyWinnerBox.OnCancel", "click TrophySceneCtrl.OnPersonalTap", "show",
 			"click TrophySceneCtrl.OnShowProfile TrophyPersonalItemFrame#2", "wait 3", "show", "click UserInfoBoxCtrl.OnCancel", "click TrophySceneCtrl.OnNationTap", "show",
 			"click TrophySceneCtrl.ShowWeeklyRewardPopup", "show", "key escape", "show", "click TrophySceneCtrl.OnUsermap", "wait 3", "click UserLevelSceneCtrl.OnTrophy", "wait 3", "show",
-			"click TrophySceneCtrl.OnPersonalTap", "click TrophySceneCtrl.OnShowProfile TrophyPersonalItemFrame#2", "wait 3", "click UserInfoBoxCtrl.OnSubmitLevel1", "wait 3", "show", "click UserLevelSceneCtrl.OnTrophy", "wait 3",
+			"click TrophySceneCtrl.OnPersonalTap", "click TrophySceneCtrl.OnShowProfile TrophyPersonalItemFrame#2", "click UserInfoBoxCtrl.OnSubmitLevel1", "wait 3", "show",
+			"click UserInfoBoxCtrl.OnSubmitLevel1", "wait 3", "show", "click UserLevelSceneCtrl.OnTrophy", "wait 3",
 			"click TrophySceneCtrl.OnBack", "wait 3", "show" }).ToArray());
 		InOrder(run.Shows[0], "popups: TrophyWinnerBox\n", "_trophyCntText: 5 (50%)", "winner0/_nickname: ねこ", "count0: 15", "winner1/_nickname: はなこ", "count1: 19", "winner2/_nickname: じろう", "count2: 12");
 		Assert.Matches("_myGradeRemainTimeText: 残り \\d+:\\d\\d:\\d\\d\n", run.Shows[0]);
@@ -46,10 +47,11 @@ public class TrophyTests
 		Assert.Contains("popups: _weeklyRewardPopup\n", run.Shows[4]);
 		Assert.Contains("popups: \n", run.Shows[5]);
 		Assert.Contains("scene: 14_Trophy\npopups: \n", run.Shows[6]);
-		// A level of another player's profile opened from the trophy list opens in the user levels with its preview.
-		Assert.Contains("scene: 04_UserLevel\n", run.Shows[7]);
-		Assert.Contains("_levelTitle: はなのみち", run.Shows[7]);
-		Assert.Contains("scene: 01_MainMenu", run.Shows[8]);
+		// A level pressed while the profile's previews load opens nothing; once they are in, it opens in the user levels with its preview.
+		Assert.Contains("scene: 14_Trophy\npopups: UserInfoBoxCtrl\n", run.Shows[7]);
+		Assert.Contains("scene: 04_UserLevel\n", run.Shows[8]);
+		Assert.Contains("_levelTitle: はなのみち", run.Shows[8]);
+		Assert.Contains("scene: 01_MainMenu", run.Shows[9]);
 		Assert.Equal(new[] { "168", "170", "174", "144", "168", "170", "144", "168", "170" }, server.Requests.Where(r => r == "168" || r == "170" || r == "174" || r == "144"));
 	}
 

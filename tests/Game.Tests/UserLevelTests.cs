@@ -19,15 +19,16 @@ public class UserLevelTests
 	[Fact]
 	public async Task BrowseCategoriesPagesSortsSearchAndTheWeeklyCountdown()
 	{
-		// 13 maps: the category list holds 12 a page.
-		await using var server = await GameRun.Server.Start(d => d.Replace("\"presetMaps\": [", "\"presetMaps\": [" + string.Concat(Enumerable.Repeat("{ \"nickname\": \"さぶろう\", \"title\": \"もっと\", \"file\": \"preset1.bytes\" },", 10))));
-		var run = Run(server, GameRun.NewFolder(), "click RecommendBoxCtrl.OnCancel", "click UserLevelSceneCtrl.OnCategoryHard", "wait 1", "show", "click UserLevelElseUICtrl._go.Title1.get_activeSelf",
+		// 13 maps: the category list holds 12 a page. A title too long to be padded runs in its box to the last character.
+		await using var server = await GameRun.Server.Start(d => d.Replace("\"presetMaps\": [", "\"presetMaps\": [" + string.Concat(Enumerable.Repeat("{ \"nickname\": \"さぶろう\", \"title\": \"もっとたくさんのしかくのおやま\", \"file\": \"preset1.bytes\" },", 10))));
+		var run = Run(server, GameRun.NewFolder(), new[] { "click RecommendBoxCtrl.OnCancel", "click UserLevelSceneCtrl.OnCategoryHard", "wait 1", "show" }.Concat(Enumerable.Repeat("click MapListBoxFrame#4._titleText.get_text", 25)).Concat(new[] { "click UserLevelElseUICtrl._go.Title1.get_activeSelf",
 			"click UserLevelElseUICtrl.NextPage", "show", "click UserLevelElseUICtrl.PrevPage", "click UserLevelSceneCtrl.OnBack", "show", "click UserLevelSceneCtrl.OnCategoryRanking", "wait 1", "show",
 			"click UserLevelRankingUICtrl.SortByRating", "wait 1", "show", "click UserLevelRankingUICtrl.SortByCount", "wait 1", "show", "click UserLevelRankingUICtrl.SortByRandom", "wait 1",
 			"click UserLevelRankingUICtrl.SortByMyMap", "wait 1", "show",
 			"type UserLevelRankingUICtrl._go.Search ブロック", "click UserLevelRankingUICtrl.SortByName UserLevelRankingUICtrl._go.Search", "wait 1", "show",
-			"click UserLevelRankingUICtrl.SortByName UserLevelRankingUICtrl._go.Search", "wait 1", "show", "click UserLevelRankingUICtrl.ShowWeeklyRewardPopup", "show", "key escape", "show");
+			"click UserLevelRankingUICtrl.SortByName UserLevelRankingUICtrl._go.Search", "wait 1", "show", "click UserLevelRankingUICtrl.ShowWeeklyRewardPopup", "show", "key escape", "show" }).ToArray());
 		Assert.Contains("_currPageText: 1/2", run.Shows[0]);
+		Assert.Contains("= もっとたくさんのしかくのおやま\n", run.Output);
 		Assert.Contains("Map12/_titleText", run.Shows[0]);
 		Assert.Contains("= True", run.Output);
 		Assert.Contains("_currPageText: 2/2", run.Shows[1]);
@@ -96,6 +97,23 @@ public class UserLevelTests
 		Assert.Contains("_title: 雨の日", run.Shows[4]);
 		Assert.Contains("_successFailCount: 2 / 5", run.Shows[4]);
 		Assert.Equal(new[] { "114", "114", "118", "122" }, server.Requests.Where(r => char.IsDigit(r[0])).SkipWhile(r => r != "114").Take(4));
+	}
+
+	[Fact]
+	public async Task AfterALostChallengeAMapFromTheListIsRatedAndTheListFetchedAgain()
+	{
+		await using var server = await GameRun.Server.Start();
+		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Enter.Take(15).Concat(new[] { "click MainMenuUI.OnMission", "wait 1",
+			"click MainMenuUI.ShowCurrChallengeMission ChallengeItemFrame#1", "wait 3", "click UserLevelPreviwBoxCtrl.OnConfirm", "wait 3", "click LevelStartBoxCtrl.OnConfirm", "wait 3",
+			"touch 200 500", "wait 25", "click UserLevelSceneCtrl.OnGradeRating UserLevelSceneCtrl._ratingReviewInputField", "wait 2", "click FailUI.OnWorld", "wait 2",
+			"click UserLevelSceneCtrl.OnCategoryBest", "wait 1", "click UserLevelSceneCtrl.OnPreviewSubmitLevel UserLevelElseUICtrl._listBoxParent.Map3" }).Concat(Play)
+			.Concat(new[] { "wait 2", "touch 400 500", "wait 2", "touch 900 500", "wait 2", "touch 640 500", "wait 25", "show",
+			"click UserLevelSceneCtrl.OnGradeRating UserLevelSceneCtrl._ratingReviewInputField", "wait 2", "show" }).ToArray());
+		Assert.Contains("LevelStartBox(Clone)/_usermapTitle: ブロック山", run.Shows[0]);
+		Assert.Contains("popups: _ratingPopup", run.Shows[1]);
+		Assert.Contains("FailUI/_profileIcon/_nickname: じろう", run.Shows[2]);
+		// The challenge's way back is not taken for this map: the list is fetched again after the rating.
+		Assert.Equal(new[] { "122", "106" }, server.Requests.Where(r => char.IsDigit(r[0])).TakeLast(2));
 	}
 
 	[Theory]
