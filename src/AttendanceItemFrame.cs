@@ -81,7 +81,7 @@ public class AttendanceItemFrame : MonoBehaviour
 
     /// <summary>
     /// States: 0 shows a plain check, 1 shows the check with a scale-in animation and grants the
-    /// reward, 2 shows no check. Other values change nothing.
+    /// reward, 2 shows the off frame and no check. Other values change nothing.
     /// </summary>
     private void SetCurrAttendState(int state)
     {
@@ -104,7 +104,7 @@ public class AttendanceItemFrame : MonoBehaviour
                 break;
 
             case 2:
-                _offFrame.SetActive(false);
+                _offFrame.SetActive(true);
                 _chkMark.SetActive(false);
                 break;
         }

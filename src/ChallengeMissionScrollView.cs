@@ -35,7 +35,7 @@ public class ChallengeMissionScrollView : MonoBehaviour
     //Index Normalized : 2/12
     float indexNormalized(int _index)
     {
-        return _index / list.Count;
+        return (float)_index / list.Count;
     }
 
     void init(List<ChallengeMission> _list)

@@ -135,10 +135,6 @@ public class EventBoxCtrl : BoxCtrl<EventBoxCtrl> {
             _btnSet[i].Hide();
         }
 
-        // Cleared only by the image-load callback in SetPageImage. If the load never calls back,
-        // swiping stays blocked.
-        waitScroll = true;      //이미지 파일을 읽기전까지 자동 스크롤방지
-
         //페이지 설정
         _eventList = eventList;
         // An empty list makes SetPage index _btnSet[-1] and throw. There must also be at least as
@@ -177,6 +173,10 @@ public class EventBoxCtrl : BoxCtrl<EventBoxCtrl> {
         string[] cutFileName2 = cutFileName.Split('.');
         string saveName = cutFileName2[0];
         string fullFilePath = saveName + ".png";
+
+        // Set on every page change and cleared only by the image-load callback below. If the load
+        // never calls back, swiping stays blocked.
+        waitScroll = true;      //이미지 파일을 읽기전까지 자동 스크롤방지
 
         FileIO.Instance.readUserImageByURL(IMG_URL, fullFilePath, true, false, (object texture) => {
             var temp = (Texture2D)texture;

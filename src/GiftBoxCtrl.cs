@@ -227,8 +227,8 @@ public class GiftBoxCtrl : BoxCtrl<GiftBoxCtrl> {
     }
 
     /// <summary>
-    /// The pre-apply path leaves the trophy objects and the trophy text as they were, because it
-    /// does not reset them.
+    /// The pre-apply path resets every visual part too, the trophy ones included, because a reused
+    /// instance may still show the previous reward.
     /// </summary>
     public void Show() {
         _isGetReward = false;
@@ -239,10 +239,13 @@ public class GiftBoxCtrl : BoxCtrl<GiftBoxCtrl> {
         _presentBoomEffect.SetActive(false);
         _presentOpen.SetActive(false);
         
+        _trophyOpen.SetActive(false);
+        
         _preApplyCharacter.SetActive(false);
         _presentGetBtn.SetActive(false);
         _confirmBtn.SetActive(false);
         _countText.enabled = false;
+        _trophyCountText.enabled = false;
         _preapplyConfirmBtn.SetActive(false);
 
         _go.SetActive(true);

@@ -40,7 +40,7 @@ public class HorizontalScrollView : MonoBehaviour
     //Index Normalized : 2/12
     float indexNormalized(int _index)
     {
-        return _index / list.Count;
+        return (float)_index / list.Count;
     }
 
     //리스트 초기화

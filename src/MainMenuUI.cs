@@ -209,11 +209,11 @@ public class MainMenuUI : BaseUI<MainMenuUI>
         }
 
         /// <summary>
-        /// Frames are appended to the list, so each call to Init adds the children again to the
-        /// entries already there.
+        /// The list is rebuilt from the children, so the enable path and Init can both run it.
         /// </summary>
         public void Init()
         {
+            _attendFrameList.Clear();
             AttendanceItemFrame[] frames = _go.GetComponentsInChildren<AttendanceItemFrame>();
             foreach(AttendanceItemFrame item in frames)
                 _attendFrameList.Add(item);    
@@ -1199,6 +1199,11 @@ public class MainMenuUI : BaseUI<MainMenuUI>
     public  void    OnGetAllPresentReward()
     {
         BGMCtrl.Instance.SetButtonSound();
+
+        // The snapshot is dropped when a claim-all ends, so while it holds mail the earlier
+        // claims are still running and a second tap is ignored.
+        if( dataList != null && dataList.Count > 0 )
+            return;
 
         // Snapshot the current tab's mail into a separate list first, because each successful
         // claim removes mail from the live list in UserDataCtrl, which would shift indices while

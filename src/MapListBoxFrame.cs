@@ -34,7 +34,7 @@ public class MapListBoxFrame : MonoBehaviour
         if(_titleDesc.Length < 25)
             length = 25 - _titleDesc.Length;
         
-        _titleDesc = _titleDesc.PadRight(length);
+        _titleDesc = _titleDesc.PadRight(_titleDesc.Length + length);
 
         //내 아이콘이면 업로드를 통해 내 프로필을 가져온다.
         if(_currMapData._nickname == UserDataCtrl.Instance.GetNickname())

@@ -151,7 +151,7 @@ public class NewItemScrollView : MonoBehaviour {
 	/// <returns>The normalized.</returns>
 	/// <param name="index">Index.</param>
 	private float indexNormalized(int _index) {
-		return _index / list.Count;
+		return (float)_index / list.Count;
 	}
 
 	/// <summary>

@@ -21,8 +21,8 @@ public class PresentItemFrame : MonoBehaviour {
 		}
 
 		/// <summary>
-		/// An empty image URL leaves the icon unchanged. Because rows are reused, it can still show
-		/// an earlier gift's icon.
+		/// An empty image URL resets the icon, because rows are reused and it could still show an
+		/// earlier gift's icon.
 		/// </summary>
 		public void Set(string nickname, string imgURL){
 			if(_go != null){
@@ -31,6 +31,8 @@ public class PresentItemFrame : MonoBehaviour {
 
 			if(!string.IsNullOrEmpty(imgURL)){
 				_icon.SetOtherProfileIcon(nickname, imgURL, null);
+			} else {
+				_icon.Init();
 			}
 
 		}

@@ -49,9 +49,9 @@ public class StorybookBoxCtrl : BoxCtrl<StorybookBoxCtrl>
 			Destroy(createObj);
 		};
 
-		// A Show before the previous close replaces the stored delegate, so the earlier page is
-		// never destroyed.
-		_cancelAction = cancelAction;
+		// A Show before the previous close adds to the stored delegate, so the close destroys every
+		// page and runs every caller's cancel.
+		_cancelAction += cancelAction;
 
 		_animator.runtimeAnimatorController = _dropDownAniController;
 		_animator.Play("JP_game_story_start");

@@ -129,6 +129,8 @@ public class TitleSceneCtrl : MonoBehaviour
             SceneMoveCtrl.Instance.GotoScene( GameScene.MAINMENU );
         };
 
+        // A second tap restarts the sequence instead of running a second one beside it.
+        StopCoroutine("NextSyquence");
         StartCoroutine("NextSyquence");
     }
 

@@ -95,7 +95,7 @@ public class TrophyNationScrollView : MonoBehaviour
 
 	private float indexNormalized(int _index)
 	{
-		return _index / list.Count;
+		return (float)_index / list.Count;
 	}
 
 	void init(List<NationTrophy> _list)

@@ -68,6 +68,8 @@ public class TrophyPersonalItemFrame : MonoBehaviour
 	/// and print the number, so the array needs at least four entries.
 	/// </summary>
 	void SetRankIcon(int index){
+		// A pooled row may still show an earlier row's number; only rank 4 and up turn it on.
+		_lowRankText.enabled = false;
 		if(index == 0){
 			for(int i=0; i<_rankIcon.Length; i++){
 				_rankIcon[i].SetActive(false);

@@ -93,7 +93,7 @@ public class TrophyPersonalScrollView : MonoBehaviour
 
 	private float indexNormalized(int _index)
 	{
-		return _index / list.Count;
+		return (float)_index / list.Count;
 	}
 
 	void init(List<UserTrophy> _list)

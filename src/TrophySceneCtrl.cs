@@ -80,6 +80,7 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
 
         _myGradeGO.SetActive(true);
         _personalGO.SetActive(false);
+        _nationGO.SetActive(false);
     }
 
     public void OnPersonalTap()
@@ -88,6 +89,7 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
         _personalGradeText.color = Utility.onTapColor;
 
         _myGradeGO.SetActive(false);
+        _nationGO.SetActive(false);
 
         _personalGO.SetActive(true);
         // Needs SetData(Response169) to have run first, because _userTrophyInfo is read here.
@@ -104,6 +106,7 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
         {
             _myGradeGO.SetActive(false);
             _personalGO.SetActive(false);
+            _nationGO.SetActive(true);
 
             _myNationTrophyFrame.SetData(_myNationInfo, _myNationRank);
             _nationScrollView.SetData(_nationTrophyList, true);
@@ -128,10 +131,11 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
         _myUserInfo.FAIL_COUNT = _userTrophyInfo.MY_LOSE;
         _myUserInfo.IMG_URL = UserDataCtrl.Instance.getProfileURL();
 
-        // Entries are appended without clearing, so calling SetData again adds duplicates; an
-        // empty ranking sets the list to null, and the tabs test for that.
+        // Each reply replaces the list; an empty ranking sets it to null, and the tabs test for
+        // that.
         if( _userTrophyInfo.RANKING.Length > 0 )
         {
+            _userTrophyList = new List<UserTrophy>();
             for( int i = 0; i < _userTrophyInfo.RANKING.Length; ++i )
             {
                 _userTrophyList.Add( _userTrophyInfo.RANKING[i] );
@@ -176,6 +180,7 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
 
         if( _nationTrophyInfo.RANKING.Length > 0 )
         {
+            _nationTrophyList = new List<NationTrophy>();
             for( int i = 0; i < _nationTrophyInfo.RANKING.Length; ++i )
             {
                 _nationTrophyList.Add( _nationTrophyInfo.RANKING[i] );

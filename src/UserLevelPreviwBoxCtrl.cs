@@ -257,6 +257,7 @@ public class UserLevelPreviwBoxCtrl : BoxCtrl<UserLevelPreviwBoxCtrl>
 		ClearDummyList();
 
 		GameManager.Instance.UserLevelPreviewCam().enabled = false;
+		CancelInvoke("DelayPreviewCamOn");
 		_go.SetActive(false);
 		// The callback is cleared before it is invoked, so a second click, or a Show called from
 		// inside the callback, does not run the old action again.
@@ -275,6 +276,7 @@ public class UserLevelPreviwBoxCtrl : BoxCtrl<UserLevelPreviwBoxCtrl>
 		LevelCreater.Instance.ClearPreviewLevel();
 		ClearDummyList();
         GameManager.Instance.UserLevelPreviewCam().enabled = false;
+		CancelInvoke("DelayPreviewCamOn");
 		_go.SetActive(false);
 		System.Action tempAction = _cancelAction;
 		_cancelAction = null;

@@ -244,8 +244,8 @@ public class UserLevelRankingUICtrl : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(1);
 			// Truncation to whole seconds can hit zero slightly before the end time; the loop then
-			// exits once the clock passes it.
-			_currRemainTime = (int)(chargeTime - UserDataCtrl.DateTime.Now).TotalSeconds;
+			// exits once the clock passes it. A late tick past the end time stores zero, not less.
+			_currRemainTime = Math.Max(0, (int)(chargeTime - UserDataCtrl.DateTime.Now).TotalSeconds);
 		}
 	}
 }

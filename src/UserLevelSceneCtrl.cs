@@ -498,8 +498,8 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
     {
         _currRecData = data;
 
-        if (_currUsermapData == null)
-            _currUsermapData = new UserMapData();
+        // A new instance: the field may still hold a list frame's own data, which must not change.
+        _currUsermapData = new UserMapData();
 
         _currUsermapData._nickname = _currRecData.NICKNAME;
         _currUsermapData._imgURL = _currRecData.IMG_URL;
@@ -520,8 +520,8 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
     {
         _currUserInfodata = data;
 
-        if (_currUsermapData == null)
-            _currUsermapData = new UserMapData();
+        // A new instance: the field may still hold a list frame's own data, which must not change.
+        _currUsermapData = new UserMapData();
 
         _currUsermapData._nickname = nickname;
         _currUsermapData._imgURL = imgURL;

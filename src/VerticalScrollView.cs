@@ -69,7 +69,7 @@ public class VerticalScrollView : MonoBehaviour {
 
 	private bool _isShowNoIcon;
 
-	private float indexNormalized(int _index) { return _index / list.Count; }
+	private float indexNormalized(int _index) { return (float)_index / list.Count; }
 
 	private void init(List<UserMapData> _list) {
 		list = _list;

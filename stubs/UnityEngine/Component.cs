@@ -112,13 +112,22 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName) { Coroutine.StopAll(this, methodName); }
 
-		// Unlike a coroutine, an Invoke also runs while the object is inactive; only destroying it cancels it.
+		// Unlike a coroutine, an Invoke also runs while the object is inactive; only destroying it or CancelInvoke cancels it.
 		public void Invoke(string methodName, float time)
 		{
 			double at = Time.timeDouble + time;
+			invokes.TryGetValue(methodName, out int round);
 			Action tick = null;
-			tick = () => { if (destroyed || Time.timeDouble >= at) { EngineLoop.OnFrame -= tick; if (!destroyed) Call(methodName); } };
+			tick = () =>
+			{
+				bool cancelled = destroyed || invokes.GetValueOrDefault(methodName) != round;
+				if (cancelled || Time.timeDouble >= at) { EngineLoop.OnFrame -= tick; if (!cancelled) Call(methodName); }
+			};
 			EngineLoop.OnFrame += tick;
 		}
+
+		// Each cancel starts a new round; the pending calls of earlier rounds drop themselves.
+		public void CancelInvoke(string methodName) { invokes[methodName] = invokes.GetValueOrDefault(methodName) + 1; }
+		readonly Dictionary<string, int> invokes = new Dictionary<string, int>();
 	}
 }

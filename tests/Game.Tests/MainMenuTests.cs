@@ -143,6 +143,21 @@ public class MainMenuTests
 		Assert.Equal("104 110 166 152 140 136 110 158 108 104 110", Protocols(server));
 	}
 
+	// A second claim-all pressed while the first still claims is ignored: each mail is claimed once.
+	[Fact]
+	public async Task ClaimAllPressedTwiceClaimsEachMailOnce()
+	{
+		await using var server = await GameRun.Server.Start();
+		string data = GameRun.NewFolder();
+		var me = CollectionShopTests.Player(server, data, "ねこ");
+		for (int i = 0; i < 6; i++) me.Mail.Add(new GameServer.Mail { MAIL_KEY = server.Game.S.NextMail++, MAIL_TYPE = 4, COUNT = 1, TITLE = "おまけ" });
+		var run = GameRun.Play(server.Url, "RELEASE", data, CollectionShopTests.LogIn.Concat(Play("click MainMenuUI.OnPresent", "wait 1", "click MainMenuUI.OnTapAdminReward",
+			"click MainMenuUI.OnGetAllPresentReward", "click MainMenuUI.OnGetAllPresentReward", "wait 3", "show")).ToArray());
+		Assert.Equal(6, server.Requests.Count(r => r == "112"));
+		Assert.Contains("popups: MessageBoxCtrl, _presentBox", run.Shows[0]);
+		Assert.Contains("_msg: プレゼントをすべて受け取りました。", run.Shows[0]);
+	}
+
 	[Fact]
 	public async Task TheRatingPromptShowsOnAReturnToTheMenuFromStageFive()
 	{

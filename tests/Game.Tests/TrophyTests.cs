@@ -31,7 +31,7 @@ public class TrophyTests
 		var run = GameRun.Play(server.Url, "RELEASE", data, CollectionShopTests.LogIn.Concat(new[] { "click MainMenuUI.OnTrophy", "wait 3", "show",
 			"click TrophySceneCtrl._currRankIconImage.get_sprite", "click TrophyWinnerBox.OnCancel", "click TrophySceneCtrl.OnPersonalTap", "show",
 			"click TrophySceneCtrl.OnShowProfile TrophyPersonalItemFrame#2", "wait 3", "show", "click UserInfoBoxCtrl.OnCancel", "click TrophySceneCtrl.OnNationTap", "show",
-			"click TrophySceneCtrl.ShowWeeklyRewardPopup", "show", "key escape", "show", "click TrophySceneCtrl.OnUsermap", "wait 3", "click UserLevelSceneCtrl.OnTrophy", "wait 3", "show",
+			"click TrophySceneCtrl.ShowWeeklyRewardPopup", "show", "key escape", "click TrophySceneCtrl.OnPersonalTap", "show", "click TrophySceneCtrl.OnUsermap", "wait 3", "click UserLevelSceneCtrl.OnTrophy", "wait 3", "show",
 			"click TrophySceneCtrl.OnPersonalTap", "click TrophySceneCtrl.OnShowProfile TrophyPersonalItemFrame#2", "click UserInfoBoxCtrl.OnSubmitLevel1", "wait 3", "show",
 			"click UserInfoBoxCtrl.OnSubmitLevel1", "wait 3", "show", "click UserLevelSceneCtrl.OnTrophy", "wait 3",
 			"click TrophySceneCtrl.OnBack", "wait 3", "show" }).ToArray());
@@ -45,7 +45,9 @@ public class TrophyTests
 		InOrder(run.Shows[3], "_myNationTrophyFrame/_currNationCodeText: JP", "_myNationTrophyFrame/_trophyCntText: 7", "item_0/_currNationCodeText: KR", "item_0/_trophyCntText: 9",
 			"item_1/_currNationCodeText: JP", "item_2/_currNationCodeText: US");
 		Assert.Contains("popups: _weeklyRewardPopup\n", run.Shows[4]);
+		// The nation tab shows its panel, and another tab hides it again.
 		Assert.Contains("popups: \n", run.Shows[5]);
+		Assert.DoesNotContain("_currNationCodeText: KR", run.Shows[5]);
 		Assert.Contains("scene: 14_Trophy\npopups: \n", run.Shows[6]);
 		// A level pressed while the profile's previews load opens nothing; once they are in, it opens in the user levels with its preview.
 		Assert.Contains("scene: 14_Trophy\npopups: UserInfoBoxCtrl\n", run.Shows[7]);
