@@ -216,9 +216,8 @@ public class UserDataCtrl : MonoBehaviour {
     }
 
     public bool PaymentHeart(int count) {
-        // Only a zero or negative balance is checked, not count. With 1 heart and count 3 the
-        // balance becomes -2 and the method still returns true.
-        if (_userData._heart <= 0) {
+        // A balance below count is refused and left as it is, so it never goes negative.
+        if (_userData._heart < count) {
             D.Log("Not enough Heart.");
             return false;
         } 
@@ -985,10 +984,9 @@ public class UserDataCtrl : MonoBehaviour {
         Debug.LogWarning ("checkFreeHeartTime");
         StopCoroutine ("freeHeartUpdate");
 
-        // This branch clears _heartRemainTime, not _freeHeartTime. A heart countdown already
-        // running keeps going, because its own coroutine is not stopped here.
+        // Zero or negative means no free-heart time is pending; the field is clamped to 0.
         if (_userData._freeHeartTime <= 0) {
-            SetHeartRemainTime (0);
+            _userData._freeHeartTime = 0;
             return;
         }
         StartCoroutine ("freeHeartUpdate");

@@ -107,7 +107,8 @@ public class StoryPlayTests
 		var run = GameRun.Play(server.Url, "RELEASE", GameRun.NewFolder(), Map(Stage1.Concat(Start.Take(3))
 			.Concat(new[] { "click UserDataCtrl.GetHeart", "wait 0.3" }).Concat(Enumerable.Repeat("touch 640 612", 18)).Concat(new[] { "click UserDataCtrl.GetHeart", "wait 4", Aside, "wait 0.5",
 				"click LevelInfoUI.OnSpeedup", "click Time.get_timeScale", "click LevelInfoUI.OnManual", "click UserDataCtrl.GetHeart", "wait 1", "click LevelInfoUI._lastChanceGO.get_activeSelf",
-				"wait 1.5", Above, "wait 12", "click SuccessUI.OnNextLevel", "wait 3", "click LevelStartBoxCtrl.OnConfirm", "wait 1", "click LevelInfoUI.OnSpeedup", "show" }).ToArray()));
+				"wait 1.5", Above, "wait 12", "click SuccessUI.OnNextLevel", "wait 3", "click LevelStartBoxCtrl.OnConfirm", "wait 1", "click LevelInfoUI.OnSpeedup", "show",
+				"click UserDataCtrl.PaymentHeart 3", "click UserDataCtrl.GetHeart" }).ToArray()));
 		Assert.Contains("GetHeart\n= 8\n", run.Output);
 		Assert.Contains("GetHeart\n= 9\n", run.Output);
 		Assert.Contains("get_timeScale\n= 2\n", run.Output);
@@ -115,6 +116,8 @@ public class StoryPlayTests
 		Assert.Contains("get_activeSelf\n= True\n", run.Output);
 		Assert.Contains("_msg: キャンディが足りません。", run.Shows[0]);
 		Assert.Contains("ステージ2", run.Shows[0]);
+		// A payment larger than the balance is refused and leaves the balance as it was.
+		Assert.EndsWith("PaymentHeart 3\n= False\n> click UserDataCtrl.GetHeart\n= 2\n", run.Output.Replace("\r", ""));
 		Assert.Equal(new[] { "128", "134", "114", "114", "118", "128" }, server.Requests.SkipWhile(r => r != "128").Where(r => r != "104" && r != "110"));
 	}
 
