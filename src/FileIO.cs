@@ -50,8 +50,12 @@ public class FileIO : MonoBehaviour {
 		if (File.Exists (path)) {
 			BinaryFormatter binaryFormatter = new BinaryFormatter ();
 			FileStream file = File.Open (path, FileMode.Open);
-			UserCustomLevelData p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
-			file.Close ();
+			UserCustomLevelData p;
+			try {
+				p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
+			} finally {
+				file.Close ();
+			}
 			return p;
 		} else {
 			D.Log("file name :" + fileName + " is not exist");
@@ -67,8 +71,12 @@ public class FileIO : MonoBehaviour {
 		if (File.Exists (path)) {
 			BinaryFormatter binaryFormatter = new BinaryFormatter ();
 			FileStream file = File.Open (path, FileMode.Open);
-			UserCustomLevelData p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
-			file.Close ();
+			UserCustomLevelData p;
+			try {
+				p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
+			} finally {
+				file.Close ();
+			}
 			return p;
 		} else {
 			D.Log("file name :" + fileName + " is not exist");
@@ -97,9 +105,10 @@ public class FileIO : MonoBehaviour {
 
 	public MemoryStream writeImgForUpload(Texture2D tex)
 	{
-		BinaryFormatter binaryFormatter = new BinaryFormatter ();
+		// An image goes up as PNG bytes, as the profile upload sends it.
+		byte[] png = tex.EncodeToPNG();
 		MemoryStream file = new MemoryStream();
-		binaryFormatter.Serialize(file, tex);
+		file.Write(png, 0, png.Length);
 		return file;
 	}
 
@@ -119,8 +128,12 @@ public class FileIO : MonoBehaviour {
 				return null;
 			}
 			binaryFormatter.Binder = new LevelDataBinder ();
-			UserCustomLevelData p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
-			file.Close ();
+			UserCustomLevelData p;
+			try {
+				p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
+			} finally {
+				file.Close ();
+			}
 			
 			return p;
 		} else {
@@ -186,6 +199,12 @@ public class FileIO : MonoBehaviour {
 			MessageBoxCtrl.ShowMessage("UserMap Download failed. TimeOut");
 			D.Log("UserMap Download failed. TimeOut");
 			yield return null;
+		} else if (!string.IsNullOrEmpty(www.error)) {
+			// An error reply is no map: nothing is cached, so the next try downloads again, and
+			// the caller gets null as for an empty file.
+			D.Log("UserMap Download failed. " + www.error);
+			if(complete != null)
+				complete (null);
 		} else {
 			D.Log ("UserMap Downloaded");
 			yield return null;
@@ -254,7 +273,9 @@ public class FileIO : MonoBehaviour {
 			D.Log ("UserImage Downloaded");
 			yield return null;
 			string path = pathForDocumentsFile (convertFileName);
-			File.WriteAllBytes(path, www.texture.EncodeToPNG());
+			// The placeholder an error reply gives is shown but not cached, so it is downloaded again.
+			if (string.IsNullOrEmpty(www.error))
+				File.WriteAllBytes(path, www.texture.EncodeToPNG());
 			if(complete != null)
 				complete(www.texture);
 		}

@@ -82,6 +82,18 @@ public class UserLevelTests
 	}
 
 	[Fact]
+	public async Task AMapTheServerCannotSendIsNotCachedAndIsFetchedAgain()
+	{
+		await using var server = await GameRun.Server.Start();
+		server.Game.S.Maps.First(m => m.Key == 1).Bytes = null;
+		string data = GameRun.NewFolder();
+		var run = Run(server, data, "click RecommendBoxCtrl.OnSubmitLevel1", "wait 3", "show", "click MessageBoxCtrl.OnConfirm", "click RecommendBoxCtrl.OnSubmitLevel1", "wait 3");
+		Assert.Contains("_msg: file size error", run.Shows[0]);
+		Assert.False(File.Exists(Path.Combine(data, "files", "1.bytes")));
+		Assert.Equal(2, server.Requests.Count(r => r == "/maps/1.bytes"));
+	}
+
+	[Fact]
 	public async Task AFailedPlayWithSpeedUpAndLastChancePaysHeartsAndReportsALoss()
 	{
 		await using var server = await GameRun.Server.Start();
