@@ -103,7 +103,7 @@ namespace SimpleJson
                     }
                     else if (type == typeof(DateTimeOffset) || (ReflectionUtils.IsNullableType(type) && Nullable.GetUnderlyingType(type) == typeof(DateTimeOffset)))
                     {
-                        return DateTimeOffset.ParseExact(str, Iso8601Format, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
+                        return DateTimeOffset.ParseExact(str, Iso8601Format, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
                     }
                     else if (type == typeof(Guid) || (ReflectionUtils.IsNullableType(type) && Nullable.GetUnderlyingType(type) == typeof(Guid)))
                     {
@@ -268,12 +268,12 @@ namespace SimpleJson
                     {
 
                         JsonObject jsonObject = value as JsonObject;
-                        // For string-to-string dictionaries, values are added exactly as parsed,
-                        // without conversion.
-                        if (keyType == typeof(string) && valueType == typeof(string))
+                        // For string-keyed dictionaries, each member is one entry: its name is
+                        // the key and its value is read as the value type.
+                        if (keyType == typeof(string))
                             foreach (KeyValuePair<string, object> pair in jsonObject)
                             {
-                                addMethod.Invoke(obj, new object[] { pair.Key, pair.Value });
+                                addMethod.Invoke(obj, new object[] { pair.Key, DeserializeObject(pair.Value, valueType) });
                             }
                         else
                         {

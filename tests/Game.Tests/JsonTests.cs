@@ -23,6 +23,36 @@ public class JsonTests
 		Assert.Equal(1.5f, r.RATE);
 	}
 
+	public class Counts { public System.Collections.Generic.Dictionary<string, int> ITEMS; }
+
+	[Fact]
+	public void AStringKeyedDictionaryParsesBackEveryEntry()
+	{
+		var counts = new Counts { ITEMS = new System.Collections.Generic.Dictionary<string, int> { { "red", 1 }, { "blue", 2 }, { "green", 3 } } };
+		Assert.Equal(counts.ITEMS, JsonUtility.Deserialize<Counts>(JsonUtility.Serialize(counts)).ITEMS);
+		Assert.Empty(JsonUtility.Deserialize<Counts>("{\"ITEMS\":{}}").ITEMS);
+	}
+
+	public class Stamp { public System.DateTimeOffset TIME; }
+
+	[Fact]
+	public void AUtcTimeReadsTheSameInAnotherTimeZone()
+	{
+		string tz = System.Environment.GetEnvironmentVariable("TZ");
+		System.Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+		System.TimeZoneInfo.ClearCachedData();
+		try
+		{
+			Stamp r = JsonUtility.Deserialize<Stamp>("{\"TIME\":\"2026-12-14T03:00:00Z\"}");
+			Assert.Equal(new System.DateTimeOffset(2026, 12, 14, 3, 0, 0, System.TimeSpan.Zero), r.TIME);
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("TZ", tz);
+			System.TimeZoneInfo.ClearCachedData();
+		}
+	}
+
 	[Fact]
 	public void ReplyWithNestedArraysParsesBack()
 	{
