@@ -657,6 +657,10 @@ public class ServerDevelopRequest : ServerRequest
 			{
 				onFaillMessage(1, "Upload fail cause timeout");
 			}
+			else
+			{
+				onFaillMessage(1, "Upload fail : " + ex.Status);
+			}
 
 			Debug.Log(ex);
 		}
@@ -699,6 +703,7 @@ public class ServerDevelopRequest : ServerRequest
 		}
 		catch (System.Exception ex)
 		{
+			request.Abort();
 			GameManager.Instance.HideServerLoading();
 			GameManager.Instance.UIBlock(false);
 			D.Log(ex.ToString());
@@ -788,6 +793,7 @@ public class ServerDevelopRequest : ServerRequest
 		}
 		catch (System.Exception ex)
 		{
+			request.Abort();
 			GameManager.Instance.HideServerLoading();
 			GameManager.Instance.UIBlock(false);
 			D.Log(ex.ToString());
@@ -1513,7 +1519,7 @@ public class ServerDevelopRequest : ServerRequest
 					if (size <= 0)
 						size = 3;
 
-					temp = temp.PadRight(size);
+					temp = temp.PadRight(temp.Length + size);
 					str.Add(temp);
 				}
 
@@ -1629,6 +1635,11 @@ public class ServerDevelopRequest : ServerRequest
 				if ( data.RESULT == 0)
 				{
 					MessageBoxCtrl.ShowMessage( "등록에 성공하셨어요." );
+
+					if ( complete != null )
+					{
+						complete( null );
+					}
 				}
 				else if(data.RESULT == 1)
 				{
