@@ -275,7 +275,8 @@ public class Utility : MonoBehaviour
 		for(int i=0; i<arrWorldCount.Length; i++) {
 			if(arrWorldCount[i] == currWorld) { index = i; }
 		}
-		return arrWorldCount[index-1];
+		// The first value, or one not in the enum, has no world before it and gives the first value.
+		return arrWorldCount[Math.Max(index-1, 0)];
 	}
 
 	/// <summary>
