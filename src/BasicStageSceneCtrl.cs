@@ -53,7 +53,7 @@ public class BasicStageSceneCtrl : SceneCtrl<BasicStageSceneCtrl>
 
     /// <summary>
     /// Base OnEnable runs first so backgrounds are scaled before icons are made; icons are made
-    /// again each time the scene is enabled.
+    /// again, in place of the earlier ones, each time the scene is enabled.
     /// </summary>
     protected override void OnEnable()
     {
@@ -145,6 +145,14 @@ public class BasicStageSceneCtrl : SceneCtrl<BasicStageSceneCtrl>
 			_levelIndexList.Add(i + 1);
 		}
 			
+		// Icons made by an earlier enable are removed before the page is made again.
+		if (_uiFrameStageIconList != null)
+		{
+			for (int i = 0; i < _uiFrameStageIconList.Count; i++)
+			{
+				Destroy(_uiFrameStageIconList[i].gameObject);
+			}
+		}
 		_uiFrameStageIconList = new List<UIFrameStageIcon>();
 
 		//페이지가 표시 갯수만큼 생성한다.
