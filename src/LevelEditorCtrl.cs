@@ -1843,6 +1843,7 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
         BGMCtrl.Instance.SetButtonSound();
         OnOffSelectPlatformCollider(true);
         _editDummyObject.Init();
+        _selectObjUI.Hide();
         if (_pickingPrefData != null)
         {
             if (_createdPlatformList.Count <= 0)
