@@ -1415,7 +1415,7 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
 
             // Touches that land on UI stop here, so tapping a button never also picks the piece
             // behind it.
-            if (EventSystem.current.IsPointerOverGameObject())
+            if (EventSystem.current.IsPointerOverGameObject(touch.fingerId))
             {
                 return;
             }
