@@ -3133,7 +3133,6 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
         if (_testLinePosY == 0f)
         {
             _testLinePosY = 0.9f;
-            return null;
         }
 
         if (_testCloudDelay == 0f)
