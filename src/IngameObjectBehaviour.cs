@@ -41,13 +41,12 @@ public class IngameObjectBehaviour : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Everything is cleared so a reused object reloads its clips on the next enable.
+	/// The audio source and the bounce state are cleared; the clips are kept, so a reused object
+	/// keeps its Inspector clips.
 	/// </summary>
 	void OnDisable() {
 		StopCoroutine("DelaySound");
 		_propAudioSource = null;
-		_dropAudioClip = null;
-		_boundAudioClip = null;
 		_isPlayed = false;
 	}
 }
