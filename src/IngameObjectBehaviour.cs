@@ -30,6 +30,7 @@ public class IngameObjectBehaviour : MonoBehaviour {
 	protected void PlaySound() {
 		// The bounce sound plays only once per enable.
 		if(_isPlayed == false) {
+			_isPlayed = true;
 			StartCoroutine("DelaySound");
 		}
 	}
@@ -37,7 +38,6 @@ public class IngameObjectBehaviour : MonoBehaviour {
 	private IEnumerator DelaySound() {
 		yield return new WaitForSeconds(_audioClipDelayTime);
 		_propAudioSource.PlayOneShot(_boundAudioClip);
-		_isPlayed = true;
 	}
 
 	/// <summary>
