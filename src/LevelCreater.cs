@@ -247,7 +247,7 @@ public class LevelCreater : MonoBehaviour
         float time = 0;
         for(int i = 0; i < _createdPlatform.Count; ++i)
         {
-            iTween.MoveTo(_createdPlatform[i].gameObject, iTween.Hash("easytype", iTween.EaseType.linear, "y", _orgPos[i].y, "time", 0.5f));
+            iTween.MoveTo(_createdPlatform[i].gameObject, iTween.Hash("easetype", iTween.EaseType.linear, "y", _orgPos[i].y, "time", 0.5f));
             yield return new WaitForSeconds(0.01f);
             time += 0.01f;
         }
