@@ -66,7 +66,7 @@ public class DummyBehaviour : MonoBehaviour {
 			// floor, an offset lifts the preview so it does not snap and jump.
 			if(isSpriteChage) {
 				if(y < GameManager.Instance.GetLinePos()+0.5f) {
-					offset = GameManager.Instance.GetLinePos() + 0.65f - Camera.main.ScreenToViewportPoint(Input.mousePosition).y;
+					offset = GameManager.Instance.GetLinePos() + 0.65f - y;
 				} else {
 					offset = 0;
 				}
