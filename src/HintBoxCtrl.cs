@@ -35,12 +35,13 @@ public class HintBoxCtrl : BoxCtrl<HintBoxCtrl> {
         _go.SetActive(true);
 
         // The created hint is destroyed on cancel. If Show is called again before a cancel, the
-        // previous cancel chain is replaced and its hint object is never destroyed.
+        // new chain is added to the previous one, so the cancel destroys every hint shown and
+        // calls every cancel action.
         cancelAction += () => {
             Destroy(createObj);
         };
 
-        _cancelAction = cancelAction;
+        _cancelAction += cancelAction;
     }
 
     public override void OnCancel() {
