@@ -126,6 +126,16 @@ public class EditorTests
 	}
 
 	[Fact]
+	public void DeletingThePickedPieceKeepsTheEditButtonsForTheNextPickedPiece()
+	{
+		var cmds = new[] { "wait 3" }.Concat(Place("Static", 2, 197)).Concat(new[] { "touch 640 197", E + "OnDelete", E + "_createdPlatformList.get_Count" })
+			.Concat(Place("Static", 2, 197)).Concat(new[] { "touch 640 197", E + "_selectObjUI._transform.get_parent" });
+		var run = GameRun.Play(GameRun.NoServer(), "TEST", GameRun.NewFolder(), cmds.ToArray());
+		Assert.Contains("OnDelete\n> click LevelEditorCtrl._createdPlatformList.get_Count\n= 0\n", run.Output);
+		Assert.EndsWith("get_parent\n= 40009(Clone) (UnityEngine.Transform)\n", run.Output);
+	}
+
+	[Fact]
 	public async Task TestModeDevToolsShiftEveryItemSetLineAndDelayAndSaveAndReloadABasicLevel()
 	{
 		string data = GameRun.NewFolder();
