@@ -30,6 +30,7 @@ public class IngameObjectBehaviour : MonoBehaviour {
 	protected void PlaySound() {
 		// The bounce sound plays only once per enable.
 		if(_isPlayed == false) {
+			_isPlayed = true;
 			StartCoroutine("DelaySound");
 		}
 	}
@@ -37,17 +38,15 @@ public class IngameObjectBehaviour : MonoBehaviour {
 	private IEnumerator DelaySound() {
 		yield return new WaitForSeconds(_audioClipDelayTime);
 		_propAudioSource.PlayOneShot(_boundAudioClip);
-		_isPlayed = true;
 	}
 
 	/// <summary>
-	/// Everything is cleared so a reused object reloads its clips on the next enable.
+	/// The audio source and the bounce state are cleared; the clips are kept, so a reused object
+	/// keeps its Inspector clips.
 	/// </summary>
 	void OnDisable() {
 		StopCoroutine("DelaySound");
 		_propAudioSource = null;
-		_dropAudioClip = null;
-		_boundAudioClip = null;
 		_isPlayed = false;
 	}
 }

@@ -1415,7 +1415,7 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
 
             // Touches that land on UI stop here, so tapping a button never also picks the piece
             // behind it.
-            if (EventSystem.current.IsPointerOverGameObject())
+            if (EventSystem.current.IsPointerOverGameObject(touch.fingerId))
             {
                 return;
             }
@@ -1843,6 +1843,7 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
         BGMCtrl.Instance.SetButtonSound();
         OnOffSelectPlatformCollider(true);
         _editDummyObject.Init();
+        _selectObjUI.Hide();
         if (_pickingPrefData != null)
         {
             if (_createdPlatformList.Count <= 0)
@@ -3132,7 +3133,6 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
         if (_testLinePosY == 0f)
         {
             _testLinePosY = 0.9f;
-            return null;
         }
 
         if (_testCloudDelay == 0f)
