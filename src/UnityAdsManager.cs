@@ -151,8 +151,8 @@ public class UnityAdsManager : MonoBehaviour
                     completeAction();
                 break;
             case ADREWARD.HINT:
-                // HINT and ATTENDANCE pass literal 3 and 4, which equal their ordinals only while
-                // the enum order is unchanged.
+                // HINT and ATTENDANCE pass the server's ad indices 3 and 4, not their ordinals:
+                // GIFT never reaches the server, so the server's numbering skips it.
                 ServerRequest._instance.requestAdsReward(3, (obj) =>
                 {
                     if (completeAction != null) completeAction();
