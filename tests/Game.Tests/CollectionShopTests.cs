@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The collection (storybook) and the item shop (issue 8), played from the start as a player would.
+// The collection (storybook) and the item shop, played from the start as a player would.
 public class CollectionShopTests
 {
 	public static readonly string[] LogIn = { "wait 5", "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5", "click EventBoxCtrl.OnCancel", "wait 1" };

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
-// The level editor (issue 10): tutorial, editing, test play, upload, draft and the developer tools, played through the host.
+// The level editor: tutorial, editing, test play, upload, draft and the developer tools, played through the host.
 public class EditorTests
 {
 	const string E = "click LevelEditorCtrl.";

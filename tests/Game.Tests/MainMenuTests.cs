@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Xunit;
 
-// The main-menu jobs (issue 5), played through the host as a player would.
+// The main-menu jobs, played through the host as a player would.
 public class MainMenuTests
 {
 	// Login, leaving the title, then the daily flow's boxes up to the referral box.

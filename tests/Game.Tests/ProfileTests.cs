@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
-// Profiles and other players (issue 6), played through the host as a player would.
+// Profiles and other players, played through the host as a player would.
 public class ProfileTests
 {
 	static readonly string[] Enter = { "wait 5", "click MessageBoxCtrl.OnConfirm", "click TitleSceneCtrl.PressNext", "wait 5" };

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
-// The start (issue 3) and the login jobs (issue 4), played through the host as a player would.
+// The start and the login jobs, played through the host as a player would.
 public class StartTests
 {
 	const string Login = "wait 5";

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
-// Story play (issue 7): world map, worlds, stages, intro, playing a level with typed touches, clear, fail, hints, speed-up and last chance.
+// Story play: world map, worlds, stages, intro, playing a level with typed touches, clear, fail, hints, speed-up and last chance.
 // Stage 1 of each world: one character at (0,-2), one block; the camera shows 72 px a unit around (640,360), so (640,432) drops it above the character.
 public class StoryPlayTests
 {

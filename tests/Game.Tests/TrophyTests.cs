@@ -2,7 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
-// The trophy screen and the partner-points box (issue 11), played from the start as a player would.
+// The trophy screen and the partner-points box, played from the start as a player would.
 public class TrophyTests
 {
 	static void InOrder(string show, params string[] parts)

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
-// User levels (issue 9): browse, preview, play, rate, and today's recommended levels, played through the host as a player would.
+// User levels: browse, preview, play, rate, and today's recommended levels, played through the host as a player would.
 public class UserLevelTests
 {
 	static readonly string[] Enter = { "wait 5", "type TitleSceneCtrl._nicknameText ねこ", "click TitleSceneCtrl.RequestSignNickname TitleSceneCtrl._nicknameText", "wait 1",
