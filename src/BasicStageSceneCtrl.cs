@@ -160,7 +160,7 @@ public class BasicStageSceneCtrl : SceneCtrl<BasicStageSceneCtrl>
 		{
             // A fixed 20 icons make up one page (4 rows of 5) and are refilled on every page
             // change, so a page can never hold more than 20.
-            GameObject go = (GameObject)GameObject.Instantiate(_refUIFrameStageIcon.gameObject);
+            GameObject go = GameObject.Instantiate(_refUIFrameStageIcon.gameObject);
 			go.transform.SetParent(_parent);
             go.transform.SetAsLastSibling();
 			go.transform.localScale = Vector3.one;

@@ -77,7 +77,7 @@ public class BombBehaviour : IngameObjectBehaviour
 		currFuse = BombEffectPool.Instance.PopToFuseEffect();
 		if(currFuse == null)
 		{
-			currFuse = Instantiate(fuse) as GameObject;
+			currFuse = Instantiate(fuse);
 			BombEffectPool.Instance.PushToFuseEffect(ref currFuse);
 		}
 		
@@ -93,7 +93,7 @@ public class BombBehaviour : IngameObjectBehaviour
 		var pointEffecter = BombEffectPool.Instance.PopToBombEffect();
 		if(pointEffecter == null)
 		{
-			pointEffecter = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
+			pointEffecter = Instantiate(explosion, transform.position, Quaternion.identity);
 			BombEffectPool.Instance.PushToBombEffect(ref pointEffecter);
 		}
 		

@@ -127,7 +127,7 @@ public class DummyBehaviour : MonoBehaviour {
 	/// </summary>
 	IEnumerator DrawLineDelay1() {
 		while(goLineDraw) {
-			Vector2 tt = (Vector2)transform.position;
+			Vector2 tt = transform.position;
 			tt = new Vector2(tt.x, tt.y - collider.bounds.extents.y - 0.01f);
 			Ray2D r2 = new Ray2D(tt, Vector2.down);
 			RaycastHit2D h = Physics2D.Raycast(r2.origin, r2.direction);
@@ -147,7 +147,7 @@ public class DummyBehaviour : MonoBehaviour {
 	}
 
 	public void Init() {
-		transform.localPosition = (Vector3)new Vector2(0, 1.5f);
+		transform.localPosition = new Vector2(0, 1.5f);
 		enabled = false;
 		line1.enabled = false;
 		dummySpriteRenderer.sprite = null;
@@ -171,7 +171,7 @@ public class DummyBehaviour : MonoBehaviour {
 			Init();
 		} else {
 			OnOffCollider(true);
-			transform.localPosition = (Vector3)new Vector2(0, 1.5f);
+			transform.localPosition = new Vector2(0, 1.5f);
 			transform.localScale = new Vector3(1, 1, 1);
 
 			// These prop ids are shown with a separate vehicle sprite; the index order must match

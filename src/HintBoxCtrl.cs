@@ -27,7 +27,7 @@ public class HintBoxCtrl : BoxCtrl<HintBoxCtrl> {
         // Loads the prefab "prefabs/Hint_JP/hint_N" for stage N. A missing prefab leaves popup
         // null, and Instantiate then throws.
         GameObject popup = Resources.Load(string.Format("prefabs/Hint_JP/hint_{0}", stageLevelIndex), typeof(GameObject)) as GameObject;
-        GameObject createObj = Instantiate(popup) as GameObject;
+        GameObject createObj = Instantiate(popup);
 
         createObj.transform.SetParent(_box.transform, false);
         createObj.transform.SetAsLastSibling();
@@ -65,7 +65,7 @@ public class HintBoxCtrl : BoxCtrl<HintBoxCtrl> {
         if (_instance == null) {
 
             GameObject popup = Resources.Load("UI/HintBox", typeof(GameObject)) as GameObject;
-            GameObject go = Instantiate(popup) as GameObject;
+            GameObject go = Instantiate(popup);
 
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
             go.transform.SetAsLastSibling();

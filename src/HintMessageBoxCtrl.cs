@@ -107,7 +107,7 @@ public class HintMessageBoxCtrl : BoxCtrl<HintMessageBoxCtrl> {
         if (_instance == null) {
 
             GameObject popup = Resources.Load("UI/HintMessageBox", typeof(GameObject)) as GameObject;
-            GameObject go = Instantiate(popup) as GameObject;
+            GameObject go = Instantiate(popup);
 
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
             go.transform.SetAsLastSibling();

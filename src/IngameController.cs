@@ -57,7 +57,7 @@ public class IngameController : MonoBehaviour {
 			RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction);
 			if(hit.collider != null) {
 				if(hit.transform.tag.Equals("BIRD")) {
-					_birdInfo._touchPos = (Vector2)pos;
+					_birdInfo._touchPos = pos;
 					_birdInfo._birdReward = _birdReward;
 					BroadcastMessage("TouchBird", _birdInfo, SendMessageOptions.DontRequireReceiver);
 					_isAppearBird = false;
@@ -148,7 +148,7 @@ public class IngameController : MonoBehaviour {
 				return;
 			}
 
-			PrefData createdProp = (PrefData)Instantiate(prefData);
+			PrefData createdProp = Instantiate(prefData);
 			createdProp.transform.position = new Vector2(0, 1.5f);
 			createdProp.transform.parent = MainGameLevelManager.Instance.CreatedPropParent;
 			IngameObjectBehaviour igob = createdProp.gameObject.GetComponent<IngameObjectBehaviour>();
@@ -177,7 +177,7 @@ public class IngameController : MonoBehaviour {
 
 			// The preview collider is turned off first so the new prop does not see it as overlap.
 			DummyBehaviour.Instance.OnOffCollider(false);
-			PrefData createdProp = (PrefData)Instantiate(prefData);
+			PrefData createdProp = Instantiate(prefData);
 			createdProp.transform.position = DummyBehaviour.Instance.transform.position;
 			createdProp.transform.parent = MainGameLevelManager.Instance.CreatedPropParent;
 			IngameObjectBehaviour igob = createdProp.gameObject.GetComponent<IngameObjectBehaviour>();

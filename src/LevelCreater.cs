@@ -154,7 +154,7 @@ public class LevelCreater : MonoBehaviour
 
             if(createdObj == null )
             {
-                createdObjPrefData = Instantiate(prefData) as PrefData;
+                createdObjPrefData = Instantiate(prefData);
                 createdObj = createdObjPrefData.gameObject;
                 PlatformPool.Instance.Push(ref createdObj);
             }
@@ -378,7 +378,7 @@ public class LevelCreater : MonoBehaviour
 
             if(createdObj == null )
             {
-                createdObjPrefData = Instantiate(prefData) as PrefData;
+                createdObjPrefData = Instantiate(prefData);
                 createdObj = createdObjPrefData.gameObject;
                 PreviewPlatformPool.Instance.Push(ref createdObj);
             }

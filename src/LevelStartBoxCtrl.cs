@@ -168,7 +168,7 @@ public class LevelStartBoxCtrl : BoxCtrl<LevelStartBoxCtrl>
 			// First use loads the prefab from Resources; Awake then sets _instance.
 			GameObject go = Resources.Load("UI/LevelStartBox", typeof(GameObject)) as GameObject;
 			
-			GameObject newGo = Instantiate(go) as GameObject;
+			GameObject newGo = Instantiate(go);
 			// false keeps the prefab's local layout instead of its world position.
 			newGo.transform.SetParent( GameManager.Instance.GetMainCanvas() , false );
 			newGo.transform.SetAsLastSibling();

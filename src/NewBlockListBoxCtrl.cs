@@ -78,7 +78,7 @@ public class NewBlockListBoxCtrl : BoxCtrl<NewBlockListBoxCtrl>
 		if (_instance == null)
 		{
 			GameObject prefabBox = Resources.Load("UI/NewBlockListBox", typeof(GameObject)) as GameObject;
-			GameObject createBox = GameObject.Instantiate(prefabBox) as GameObject;
+			GameObject createBox = GameObject.Instantiate(prefabBox);
 			
 			// Unlike the other boxes, the new box is not moved to last sibling when first created.
 			createBox.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);

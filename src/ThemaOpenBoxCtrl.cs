@@ -142,7 +142,7 @@ public class ThemaOpenBoxCtrl : BoxCtrl<ThemaOpenBoxCtrl>
         if (_instance == null)
         {
             GameObject prefab = Resources.Load("UI/ThemaOpenBox", typeof(GameObject)) as GameObject;
-            GameObject go = Instantiate(prefab) as GameObject;
+            GameObject go = Instantiate(prefab);
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
             go.transform.SetAsLastSibling();
             ThemaOpenBoxCtrl instance = go.GetComponent<ThemaOpenBoxCtrl>();

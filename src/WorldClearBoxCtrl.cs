@@ -108,7 +108,7 @@ public class WorldClearBoxCtrl : BoxCtrl<WorldClearBoxCtrl>
 		if(_instance == null)
 		{
 			GameObject prefab = Resources.Load("UI/WorldClearBox", typeof(GameObject)) as GameObject;
-			GameObject go = GameObject.Instantiate(prefab) as GameObject; 
+			GameObject go = GameObject.Instantiate(prefab); 
 			go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 			// Puts the popup last in the canvas so it draws on top of other UI.
 			go.transform.SetAsLastSibling ();

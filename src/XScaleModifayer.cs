@@ -25,7 +25,7 @@ public class XScaleModifayer : MonoBehaviour
 		Rect r = PreviewScreenUtil.getObjectBounds (gameObject);
 		
 		// XMaxSize is a percentage of screen width: 1080 pixels and 10 give 108.
-		float desiredSize = ((float)Screen.width / 100.0f) * XMaxSize;
+		float desiredSize = (Screen.width / 100.0f) * XMaxSize;
 		
 		// With scaleDownOnly, objects already narrower than the target keep their scale.
 		if (r.width < desiredSize && scaleDownOnly){ return; }
