@@ -46,13 +46,12 @@ public class BombEffectPool : MonoBehaviour {
 	/// </summary>
 	public GameObject PopToBombEffect()
 	{
-		GameObject inActiveObj = null;	
 		for(int i=0; i<_bombPoolList.Count; i++){
 			if(!_bombPoolList[i].activeInHierarchy){
 				return _bombPoolList[i];
 			}
 		}
-		return inActiveObj;
+		return null;
 	}
 	public void PushToFuseEffect( ref GameObject createdObj )
 	{
@@ -61,13 +60,12 @@ public class BombEffectPool : MonoBehaviour {
 	}
 	public GameObject PopToFuseEffect()
 	{
-		GameObject inActiveObj = null;
 		for(int i=0; i<_fusePoolList.Count; i++){
 			if(!_fusePoolList[i].activeInHierarchy){
 				return _fusePoolList[i];
 			}
 		}
-		return inActiveObj;
+		return null;
 	}
 	/// <summary>
 	/// Null is ignored. The object is reparented and deactivated, which makes it available to

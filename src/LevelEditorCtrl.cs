@@ -1810,12 +1810,9 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
     // Empties the board and the drop queue without asking.
     private void ClearAll()
     {
-        List<PrefData> pickingPrefList = new List<PrefData>();
-        pickingPrefList = _createdPlatformList;
-
-        for (int i = 0; i < pickingPrefList.Count; i++)
+        for (int i = 0; i < _createdPlatformList.Count; i++)
         {
-            Destroy(pickingPrefList[i].gameObject);
+            Destroy(_createdPlatformList[i].gameObject);
         }
 
         _createdPlatformList.Clear();

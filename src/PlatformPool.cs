@@ -33,13 +33,12 @@ public class PlatformPool : MonoBehaviour
 	/// </summary>
 	public GameObject Pop(int index)
 	{
-		GameObject inActiveObj = null;	
 		for(int i=0; i<_poolCount.Count; i++){
 			if(!_poolCount[i].activeInHierarchy && _poolCount[i].GetComponent<PrefData>().Index == index){
 				_poolCount[i].SetActive(true);
 				return _poolCount[i];
 			}
 		}
-		return inActiveObj;
+		return null;
 	}
 }
