@@ -332,7 +332,7 @@ public class LevelCreater : MonoBehaviour
     public void CreatePreviewLevel(GameObject parent, CustomLevelData previewLevelData, ref Image bgImage)
     {
         // Previews go on layer 15 unless a layer is given.
-        CreatePreviewLevel(parent, previewLevelData, 15, ref bgImage);
+        CreatePreviewLevel(parent, previewLevelData, (int)E_CUSTOM_LAYER.PREV_OR_SHOWITEM, ref bgImage);
     }
 
     public void CreatePreviewLevel(GameObject parent, CustomLevelData previewLevelData, int layer, ref Image bgImage)

@@ -71,7 +71,7 @@ public class LevelInfoUI : BaseUI<LevelInfoUI>
 
 		_pauseMenu.SetActive(false);
 
-		_speeupBtn.SetPremiumUser(UserDataCtrl.Instance.getMemberType() != 0);
+		_speeupBtn.SetPremiumUser(UserDataCtrl.Instance.getMemberType() != (int)eMemberType.GUEST);
 		_speeupBtn.DisableBtn();
 		_speeupBtn.DisableManualBtn();
 		
@@ -203,7 +203,7 @@ public class LevelInfoUI : BaseUI<LevelInfoUI>
 			return;
 
 		// 실패시 패스
-		if( UserDataCtrl.Instance.getMemberType() == 0 && !UserDataCtrl.Instance.ChkHeart(GameManager.Instance._speedUpPrice) )
+		if( UserDataCtrl.Instance.getMemberType() == (int)eMemberType.GUEST && !UserDataCtrl.Instance.ChkHeart(GameManager.Instance._speedUpPrice) )
 		{
 			MessageBoxCtrl.ShowMessage( LocalizeTableManager.Instance.GetLocalize("WORLDMAP_006") );
 			return;
@@ -213,10 +213,10 @@ public class LevelInfoUI : BaseUI<LevelInfoUI>
 		_isUseSpeedUp = true;
 
 		// 서버 업데이트
-		ServerRequest._instance.requestPurchaseWealth(3, 0, "0", (obj) => { 
+		ServerRequest._instance.requestPurchaseWealth((int)eWealthType.VITA, 0, "0", (obj) => { 
 
 			// Premium members pay nothing; hearts are deducted only after the server responds.
-			if( UserDataCtrl.Instance.getMemberType() == 0 )
+			if( UserDataCtrl.Instance.getMemberType() == (int)eMemberType.GUEST )
 			{
 				// 하트 깍고
 				UserDataCtrl.Instance.PaymentHeart(GameManager.Instance._speedUpPrice);
@@ -250,7 +250,7 @@ public class LevelInfoUI : BaseUI<LevelInfoUI>
 			return;
 
 		// 실패시 패스
-		if( UserDataCtrl.Instance.getMemberType() == 0 && !UserDataCtrl.Instance.ChkHeart(GameManager.Instance._manualUpPrice) )
+		if( UserDataCtrl.Instance.getMemberType() == (int)eMemberType.GUEST && !UserDataCtrl.Instance.ChkHeart(GameManager.Instance._manualUpPrice) )
 		{
 			MessageBoxCtrl.ShowMessage( LocalizeTableManager.Instance.GetLocalize("WORLDMAP_006") );
 			return;
@@ -259,9 +259,9 @@ public class LevelInfoUI : BaseUI<LevelInfoUI>
 		_isUseManualUp = true;
 
 		// 서버 업데이트
-		ServerRequest._instance.requestPurchaseWealth(3, 1, "0", (obj) => { 
+		ServerRequest._instance.requestPurchaseWealth((int)eWealthType.VITA, (int)ePurchaseType.MANUALPLAY, "0", (obj) => { 
 		
-			if( UserDataCtrl.Instance.getMemberType() == 0 )
+			if( UserDataCtrl.Instance.getMemberType() == (int)eMemberType.GUEST )
 			{
 				// 하트 깍고
 				UserDataCtrl.Instance.PaymentHeart(GameManager.Instance._manualUpPrice);

@@ -52,7 +52,7 @@ public class SpeedUpBtn : MonoBehaviour
 			return;
 
 		BGMCtrl.Instance.SetButtonSound();
-		if (UserDataCtrl.Instance.getMemberType() == 0 && !UserDataCtrl.Instance.ChkHeart(GameManager.Instance._speedUpPrice))
+		if (UserDataCtrl.Instance.getMemberType() == (int)eMemberType.GUEST && !UserDataCtrl.Instance.ChkHeart(GameManager.Instance._speedUpPrice))
 		{
 			MessageBoxCtrl.ShowMessage(LocalizeTableManager.Instance.GetLocalize("WORLDMAP_006"));
 			return;
@@ -60,9 +60,9 @@ public class SpeedUpBtn : MonoBehaviour
 		_isSpeedUp = true;
 		DisableBtn();
 		// The same purchase as the story stage's speed-up (LevelInfoUI.OnSpeedup).
-		ServerRequest._instance.requestPurchaseWealth(3, 0, "0", (obj) =>
+		ServerRequest._instance.requestPurchaseWealth((int)eWealthType.VITA, 0, "0", (obj) =>
 		{
-			if (UserDataCtrl.Instance.getMemberType() == 0)
+			if (UserDataCtrl.Instance.getMemberType() == (int)eMemberType.GUEST)
 				UserDataCtrl.Instance.PaymentHeart(GameManager.Instance._speedUpPrice);
 			GameManager.Instance.SetTimeScaleDouble();
 		});

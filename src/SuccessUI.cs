@@ -180,7 +180,7 @@ public class SuccessUI : BaseUI<SuccessUI>
         // forever.
         bool isCompleteClearSend = false;
         _isConfirmGetTrophy = false;
-        ServerRequest._instance.requestStageClear(1, 1, 0,
+        ServerRequest._instance.requestStageClear(1, (int)GAMERESULT.SUCCESS, 0,
             SceneCtrl<UserLevelSceneCtrl>.Instance.GetCurrMapKey(),
             0, _trophyCount, 0, (reward, record) =>
         {
@@ -372,7 +372,7 @@ public class SuccessUI : BaseUI<SuccessUI>
 
         // Everything in this callback only sets flags and state. The coroutine acts on the flags
         // after it yields, so the order of the waits below is what sequences the screens.
-        ServerRequest._instance.requestMainStageClear(1, GameManager.Instance.CurrLocalStage,
+        ServerRequest._instance.requestMainStageClear((int)GAMERESULT.SUCCESS, GameManager.Instance.CurrLocalStage,
             0, Utility.Instance.GetWorldIndex(GameManager.Instance.CurrEnterWorld), (reward, record) =>
             {
                 //스토리북을 보기 위한 조건 검사.

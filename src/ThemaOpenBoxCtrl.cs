@@ -105,7 +105,7 @@ public class ThemaOpenBoxCtrl : BoxCtrl<ThemaOpenBoxCtrl>
 
         // The confirm action runs only after the server callback. It is cleared before it is
         // invoked, so it runs at most once per Show.
-        ServerRequest._instance.requestPurchaseWealth(5, Utility.Instance.GetPurchaseIndex(_world), "0", (obj)=> {
+        ServerRequest._instance.requestPurchaseWealth((int)eShopBasic.BEACH, Utility.Instance.GetPurchaseIndex(_world), "0", (obj)=> {
             
             _go.SetActive(false);
             Action action = _confirmAction;
