@@ -31,7 +31,7 @@ public class CloudBehaviour : MonoBehaviour
 
 	private MODE _mode;
 	private float _delay;
-	private int _poolCount;
+	private int _nextParticleIndex;
 	private bool _isMoving;
 	private bool _isEnd;
 	private Action _complete;
@@ -155,21 +155,21 @@ public class CloudBehaviour : MonoBehaviour
 
 	private void SpawnCloudParticle()
 	{
-		if (_poolCount >= _particle.Count)
-			_poolCount = 0;
+		if (_nextParticleIndex >= _particle.Count)
+			_nextParticleIndex = 0;
 
 		if (_spawnPosIndex > 2)
 			_spawnPosIndex = 0;
 
 		var posX = this.transform.position.x + spawnRange[_spawnPosIndex];
-		var vec = new Vector3 (posX, this.transform.position.y, transform.position.z + 1f);
+		var spawnPos = new Vector3 (posX, this.transform.position.y, transform.position.z + 1f);
 
-		var particle = _particle [_poolCount];
+		var particle = _particle [_nextParticleIndex];
 		particle.SetActive(true);
-		particle.transform.position = vec;
+		particle.transform.position = spawnPos;
 		float newScale = UnityEngine.Random.Range(0.65f,0.9f);
 		particle.transform.localScale = new Vector3(newScale,newScale);
-		_poolCount ++;
+		_nextParticleIndex ++;
 		_spawnPosIndex ++;
 	}
 }

@@ -20,12 +20,12 @@ public class PreviewPlatformPool : MonoBehaviour
 		}
 	}
 
-	List<GameObject> _poolCount = new List<GameObject>();
+	List<GameObject> _pool = new List<GameObject>();
 
 	public void Push( ref GameObject createdObj )
 	{
 		createdObj.transform.SetParent(transform);
-		_poolCount.Add(createdObj);
+		_pool.Add(createdObj);
 	}
 	/// <summary>
 	/// Only an inactive object with a matching PrefData.Index is reused. It is activated here, and
@@ -33,10 +33,10 @@ public class PreviewPlatformPool : MonoBehaviour
 	/// </summary>
 	public GameObject Pop(int index)
 	{
-		for(int i=0; i<_poolCount.Count; i++){
-			if(!_poolCount[i].activeInHierarchy && _poolCount[i].GetComponent<PrefData>().Index == index){
-				_poolCount[i].SetActive(true);
-				return _poolCount[i];
+		for(int i=0; i<_pool.Count; i++){
+			if(!_pool[i].activeInHierarchy && _pool[i].GetComponent<PrefData>().Index == index){
+				_pool[i].SetActive(true);
+				return _pool[i];
 			}
 		}
 		return null;
