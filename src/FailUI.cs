@@ -28,9 +28,9 @@ public class FailUI : BaseUI<FailUI> {
     private ProfileIcon _profileIcon;
 
     private Action _clearRelativeCurrGameAction;
-    private Action _nextFlow;
-    private Action _backFlow;
+    private Action _replayFlow;
     private Action _worldFlow;
+    private Action _stageFlow;
 
 
     public GameObject _userBtnSet;
@@ -74,17 +74,17 @@ public class FailUI : BaseUI<FailUI> {
     }
 
     /// <summary>
-    /// The parameter names differ from the fields they fill: replay is stored as _nextFlow, world
-    /// as _backFlow and stage as _worldFlow.
+    /// The buttons run the flows under other names: OnPlay runs replay, OnMain runs world and
+    /// OnWorld runs stage.
     /// </summary>
     public void Set(int gamemode, Action clearRelativeCurrGame, Action replay, Action world, Action stage ) {
 
         _gamemode = gamemode;
 
         _clearRelativeCurrGameAction = clearRelativeCurrGame;
-        _nextFlow = replay;
-        _backFlow = world;
-        _worldFlow = stage;
+        _replayFlow = replay;
+        _worldFlow = world;
+        _stageFlow = stage;
         this.gameObject.SetActive(false);
 
         _basicGO.SetActive(false);
@@ -206,8 +206,8 @@ public class FailUI : BaseUI<FailUI> {
                 _clearRelativeCurrGameAction();
             }
 
-            if (_worldFlow != null) {
-                _worldFlow();
+            if (_stageFlow != null) {
+                _stageFlow();
             }
             else {
                 SceneMoveCtrl.Instance.GotoScene(GameScene.MAINMENU);
@@ -247,8 +247,8 @@ public class FailUI : BaseUI<FailUI> {
             _clearRelativeCurrGameAction();
         }
 
-        if (_backFlow != null) {
-            _backFlow();
+        if (_worldFlow != null) {
+            _worldFlow();
         }
         else {
             SceneMoveCtrl.Instance.GotoScene(GameScene.MAINMENU);
@@ -280,8 +280,8 @@ public class FailUI : BaseUI<FailUI> {
         BGMCtrl.Instance.SetMainMenuBGM();
 
 
-        if (_worldFlow != null) {
-            _worldFlow();
+        if (_stageFlow != null) {
+            _stageFlow();
         }
         else {
             SceneMoveCtrl.Instance.GotoScene(GameScene.MAINMENU);
@@ -366,11 +366,11 @@ public class FailUI : BaseUI<FailUI> {
 
         yield return new WaitForSeconds(1.0f);
 
-        if (_nextFlow != null) {
+        if (_replayFlow != null) {
             if (_clearRelativeCurrGameAction != null) {
                 _clearRelativeCurrGameAction();
             }
-            _nextFlow();
+            _replayFlow();
         }
         else {
             if (_clearRelativeCurrGameAction != null) {
