@@ -52,7 +52,7 @@ public class PlayGameSceneCtrl : SceneCtrl<PlayGameSceneCtrl>
     {
         _lastChance.SetActive(false);
 
-        bool isTutoEvent = false;
+        bool isBirdEvent = false;
 
         BaseUI<LevelInfoUI>.Create( GameScene.PLAYGAME ).Show();
 
@@ -63,7 +63,7 @@ public class PlayGameSceneCtrl : SceneCtrl<PlayGameSceneCtrl>
             FailSyquence,
             null,
             UISetting,
-            isTutoEvent,
+            isBirdEvent,
             null);
     }
 
@@ -80,9 +80,9 @@ public class PlayGameSceneCtrl : SceneCtrl<PlayGameSceneCtrl>
         {
             Response129 result = (Response129)obj;
                                                
-            bool isTutoEvent = false;
+            bool isBirdEvent = false;
             if(result.BIRD_EVENT == 1){
-                isTutoEvent = true;
+                isBirdEvent = true;
             }
             
             BaseUI<LevelInfoUI>.Create( GameScene.PLAYGAME ).Show();
@@ -93,7 +93,7 @@ public class PlayGameSceneCtrl : SceneCtrl<PlayGameSceneCtrl>
                 FailSyquence,
                 null,
                 UISetting,
-                isTutoEvent,
+                isBirdEvent,
                 result.REWARD[0].ConvertRewardData() );
         });
     }
@@ -181,9 +181,9 @@ public class PlayGameSceneCtrl : SceneCtrl<PlayGameSceneCtrl>
 
                     Response129 result = (Response129)obj;
 
-                    bool isTutoEvent = false;
+                    bool isBirdEvent = false;
                     if(result.BIRD_EVENT == 1){
-                        isTutoEvent = true;
+                        isBirdEvent = true;
                     }
             
                     // Init is used rather than Show when moving to the next stage in the same
@@ -196,7 +196,7 @@ public class PlayGameSceneCtrl : SceneCtrl<PlayGameSceneCtrl>
                         FailSyquence,
                         null,
                         UISetting,
-                        isTutoEvent,
+                        isBirdEvent,
                         result.REWARD[0].ConvertRewardData());
 
                     GameManager.Instance.TurnOffFader();
@@ -216,9 +216,9 @@ public class PlayGameSceneCtrl : SceneCtrl<PlayGameSceneCtrl>
             {
                 Response129 result = (Response129)obj;
 
-                bool isTutoEvent = false;
+                bool isBirdEvent = false;
                 if(result.BIRD_EVENT == 1){
-                    isTutoEvent = true;
+                    isBirdEvent = true;
                 }
             
                 BaseUI<LevelInfoUI>.Create( GameScene.PLAYGAME ).Show();
@@ -229,7 +229,7 @@ public class PlayGameSceneCtrl : SceneCtrl<PlayGameSceneCtrl>
                     FailSyquence,
                     null,
                     UISetting,
-                    isTutoEvent,
+                    isBirdEvent,
                     result.REWARD[0].ConvertRewardData());
 
                 GameManager.Instance.TurnOffFader();
