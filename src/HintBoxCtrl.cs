@@ -70,9 +70,9 @@ public class HintBoxCtrl : BoxCtrl<HintBoxCtrl> {
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
             go.transform.SetAsLastSibling();
 
-            HintBoxCtrl inputName = (HintBoxCtrl)go.GetComponent(typeof(HintBoxCtrl));
+            HintBoxCtrl box = (HintBoxCtrl)go.GetComponent(typeof(HintBoxCtrl));
 
-            inputName.Show(stageLevelIndex, confirmAction, cancelAction);
+            box.Show(stageLevelIndex, confirmAction, cancelAction);
 
         }
         else {

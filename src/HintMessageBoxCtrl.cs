@@ -112,9 +112,9 @@ public class HintMessageBoxCtrl : BoxCtrl<HintMessageBoxCtrl> {
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
             go.transform.SetAsLastSibling();
 
-            HintMessageBoxCtrl inputName = (HintMessageBoxCtrl)go.GetComponent(typeof(HintMessageBoxCtrl));
+            HintMessageBoxCtrl box = (HintMessageBoxCtrl)go.GetComponent(typeof(HintMessageBoxCtrl));
 
-            inputName.Show(heartAction, adAction, cancelAction);
+            box.Show(heartAction, adAction, cancelAction);
 
         }
         else {

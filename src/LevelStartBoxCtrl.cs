@@ -166,9 +166,9 @@ public class LevelStartBoxCtrl : BoxCtrl<LevelStartBoxCtrl>
 		if( _instance == null ) 
 		{
 			// First use loads the prefab from Resources; Awake then sets _instance.
-			GameObject go = Resources.Load("UI/LevelStartBox", typeof(GameObject)) as GameObject;
+			GameObject prefab = Resources.Load("UI/LevelStartBox", typeof(GameObject)) as GameObject;
 			
-			GameObject newGo = Instantiate(go);
+			GameObject newGo = Instantiate(prefab);
 			// false keeps the prefab's local layout instead of its world position.
 			newGo.transform.SetParent( GameManager.Instance.GetMainCanvas() , false );
 			newGo.transform.SetAsLastSibling();

@@ -83,8 +83,8 @@ public class NewBlockListBoxCtrl : BoxCtrl<NewBlockListBoxCtrl>
 			// Unlike the other boxes, the new box is not moved to last sibling when first created.
 			createBox.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 			
-			NewBlockListBoxCtrl _box = createBox.GetComponent<NewBlockListBoxCtrl>();
-			_box.Show(themaIndex, confirmAction);
+			NewBlockListBoxCtrl box = createBox.GetComponent<NewBlockListBoxCtrl>();
+			box.Show(themaIndex, confirmAction);
 		}
 		else
 		{
