@@ -172,9 +172,9 @@ public class BasicStageSceneCtrl : SceneCtrl<BasicStageSceneCtrl>
 			{
 				// Each fifth icon starts a new row one frame height lower; i=7 sits in row 1, two
 				// frames right of i=5.
-				int wmapRefBoxY = (i / 5);
+				int row = (i / 5);
 				//z는 depth 벨류값이므로 원형 유지. x와 y만 값 설정.
-                go.transform.localPosition = new Vector3(0, 0, go.transform.localPosition.z) - (_offsetYvector) * wmapRefBoxY;
+                go.transform.localPosition = new Vector3(0, 0, go.transform.localPosition.z) - (_offsetYvector) * row;
 			}
 			else {
 				//UI FrameStageIconRefBox가 5개 이하일때 x값 설정, y는 동일

@@ -127,12 +127,12 @@ public class DummyBehaviour : MonoBehaviour {
 	/// </summary>
 	IEnumerator DrawLineDelay1() {
 		while(goLineDraw) {
-			Vector2 tt = transform.position;
-			tt = new Vector2(tt.x, tt.y - collider.bounds.extents.y - 0.01f);
-			Ray2D r2 = new Ray2D(tt, Vector2.down);
-			RaycastHit2D h = Physics2D.Raycast(r2.origin, r2.direction);
-			if(h.collider != null) {
-				DrawLine1(h.point);
+			Vector2 origin = transform.position;
+			origin = new Vector2(origin.x, origin.y - collider.bounds.extents.y - 0.01f);
+			Ray2D ray = new Ray2D(origin, Vector2.down);
+			RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction);
+			if(hit.collider != null) {
+				DrawLine1(hit.point);
 			}
 			yield return new WaitForSeconds(0.01f);
 		}

@@ -164,14 +164,14 @@ public class LevelCreater : MonoBehaviour
             }
 
             ////생성시 잠시 멈추게 한다..
-            Rigidbody2D[] r = createdObjPrefData.GetComponentsInChildren<Rigidbody2D>();
+            Rigidbody2D[] rigidbodies = createdObjPrefData.GetComponentsInChildren<Rigidbody2D>();
             // Physics and colliders are switched off so the blocks don't fall or collide while
             // they drop into place. BlockCreateSyquence switches them back on.
-            if(r.Length > 0)
+            if(rigidbodies.Length > 0)
             {                
-                for(int j = 0; j < r.Length; ++j)
+                for(int j = 0; j < rigidbodies.Length; ++j)
                 {
-                    rigidList.Add(r[j]);
+                    rigidList.Add(rigidbodies[j]);
                 }
 
                 for(int j = 0; j < rigidList.Count; ++j)
@@ -181,12 +181,12 @@ public class LevelCreater : MonoBehaviour
             }
             
             
-            Collider2D[] c = createdObjPrefData.GetComponentsInChildren<Collider2D>();
-            if(c.Length > 0)
+            Collider2D[] colliders = createdObjPrefData.GetComponentsInChildren<Collider2D>();
+            if(colliders.Length > 0)
             {
-                for(int j = 0; j < c.Length; ++j)
+                for(int j = 0; j < colliders.Length; ++j)
                 {
-                    colList.Add(c[j]);
+                    colList.Add(colliders[j]);
                 }
 
                 for(int j = 0; j < colList.Count; ++j)
@@ -202,8 +202,8 @@ public class LevelCreater : MonoBehaviour
             }
 
             //좌표세팅...
-            Transform createPos = createdObjPrefData.GetComponent<Transform>();
-            createPos.parent = _platformParent.transform;
+            Transform createdTransform = createdObjPrefData.GetComponent<Transform>();
+            createdTransform.parent = _platformParent.transform;
 
             // Depth is kept at 2 or more. For example, a stored z of 0.5 is placed at 2.
             float zIndex = data._zPos;
@@ -214,10 +214,10 @@ public class LevelCreater : MonoBehaviour
             _orgPos.Add(new Vector3(data._xPos, data._yPos, zIndex));
             // Each object starts 10 units above its resting point. For example, y 3 spawns at 13
             // and the sequence later moves it down to 3.
-            createPos.localPosition = new Vector3(data._xPos, data._yPos + 10f, zIndex);
-            createPos.localScale = new Vector2(data._xScale, data._yScale);
-            createPos.localEulerAngles = new Vector3(0, 0, data._zRotation);
-            _createdPlatform.Add(createPos);
+            createdTransform.localPosition = new Vector3(data._xPos, data._yPos + 10f, zIndex);
+            createdTransform.localScale = new Vector2(data._xScale, data._yScale);
+            createdTransform.localEulerAngles = new Vector3(0, 0, data._zRotation);
+            _createdPlatform.Add(createdTransform);
         }
     }
 
@@ -295,14 +295,14 @@ public class LevelCreater : MonoBehaviour
         for(int i = 0; i < levelData.PropList.Count; ++i)
         {
             LevelObjData data = levelData.PropList[i];
-            GameObject dummyPrefData = PrefResources.Instance.FindMatchedDummy(data._index);
+            GameObject dummy = PrefResources.Instance.FindMatchedDummy(data._index);
 
-            if(dummyPrefData == null)
+            if(dummy == null)
             {
                 D.Log("Index " + i + "th dummyData is null, name is " + data._name);
                 return null;
             }     
-            dummys.Add(dummyPrefData);    
+            dummys.Add(dummy);    
         }
 
         return dummys;
@@ -400,10 +400,10 @@ public class LevelCreater : MonoBehaviour
             }
 
             // Only a Rigidbody2D on the root is made kinematic; colliders stay enabled.
-            Rigidbody2D r = createdObjPrefData.GetComponent<Rigidbody2D>();
-            if(r != null)
+            Rigidbody2D rootRigidbody = createdObjPrefData.GetComponent<Rigidbody2D>();
+            if(rootRigidbody != null)
             {
-                r.isKinematic = true;
+                rootRigidbody.isKinematic = true;
             }
 
 
@@ -417,12 +417,12 @@ public class LevelCreater : MonoBehaviour
                 data._yScale = 1f;
             }
 
-            Transform createPos = createdObjPrefData.GetComponent<Transform>();
-            createPos.parent = parent.transform;
+            Transform createdTransform = createdObjPrefData.GetComponent<Transform>();
+            createdTransform.parent = parent.transform;
 
-            createPos.localPosition = new Vector3(data._xPos, data._yPos, data._zPos);
-            createPos.localScale = new Vector2(data._xScale, data._yScale);
-            createPos.localEulerAngles = new Vector3(0, 0, data._zRotation);
+            createdTransform.localPosition = new Vector3(data._xPos, data._yPos, data._zPos);
+            createdTransform.localScale = new Vector2(data._xScale, data._yScale);
+            createdTransform.localEulerAngles = new Vector3(0, 0, data._zRotation);
         }
     }
 
@@ -432,13 +432,13 @@ public class LevelCreater : MonoBehaviour
     /// </summary>
     public int FindCharacterCount(CustomLevelData customLevelData)
     {
-        int selectedChar = 0;
+        int characterCount = 0;
         for(int i = 0; i < customLevelData.PlatformList.Count; ++i)
         {
             PrefData prefData = PrefResources.Instance.FIndMatchedCharacter(customLevelData.PlatformList[i]._index);
             if(prefData != null)
             {
-                ++selectedChar;
+                ++characterCount;
             }
         }
         
@@ -447,11 +447,11 @@ public class LevelCreater : MonoBehaviour
             PrefData prefData = PrefResources.Instance.FIndMatchedCharacter(customLevelData.PropList[i]._index);
             if(prefData != null)
             {
-                ++selectedChar;
+                ++characterCount;
             }
         }
 
-        return selectedChar;
+        return characterCount;
     }
 
     //============================================================================    
@@ -459,19 +459,19 @@ public class LevelCreater : MonoBehaviour
     {
         for(int i = 0; i < _platformParent.transform.childCount; ++i)
         {
-            Rigidbody2D[] r = _platformParent.transform.GetChild(i).GetComponentsInChildren<Rigidbody2D>();
-            if(r != null)
+            Rigidbody2D[] rigidbodies = _platformParent.transform.GetChild(i).GetComponentsInChildren<Rigidbody2D>();
+            if(rigidbodies != null)
             {
-                foreach(Rigidbody2D ri in r)
+                foreach(Rigidbody2D ri in rigidbodies)
                 {
                     ri.isKinematic = !isOn;
                 }
             }
 
-            Collider2D[] c = _platformParent.transform.GetChild(i).GetComponentsInChildren<Collider2D>();
-            if(c != null)
+            Collider2D[] colliders = _platformParent.transform.GetChild(i).GetComponentsInChildren<Collider2D>();
+            if(colliders != null)
             {
-                foreach(Collider2D ci in c)
+                foreach(Collider2D ci in colliders)
                 {
                     ci.enabled = isOn;
                 }

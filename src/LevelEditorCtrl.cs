@@ -1420,8 +1420,8 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
                 return;
             }
 
-            Vector2 wp = Camera.main.ScreenToWorldPoint(touch.position);
-            Ray2D ray = new Ray2D(wp, Vector2.zero);
+            Vector2 worldPoint = Camera.main.ScreenToWorldPoint(touch.position);
+            Ray2D ray = new Ray2D(worldPoint, Vector2.zero);
             RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction);
             // Only objects tagged "EditObject" can be picked. Untagged hits, including the board
             // background, fall through and leave the current drag state alone.
@@ -1454,7 +1454,7 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
                     PickingPref(_pickingPrefData);
                     ShowSelectObjectUI();
                 }
-                destPosition = new Vector3(wp.x, wp.y);
+                destPosition = new Vector3(worldPoint.x, worldPoint.y);
                 // The offset keeps the grab point under the finger, so a piece does not jump to
                 // centre on the touch.
                 offset = toDrag.position - destPosition;
@@ -1576,13 +1576,13 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
 
     private void OnOffSelectPlatformCollider(bool isOn)
     {
-        foreach (var branch in _createdPlatformList)
+        foreach (var platform in _createdPlatformList)
         {
             // The picked piece keeps its colliders. _pickingPrefData must already point at it
             // before this runs, which PickingPref callers ensure.
-            if (branch != _pickingPrefData)
+            if (platform != _pickingPrefData)
             {
-                Collider2D[] collider2Ds = branch.GetComponentsInChildren<Collider2D>();
+                Collider2D[] collider2Ds = platform.GetComponentsInChildren<Collider2D>();
                 for (int i = 0; i < collider2Ds.Length; i++)
                 {
                     collider2Ds[i].enabled = isOn;
@@ -2792,19 +2792,19 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
 
     public void XPosChange(Text text)
     {
-        foreach (PrefData branch in _createdPlatformList)
+        foreach (PrefData platform in _createdPlatformList)
         {
             // This shifts every created piece by the typed amount. float.Parse throws on
             // non-numeric text.
-            branch.transform.localPosition = new Vector2(branch.transform.localPosition.x + float.Parse(text.text), branch.transform.localPosition.y);
+            platform.transform.localPosition = new Vector2(platform.transform.localPosition.x + float.Parse(text.text), platform.transform.localPosition.y);
         }
     }
 
     public void YPosChange(Text text)
     {
-        foreach (PrefData branch in _createdPlatformList)
+        foreach (PrefData platform in _createdPlatformList)
         {
-            branch.transform.localPosition = new Vector2(branch.transform.localPosition.x, branch.transform.localPosition.y + float.Parse(text.text));
+            platform.transform.localPosition = new Vector2(platform.transform.localPosition.x, platform.transform.localPosition.y + float.Parse(text.text));
         }
     }
     #endregion
@@ -3012,10 +3012,10 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
     public void OnTestMode()
     {
         // A test run only starts when ChkException returns no message.
-        var val = ChkException();
-        if (!string.IsNullOrEmpty(val))
+        var errorMessage = ChkException();
+        if (!string.IsNullOrEmpty(errorMessage))
         {
-            MessageBoxCtrl.ShowMessage(val);
+            MessageBoxCtrl.ShowMessage(errorMessage);
             return;
         }
 
@@ -3092,7 +3092,7 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
 
         findCharList.Clear();
 
-        PrefData obj = null;
+        PrefData foundChar = null;
 
         for (int i = 0; i < _createdPlatformList.Count; i++)
         {
@@ -3100,11 +3100,11 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
             // count toward the required group, and at least one such entry must exist.
             if (int.Parse(_createdPlatformList[i].SpriteName) >= 20000 && int.Parse(_createdPlatformList[i].SpriteName) < 30000)
             {
-                obj = _createdPlatformList[i];
+                foundChar = _createdPlatformList[i];
             }
-            if (obj != null)
+            if (foundChar != null)
             {
-                findCharList.Add(obj);
+                findCharList.Add(foundChar);
             }
         }
 
@@ -3112,11 +3112,11 @@ public class LevelEditorCtrl : SceneCtrl<LevelEditorCtrl>
         {
             if (int.Parse(_pickedBlockList[i].SpriteName) >= 20000 && int.Parse(_pickedBlockList[i].SpriteName) < 30000)
             {
-                obj = _pickedBlockList[i];
+                foundChar = _pickedBlockList[i];
             }
-            if (obj != null)
+            if (foundChar != null)
             {
-                findCharList.Add(obj);
+                findCharList.Add(foundChar);
             }
         }
 

@@ -25,24 +25,24 @@ public class Spring : MonoBehaviour {
 				print("col.rigidbody.velocity : " + col.rigidbody.velocity);
 
 				// The incoming horizontal momentum is kept and the vertical part is dropped.
-				Vector3 temp = new Vector3 (col.rigidbody.velocity.x, 0f) * col.rigidbody.mass;
+				Vector3 carry = new Vector3 (col.rigidbody.velocity.x, 0f) * col.rigidbody.mass;
 
-				print("temp : " + temp);
+				print("carry : " + carry);
 				Vector3 elasticity = (transform.up * col.rigidbody.mass * 5f) * _springForce;
 
 				print("elasticity : " + elasticity);
 
-				// Horizontal carry is dropped when |temp.x| − |elasticity.x| < 3. For example, 2 −
+				// Horizontal carry is dropped when |carry.x| − |elasticity.x| < 3. For example, 2 −
 				// 0 = 2, so it is cancelled.
-				if (System.Math.Abs (temp.x) - System.Math.Abs (elasticity.x) < 3f) {
-					temp = new Vector3 (0f , temp.y);
+				if (System.Math.Abs (carry.x) - System.Math.Abs (elasticity.x) < 3f) {
+					carry = new Vector3 (0f , carry.y);
 				}
 
 
 				// Velocity is zeroed first, so the impulse alone sets the outgoing motion.
 				col.rigidbody.velocity = Vector3.zero;
 				col.rigidbody.AddForce( 
-					elasticity + temp, ForceMode2D.Impulse);
+					elasticity + carry, ForceMode2D.Impulse);
 				
 				print("after col.rigidbody.velocity : " + col.rigidbody.velocity);
 			}
