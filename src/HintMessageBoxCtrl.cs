@@ -107,14 +107,14 @@ public class HintMessageBoxCtrl : BoxCtrl<HintMessageBoxCtrl> {
         if (_instance == null) {
 
             GameObject popup = Resources.Load("UI/HintMessageBox", typeof(GameObject)) as GameObject;
-            GameObject go = Instantiate(popup) as GameObject;
+            GameObject go = Instantiate(popup);
 
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
             go.transform.SetAsLastSibling();
 
-            HintMessageBoxCtrl inputName = (HintMessageBoxCtrl)go.GetComponent(typeof(HintMessageBoxCtrl));
+            HintMessageBoxCtrl box = (HintMessageBoxCtrl)go.GetComponent(typeof(HintMessageBoxCtrl));
 
-            inputName.Show(heartAction, adAction, cancelAction);
+            box.Show(heartAction, adAction, cancelAction);
 
         }
         else {

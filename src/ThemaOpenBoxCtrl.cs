@@ -105,7 +105,7 @@ public class ThemaOpenBoxCtrl : BoxCtrl<ThemaOpenBoxCtrl>
 
         // The confirm action runs only after the server callback. It is cleared before it is
         // invoked, so it runs at most once per Show.
-        ServerRequest._instance.requestPurchaseWealth(5, Utility.Instance.GetPurchaseIndex(_world), "0", (obj)=> {
+        ServerRequest._instance.requestPurchaseWealth((int)eShopBasic.BEACH, Utility.Instance.GetPurchaseIndex(_world), "0", (obj)=> {
             
             _go.SetActive(false);
             Action action = _confirmAction;
@@ -142,7 +142,7 @@ public class ThemaOpenBoxCtrl : BoxCtrl<ThemaOpenBoxCtrl>
         if (_instance == null)
         {
             GameObject prefab = Resources.Load("UI/ThemaOpenBox", typeof(GameObject)) as GameObject;
-            GameObject go = Instantiate(prefab) as GameObject;
+            GameObject go = Instantiate(prefab);
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
             go.transform.SetAsLastSibling();
             ThemaOpenBoxCtrl instance = go.GetComponent<ThemaOpenBoxCtrl>();
