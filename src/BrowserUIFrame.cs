@@ -109,9 +109,9 @@ public class BrowserUIFrame : MonoBehaviour
         {
             // Abs guards against a negative fail count. The "#,###" format renders zero as an
             // empty string, so zero is written as "0" explicitly; 1234 shows as "1,234".
-            int tempCount = _userMapData._successCnt + Mathf.Abs(_userMapData._failCtn);
-            if(tempCount > 0)
-                _count.text = string.Format("{0:#,###}", tempCount);
+            int playCount = _userMapData._successCnt + Mathf.Abs(_userMapData._failCtn);
+            if(playCount > 0)
+                _count.text = string.Format("{0:#,###}", playCount);
             else
                 _count.text = "0";
         }

@@ -45,7 +45,7 @@ public class MapListBoxFrame : MonoBehaviour
 
     IEnumerator MarqueeMapListBoxTitle()
     {
-        string temp = string.Empty;
+        string shownTitle = string.Empty;
         int descLength = _titleDesc.Length;
         int endPoint = 0;
 
@@ -60,14 +60,14 @@ public class MapListBoxFrame : MonoBehaviour
             
             try
             {
-                temp = _titleDesc.Substring(0, endPoint);
+                shownTitle = _titleDesc.Substring(0, endPoint);
             }
             catch
             {
                 print(gameObject.name);
             }
             
-            _titleText.text = temp;
+            _titleText.text = shownTitle;
             yield return new WaitForSeconds(0.2f);
             endPoint++;
         }

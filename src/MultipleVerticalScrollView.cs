@@ -204,7 +204,7 @@ public class MultipleVerticalScrollView : MonoBehaviour {
 		//아이템 조정
 		if (objectPool.Count == 0) {
 			for (int i = 0; i < showCount; i++) {
-				GameObject ob = Instantiate(itemPrefab) as GameObject;
+				GameObject ob = Instantiate(itemPrefab);
 				RectTransform trans = ob.GetComponent<RectTransform>();
 				ob.name = string.Format("item_{0}", itemIndex[i]);
 				trans.transform.SetParent(contentRect.transform);
@@ -304,18 +304,18 @@ public class MultipleVerticalScrollView : MonoBehaviour {
 	/// <param name="item">아이템</param>
 	/// <param name="index">인덱스</param>
 	private void itemSetPosition(RectTransform _item, int _index) {
-		float t0 = contentRect.rect.height * 0.5f;
-		print("t0 : " + t0);
+		float halfContentHeight = contentRect.rect.height * 0.5f;
+		print("halfContentHeight : " + halfContentHeight);
 
-		float t1 = itemHeight * _index;
-		print("t1 : " + itemHeight + " * " + _index);
+		float rowsAboveHeight = itemHeight * _index;
+		print("rowsAboveHeight : " + itemHeight + " * " + _index);
 
-		float t2 = itemHeight * 0.5f;
-		print("t2 : " + itemHeight + " * 0.5f");
+		float halfItemHeight = itemHeight * 0.5f;
+		print("halfItemHeight : " + itemHeight + " * 0.5f");
 
 		// Row 0's centre sits half a row below the content's top edge. With content 1000 high and
 		// rows 100 high, row 0 is at 500 - (0 + 50) = 450 and row 2 is at 250.
-		float localY = t0 - ( t1 + t2 );
+		float localY = halfContentHeight - ( rowsAboveHeight + halfItemHeight );
 		print(_item.name + " // /" + localY);
 
 		_item.localPosition = new Vector3(_item.localPosition.x, localY, _item.localPosition.z) ;

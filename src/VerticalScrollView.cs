@@ -99,8 +99,8 @@ public class VerticalScrollView : MonoBehaviour {
 
 		if(objectPool.Count == 0) {
 			for(int i=0; i<showCount; i++) {
-				var tmp = Instantiate(itemPrefab);
-				var itemObject = tmp.GetComponent<RectTransform>();
+				var itemInstance = Instantiate(itemPrefab);
+				var itemObject = itemInstance.GetComponent<RectTransform>();
 				itemObject.name = string.Format("item_{0}", itemIndex[i]);
 				itemObject.transform.SetParent(contentRect.transform);
 				itemObject.transform.localPosition = Vector3.zero;
@@ -171,10 +171,10 @@ public class VerticalScrollView : MonoBehaviour {
 	/// 100 high, index 2 sits at 500 - (200 + 50) = 250.
 	/// </summary>
 	private void itemSetPosition(RectTransform _item, int _index) {
-		float maxHeight = contentRect.rect.height * 0.5f;
+		float halfContentHeight = contentRect.rect.height * 0.5f;
 		float movedHeight = itemHeight * _index;
-		float charteredHeight = itemHeight * 0.5f;
-		float finishHeight = maxHeight - (movedHeight + charteredHeight);
+		float halfItemHeight = itemHeight * 0.5f;
+		float finishHeight = halfContentHeight - (movedHeight + halfItemHeight);
 
 		_item.localPosition = new Vector3(_item.localPosition.x, finishHeight, _item.localPosition.z);
 	}
