@@ -174,16 +174,16 @@ public class ProfileBoxCtrl : BoxCtrl<ProfileBoxCtrl>
 			var resizeTexture = Utility.Instance.ScaleTexture(result.Image, 128, 128);
 			
 			ServerRequest._instance.requestUploadUserImage(resizeTexture.EncodeToPNG(), 
-			                                               (result2) => {
+			                                               (imageURL) => {
 				// The local file name is the last URL segment with its extension replaced by .png,
 				// for example ".../u/abc.jpg" gives "abc.png".
-				var nameData = ((string)result2).Split('/');
+				var nameData = ((string)imageURL).Split('/');
 				var fileName = nameData[nameData.Length - 1];
 				var names = fileName.Split('.');
-				var nickname = names[0] + ".png";
+				var imageFileName = names[0] + ".png";
 
-				FileIO.Instance.readUserImageByURL((string)result2, nickname, false, true, (texture) => {
-					UserDataCtrl.Instance.setProfileURL((string)result2);
+				FileIO.Instance.readUserImageByURL((string)imageURL, imageFileName, false, true, (texture) => {
+					UserDataCtrl.Instance.setProfileURL((string)imageURL);
 					_profileIcon.SetMyProfileIcon(null);
 					BaseUI<MainMenuUI>.Instance.ProfileUpdate();
 				});
@@ -201,13 +201,13 @@ public class ProfileBoxCtrl : BoxCtrl<ProfileBoxCtrl>
 		if (_instance == null)
 		{
 			GameObject prefabBox = Resources.Load("UI/ProfileBox", typeof(GameObject)) as GameObject;
-			GameObject createBox = GameObject.Instantiate(prefabBox) as GameObject;
+			GameObject createBox = GameObject.Instantiate(prefabBox);
 			
 			createBox.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 			createBox.transform.SetAsLastSibling();
 			
-			ProfileBoxCtrl _box = createBox.GetComponent<ProfileBoxCtrl>();
-			_box.Show(response, isUserLevelScene);
+			ProfileBoxCtrl box = createBox.GetComponent<ProfileBoxCtrl>();
+			box.Show(response, isUserLevelScene);
 		}
 		else
 		{

@@ -151,13 +151,13 @@ public class RecommendBoxCtrl : BoxCtrl<RecommendBoxCtrl>
 		if (_instance == null)
 		{
 			GameObject prefabBox = Resources.Load("UI/RecommendLevelBox", typeof(GameObject)) as GameObject;
-			GameObject createBox = GameObject.Instantiate(prefabBox) as GameObject;
+			GameObject createBox = GameObject.Instantiate(prefabBox);
 			
 			createBox.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 			createBox.transform.SetAsLastSibling();
 
-			var _box = createBox.GetComponent<RecommendBoxCtrl>();
-			_box.Show(response);
+			var box = createBox.GetComponent<RecommendBoxCtrl>();
+			box.Show(response);
 		}
 		else
 		{

@@ -98,15 +98,15 @@ public class UserLevelPreviwBoxCtrl : BoxCtrl<UserLevelPreviwBoxCtrl>
                     //리뷰 정보 요청
                     ServerRequest._instance.requestReviewList(mapkey, (object reviewList,int trophyCnt) =>
                     {
-                        System.Collections.Generic.List<string> Reviewlist = (System.Collections.Generic.List<string>)reviewList;
+                        System.Collections.Generic.List<string> reviews = (System.Collections.Generic.List<string>)reviewList;
 
                         // Setting Length to 0 empties the shared builder so reviews from an
                         // earlier Show are not appended again. Reviews are joined with no
                         // separator.
                         _strBuilder.Length = 0;
-                        for (int i = 0; i < Reviewlist.Count; i++)
+                        for (int i = 0; i < reviews.Count; i++)
                         {
-                            _strBuilder.Append(Reviewlist[i]);
+                            _strBuilder.Append(reviews[i]);
                         }
                         _reviewDesc = _strBuilder.ToString();
                         _trophyCount = trophyCnt;
@@ -176,7 +176,7 @@ public class UserLevelPreviwBoxCtrl : BoxCtrl<UserLevelPreviwBoxCtrl>
 			{
 				int i = 0;
 				
-				GameObject goItem = GameObject.Instantiate ((GameObject)list [0]);
+				GameObject goItem = GameObject.Instantiate (list [0]);
 				
 				i++;
 
@@ -189,7 +189,7 @@ public class UserLevelPreviwBoxCtrl : BoxCtrl<UserLevelPreviwBoxCtrl>
 				
 				for (; i < list.Count; i++) 
 				{
-					goItem = GameObject.Instantiate ((GameObject)list [i]);
+					goItem = GameObject.Instantiate (list [i]);
 					
 					goItem.transform.localScale = new Vector2 (0.5f, 0.5f);
 					
@@ -222,9 +222,9 @@ public class UserLevelPreviwBoxCtrl : BoxCtrl<UserLevelPreviwBoxCtrl>
 	/// </summary>
 	IEnumerator Marquee1()
 	{
-		string temp=string.Empty;
+		string shownText=string.Empty;
 
-		_reviewMarqueeText.text = temp;
+		_reviewMarqueeText.text = shownText;
 
 		endPoint = 0;
 
@@ -239,9 +239,9 @@ public class UserLevelPreviwBoxCtrl : BoxCtrl<UserLevelPreviwBoxCtrl>
 			if(endPoint > descLength)
 				endPoint = 0;
 			
-			temp = _reviewDesc.Substring(0, endPoint);
+			shownText = _reviewDesc.Substring(0, endPoint);
 
-            _reviewMarqueeText.text = temp;			
+            _reviewMarqueeText.text = shownText;			
 			
 			yield return new WaitForSeconds(.15f);
 
@@ -289,7 +289,7 @@ public class UserLevelPreviwBoxCtrl : BoxCtrl<UserLevelPreviwBoxCtrl>
 		if(_instance == null)
 		{
 			GameObject prefab = Resources.Load("UI/UserLevelPreviwBox", typeof(GameObject)) as GameObject;
-			GameObject go = GameObject.Instantiate(prefab) as GameObject;
+			GameObject go = GameObject.Instantiate(prefab);
 			go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 			
 			UserLevelPreviwBoxCtrl comp = go.GetComponent<UserLevelPreviwBoxCtrl>();
