@@ -52,7 +52,7 @@ public class UserLevelElseUICtrl : MonoBehaviour
 
         for( int i = 0 ; i < _titleList.Count; ++i )
         {
-            if( i == (category - 6 )) //first index : 6
+            if( i == (category - (int)CURRCATEGORY.HARD )) //first index : 6
                 _titleList[i].SetActive( true );    
             else
                 _titleList[i].SetActive( false );    
@@ -67,8 +67,8 @@ public class UserLevelElseUICtrl : MonoBehaviour
         {
             MapListBoxFrame[] boxes = _listBoxParent.GetComponentsInChildren<MapListBoxFrame>();
 
-            foreach( var tmp in boxes)
-                _frameList.Add( tmp );
+            foreach( var box in boxes)
+                _frameList.Add( box );
         }
             
         SetDefaultPage();

@@ -167,11 +167,11 @@ public class UserLevelRankingUICtrl : MonoBehaviour {
 			{
 				// Reached when time is zero or below; checkRemainTime clamps negatives to zero, so
 				// this normally shows 00:00:00.
-				TimeSpan pastTimeSpan = new TimeSpan(0 , 0 ,_currRemainTime);
+				TimeSpan remainTimeSpan = new TimeSpan(0 , 0 ,_currRemainTime);
 
 				// Total hours span days, so three digits are used from 100 hours upward. Example:
 				// 363,600 seconds is 4 days 5 hours, shown as 101:00:00.
-				if(pastTimeSpan.Days * 24 + pastTimeSpan.Hours >= 100)
+				if(remainTimeSpan.Days * 24 + remainTimeSpan.Hours >= 100)
 				{
 					hourFormat = d03;
 				}
@@ -181,22 +181,22 @@ public class UserLevelRankingUICtrl : MonoBehaviour {
 				}
 
 				_currRemainTimeText.text = string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME") , 
-				(pastTimeSpan.Days * 24 + pastTimeSpan.Hours).ToString(hourFormat), 
-				pastTimeSpan.Minutes.ToString("D02"),
-				                                                 pastTimeSpan.Seconds.ToString("D02"));
+				(remainTimeSpan.Days * 24 + remainTimeSpan.Hours).ToString(hourFormat), 
+				remainTimeSpan.Minutes.ToString("D02"),
+				                                                 remainTimeSpan.Seconds.ToString("D02"));
 			}
 		}
 	}
 
 	IEnumerator updateRemainTime()
 	{
-		TimeSpan pastTimeSpan;
+		TimeSpan remainTimeSpan;
 
 		while(_currRemainTime > 0)
 		{
-			pastTimeSpan = new TimeSpan(0 , 0 ,_currRemainTime);
+			remainTimeSpan = new TimeSpan(0 , 0 ,_currRemainTime);
 
-			if(pastTimeSpan.Days * 24 + pastTimeSpan.Hours >= 100)
+			if(remainTimeSpan.Days * 24 + remainTimeSpan.Hours >= 100)
 			{
 				hourFormat = d03;
 			}
@@ -206,9 +206,9 @@ public class UserLevelRankingUICtrl : MonoBehaviour {
 			}
 
 			_currRemainTimeText.text = string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME") , 
-			(pastTimeSpan.Days * 24 + pastTimeSpan.Hours).ToString(hourFormat),
-			pastTimeSpan.Minutes.ToString("D02"),
-			pastTimeSpan.Seconds.ToString("D02"));
+			(remainTimeSpan.Days * 24 + remainTimeSpan.Hours).ToString(hourFormat),
+			remainTimeSpan.Minutes.ToString("D02"),
+			remainTimeSpan.Seconds.ToString("D02"));
 
 			yield return new WaitForSeconds(1);
 		}
@@ -237,15 +237,15 @@ public class UserLevelRankingUICtrl : MonoBehaviour {
 	{
 		// Counts toward a fixed end time instead of subtracting one per tick, so slow frames do
 		// not make the countdown drift.
-		TimeSpan pastTimeSpan = new TimeSpan(0 , 0 ,_currRemainTime);
-		DateTime chargeTime = UserDataCtrl.DateTime.Now + pastTimeSpan;
+		TimeSpan remainTimeSpan = new TimeSpan(0 , 0 ,_currRemainTime);
+		DateTime endTime = UserDataCtrl.DateTime.Now + remainTimeSpan;
 
-		while(UserDataCtrl.DateTime.Now < chargeTime)
+		while(UserDataCtrl.DateTime.Now < endTime)
 		{
 			yield return new WaitForSeconds(1);
 			// Truncation to whole seconds can hit zero slightly before the end time; the loop then
 			// exits once the clock passes it. A late tick past the end time stores zero, not less.
-			_currRemainTime = Math.Max(0, (int)(chargeTime - UserDataCtrl.DateTime.Now).TotalSeconds);
+			_currRemainTime = Math.Max(0, (int)(endTime - UserDataCtrl.DateTime.Now).TotalSeconds);
 		}
 	}
 }

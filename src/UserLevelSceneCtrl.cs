@@ -115,10 +115,10 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
 
             // Each category button passes the same list code to the request and to Show, so both
             // describe one list; the view switches only in the server's callback.
-            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), 9);
+            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), (int)UserLevelElseUICtrl.CURRCATEGORY.DAILY);
         };
 
-        ServerRequest._instance.requestUserMapList(9, null, action);
+        ServerRequest._instance.requestUserMapList((int)UserLevelElseUICtrl.CURRCATEGORY.DAILY, null, action);
     }
 
     public void OnCategoryHotIssue()
@@ -128,10 +128,10 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
             _currView = CURRVIEW.ELSE;
             _gameCurrencyInfo.HideGameCurrecyInfo();
 
-            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), 10);
+            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), (int)UserLevelElseUICtrl.CURRCATEGORY.HOTISSUE);
         };
 
-        ServerRequest._instance.requestUserMapList(10, null, action);
+        ServerRequest._instance.requestUserMapList((int)UserLevelElseUICtrl.CURRCATEGORY.HOTISSUE, null, action);
     }
 
     public void OnCategoryHard()
@@ -141,10 +141,10 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
             _currView = CURRVIEW.ELSE;
             _gameCurrencyInfo.HideGameCurrecyInfo();
 
-            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), 6);
+            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), (int)UserLevelElseUICtrl.CURRCATEGORY.HARD);
         };
 
-        ServerRequest._instance.requestUserMapList(6, null, action);
+        ServerRequest._instance.requestUserMapList((int)UserLevelElseUICtrl.CURRCATEGORY.HARD, null, action);
     }
 
     public void OnCategoryNormal()
@@ -154,10 +154,10 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
             _currView = CURRVIEW.ELSE;
             _gameCurrencyInfo.HideGameCurrecyInfo();
 
-            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), 7);
+            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), (int)UserLevelElseUICtrl.CURRCATEGORY.NORMAL);
         };
 
-        ServerRequest._instance.requestUserMapList(7, null, action);
+        ServerRequest._instance.requestUserMapList((int)UserLevelElseUICtrl.CURRCATEGORY.NORMAL, null, action);
     }
 
     public void OnCategoryEasy()
@@ -167,10 +167,10 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
             _currView = CURRVIEW.ELSE;
             _gameCurrencyInfo.HideGameCurrecyInfo();
 
-            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), 8);
+            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), (int)UserLevelElseUICtrl.CURRCATEGORY.EASY);
         };
 
-        ServerRequest._instance.requestUserMapList(8, null, action);
+        ServerRequest._instance.requestUserMapList((int)UserLevelElseUICtrl.CURRCATEGORY.EASY, null, action);
     }
 
     public void OnCategoryBest()
@@ -180,10 +180,10 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
             _currView = CURRVIEW.ELSE;
             _gameCurrencyInfo.HideGameCurrecyInfo();
 
-            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), 12);
+            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), (int)UserLevelElseUICtrl.CURRCATEGORY.BEST);
         };
 
-        ServerRequest._instance.requestUserMapList(12, null, action);
+        ServerRequest._instance.requestUserMapList((int)UserLevelElseUICtrl.CURRCATEGORY.BEST, null, action);
     }
 
     public void OnCategoryHelp()
@@ -193,10 +193,10 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
             _currView = CURRVIEW.ELSE;
             _gameCurrencyInfo.HideGameCurrecyInfo();
 
-            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), 11);
+            _elseUICtrl.Show(UserDataCtrl.Instance.GetUserMapList(), (int)UserLevelElseUICtrl.CURRCATEGORY.HELP);
         };
 
-        ServerRequest._instance.requestUserMapList(11, null, action);
+        ServerRequest._instance.requestUserMapList((int)UserLevelElseUICtrl.CURRCATEGORY.HELP, null, action);
     }
 
     public void ActiveSpeedUpBtn()
@@ -221,7 +221,7 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
         // A fail is reported to the server as a stage clear with zero values for the current map
         // key.
         ServerRequest._instance.requestStageClear(1,
-              0, 0, GetCurrMapKey(), 0, 0, 0, null);
+              (int)GAMERESULT.FAIL, 0, GetCurrMapKey(), 0, 0, 0, null);
     }
 
     public void HideFail()
@@ -752,7 +752,7 @@ public class UserLevelSceneCtrl : SceneCtrl<UserLevelSceneCtrl>
             {
                 // Otherwise the map list is fetched again before the popup closes, so the browser
                 // shows data that includes the new rating.
-                ServerRequest._instance.requestUserMapList(0, null, (obj2) =>
+                ServerRequest._instance.requestUserMapList((int)eUSerLevelSortType.RATING, null, (obj2) =>
                 {
                     if (_completeGradeAtFail != null)
                     {
