@@ -60,13 +60,13 @@ public class AppStoreGradeBoxCtrl : BoxCtrl<AppStoreGradeBoxCtrl>
 		if (_instance == null)
 		{
 			GameObject prefabBox = Resources.Load("UI/AppStoreGradeBox", typeof(GameObject)) as GameObject;
-			GameObject createBox = GameObject.Instantiate(prefabBox) as GameObject;
+			GameObject createBox = GameObject.Instantiate(prefabBox);
 
 			createBox.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 			createBox.transform.SetAsLastSibling();
 
-			AppStoreGradeBoxCtrl _box = createBox.GetComponent<AppStoreGradeBoxCtrl>();
-			_box.Show(complete);
+			AppStoreGradeBoxCtrl box = createBox.GetComponent<AppStoreGradeBoxCtrl>();
+			box.Show(complete);
 		}
 		else
 		{

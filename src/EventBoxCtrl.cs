@@ -165,23 +165,23 @@ public class EventBoxCtrl : BoxCtrl<EventBoxCtrl> {
 
         // The cache file name is the last URL segment, cut at its first dot, plus ".png". For
         // example, ".../banner.v2.jpg" becomes "banner.png".
-        string IMG_URL  = _eventList[_currPage-1].IMG_URL;
+        string imgURL  = _eventList[_currPage-1].IMG_URL;
 
-        string[] cutFilePath = IMG_URL.Split('/');
+        string[] cutFilePath = imgURL.Split('/');
         string cutFileName = cutFilePath[cutFilePath.Length-1];
 
-        string[] cutFileName2 = cutFileName.Split('.');
-        string saveName = cutFileName2[0];
+        string[] nameParts = cutFileName.Split('.');
+        string saveName = nameParts[0];
         string fullFilePath = saveName + ".png";
 
         // Set on every page change and cleared only by the image-load callback below. If the load
         // never calls back, swiping stays blocked.
         waitScroll = true;      //이미지 파일을 읽기전까지 자동 스크롤방지
 
-        FileIO.Instance.readUserImageByURL(IMG_URL, fullFilePath, true, false, (object texture) => {
-            var temp = (Texture2D)texture;
-            temp.Compress(true);
-            _image.sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), new Vector2(0.5f, 0.5f));
+        FileIO.Instance.readUserImageByURL(imgURL, fullFilePath, true, false, (object texture) => {
+            var tex = (Texture2D)texture;
+            tex.Compress(true);
+            _image.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             waitScroll = false;
         });
     }
@@ -241,14 +241,14 @@ public class EventBoxCtrl : BoxCtrl<EventBoxCtrl> {
         if (_instance == null) {
 
             GameObject popup = Resources.Load("UI/EventBox", typeof(GameObject)) as GameObject;
-            GameObject go = Instantiate(popup) as GameObject;
+            GameObject go = Instantiate(popup);
 
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
             go.transform.SetAsLastSibling();
 
-            EventBoxCtrl inputName = (EventBoxCtrl)go.GetComponent(typeof(EventBoxCtrl));
+            EventBoxCtrl box = (EventBoxCtrl)go.GetComponent(typeof(EventBoxCtrl));
 
-            inputName.Show(eventList, confirmAction);
+            box.Show(eventList, confirmAction);
 
         }
         else {

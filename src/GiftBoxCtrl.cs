@@ -299,13 +299,13 @@ public class GiftBoxCtrl : BoxCtrl<GiftBoxCtrl> {
         if (_instance == null) {
 
             GameObject popup = Resources.Load("UI/GiftBox", typeof(GameObject)) as GameObject;
-            GameObject go = Instantiate(popup) as GameObject;
+            GameObject go = Instantiate(popup);
 
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 
-            GiftBoxCtrl inputName = (GiftBoxCtrl)go.GetComponent(typeof(GiftBoxCtrl));
+            GiftBoxCtrl box = (GiftBoxCtrl)go.GetComponent(typeof(GiftBoxCtrl));
 
-            inputName.Show();
+            box.Show();
         }
         else {
             _instance.Show();
@@ -317,13 +317,13 @@ public class GiftBoxCtrl : BoxCtrl<GiftBoxCtrl> {
         if (_instance == null) {
 
             GameObject popup = Resources.Load("UI/GiftBox", typeof(GameObject)) as GameObject;
-            GameObject go = Instantiate(popup) as GameObject;
+            GameObject go = Instantiate(popup);
 
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 
-            GiftBoxCtrl inputName = (GiftBoxCtrl)go.GetComponent(typeof(GiftBoxCtrl));
+            GiftBoxCtrl box = (GiftBoxCtrl)go.GetComponent(typeof(GiftBoxCtrl));
 
-            inputName.Show(index, type, count, isRandomBox,confirmAction, cancelAction);
+            box.Show(index, type, count, isRandomBox,confirmAction, cancelAction);
         }
         else {
             _instance.Show(index, type, count, isRandomBox,confirmAction, cancelAction);

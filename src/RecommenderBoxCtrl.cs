@@ -86,13 +86,13 @@ public class RecommenderBoxCtrl : BoxCtrl<RecommenderBoxCtrl>
 		if (_instance == null)
 		{
 			GameObject prefabBox = Resources.Load("UI/RecommenderBox", typeof(GameObject)) as GameObject;
-			GameObject createBox = GameObject.Instantiate(prefabBox) as GameObject;
+			GameObject createBox = GameObject.Instantiate(prefabBox);
 			
 			createBox.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 			createBox.transform.SetAsLastSibling();
 			
-			RecommenderBoxCtrl _box = createBox.GetComponent<RecommenderBoxCtrl>();
-			_box.Show(confirmAction, cancelAction);
+			RecommenderBoxCtrl box = createBox.GetComponent<RecommenderBoxCtrl>();
+			box.Show(confirmAction, cancelAction);
 		}
 		else
 		{

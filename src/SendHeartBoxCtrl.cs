@@ -40,7 +40,7 @@ public class SendHeartBoxCtrl : BoxCtrl<SendHeartBoxCtrl>
 
 	public void OnConfirm()
 	{
-		var giftMsagge = "선물";
+		var giftMessage = "선물";
 		BGMCtrl.Instance.SetButtonSound();
 
 		// Messages over 20 characters are refused; an empty message falls back to the default gift
@@ -52,9 +52,9 @@ public class SendHeartBoxCtrl : BoxCtrl<SendHeartBoxCtrl>
 		}
 
 		if (_inputFieldText.text.Length > 0)
-			giftMsagge = _inputFieldText.text;
+			giftMessage = _inputFieldText.text;
 
-		ServerRequest._instance.requestSendHeart(_usernum, giftMsagge, (obj)=>
+		ServerRequest._instance.requestSendHeart(_usernum, giftMessage, (obj)=>
 		                                         {
 			_go.SetActive(false);
 			
@@ -94,12 +94,12 @@ public class SendHeartBoxCtrl : BoxCtrl<SendHeartBoxCtrl>
 		{
 			GameObject prefabBox = Resources.Load("UI/SendHeartBox", typeof(GameObject)) as GameObject;
 
-			GameObject createBox = GameObject.Instantiate(prefabBox) as GameObject;
+			GameObject createBox = GameObject.Instantiate(prefabBox);
 			createBox.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 			createBox.transform.SetAsLastSibling();
 			
-			SendHeartBoxCtrl _box = createBox.GetComponent<SendHeartBoxCtrl>();
-			_box.Show(usernum, confirmAction, cancelAction);
+			SendHeartBoxCtrl box = createBox.GetComponent<SendHeartBoxCtrl>();
+			box.Show(usernum, confirmAction, cancelAction);
 		}
 		else
 		{

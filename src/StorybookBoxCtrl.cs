@@ -35,18 +35,18 @@ public class StorybookBoxCtrl : BoxCtrl<StorybookBoxCtrl>
 		_getText.SetActive(isStoryResult);
 
 		// Pages load from page_{index}, for example index 3 loads prefabs/Storybook/page_3.
-		var prefabBox = Resources.Load(string.Format("prefabs/Storybook/page_{0}", pageIndex), typeof(GameObject)) as GameObject;
-		var createObj = GameObject.Instantiate(prefabBox) as GameObject;
+		var pagePrefab = Resources.Load(string.Format("prefabs/Storybook/page_{0}", pageIndex), typeof(GameObject)) as GameObject;
+		var page = GameObject.Instantiate(pagePrefab);
 
-		createObj.transform.SetParent(_box.transform, false);
-		createObj.transform.SetAsLastSibling();
+		page.transform.SetParent(_box.transform, false);
+		page.transform.SetAsLastSibling();
 
 		_go.SetActive(true);
 
 		// The page is destroyed after the caller's cancel callback, inside the same delegate.
 		cancelAction += () =>
 		{
-			Destroy(createObj);
+			Destroy(page);
 		};
 
 		// A Show before the previous close adds to the stored delegate, so the close destroys every
@@ -89,13 +89,13 @@ public class StorybookBoxCtrl : BoxCtrl<StorybookBoxCtrl>
 		if (_instance == null)
 		{
 			GameObject prefabBox = Resources.Load("UI/StorybookBox", typeof(GameObject)) as GameObject;
-			GameObject createBox = GameObject.Instantiate(prefabBox) as GameObject;
+			GameObject createBox = GameObject.Instantiate(prefabBox);
 			
 			createBox.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 			createBox.transform.SetAsLastSibling();	
 			
-			StorybookBoxCtrl _box = createBox.GetComponent<StorybookBoxCtrl>();
-			_box.Show(page, isStoryResult, confirmAction, cancelAction);
+			StorybookBoxCtrl box = createBox.GetComponent<StorybookBoxCtrl>();
+			box.Show(page, isStoryResult, confirmAction, cancelAction);
 		}
 		else
 		{

@@ -57,7 +57,7 @@ public class TrophyWinnerBox : BoxCtrl<TrophyWinnerBox>
         if (_instance == null)
         {
             GameObject prefab = Resources.Load("UI/TrophyWinnerBox", typeof(GameObject)) as GameObject;
-            GameObject go = Instantiate(prefab) as GameObject;
+            GameObject go = Instantiate(prefab);
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
             go.transform.SetAsLastSibling();
             TrophyWinnerBox instance = go.GetComponent<TrophyWinnerBox>();

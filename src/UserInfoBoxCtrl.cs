@@ -205,7 +205,7 @@ public class UserInfoBoxCtrl : BoxCtrl<UserInfoBoxCtrl>
         if (_instance == null)
         {
             GameObject prefab = Resources.Load("UI/UserInfoBox", typeof(GameObject)) as GameObject;
-            GameObject go = Instantiate(prefab) as GameObject;
+            GameObject go = Instantiate(prefab);
             go.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
             go.transform.SetAsLastSibling();
             UserInfoBoxCtrl instance = go.GetComponent<UserInfoBoxCtrl>();

@@ -71,13 +71,13 @@ public class ZaldevikBoxCtrl : BoxCtrl<ZaldevikBoxCtrl>
 		if (_instance == null)
 		{
 			GameObject prefabBox = Resources.Load("UI/ZaldevikBox", typeof(GameObject)) as GameObject;
-			GameObject createBox = GameObject.Instantiate(prefabBox) as GameObject;
+			GameObject createBox = GameObject.Instantiate(prefabBox);
 			
 			createBox.transform.SetParent(GameManager.Instance.GetMainCanvas(), false);
 			createBox.transform.SetAsLastSibling();
 			
-			ZaldevikBoxCtrl _box = createBox.GetComponent<ZaldevikBoxCtrl>();
-			_box.Show();
+			ZaldevikBoxCtrl box = createBox.GetComponent<ZaldevikBoxCtrl>();
+			box.Show();
 		}
 		else
 		{
