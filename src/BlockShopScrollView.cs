@@ -156,7 +156,7 @@ public class BlockShopScrollView : MonoBehaviour
             for (int i = 0; i < showCount; i++)
             {
                 //아이템 생성
-                GameObject go = (GameObject)GameObject.Instantiate(itemPrefab);
+                GameObject go = GameObject.Instantiate(itemPrefab);
 
                 RectTransform item = go.GetComponent<RectTransform>();
                 item.name = string.Format("item_{0}", itemIndex[i]);
@@ -278,12 +278,12 @@ public class BlockShopScrollView : MonoBehaviour
     //아이템 포지션 세팅
     void itemSetPosition(RectTransform _item, int _index)
     {
-        float n_halfW = contentRect.rect.width * 0.5f;//벽 간의 반
+        float halfContentWidth = contentRect.rect.width * 0.5f;//벽 간의 반
         // Places an item's centre at index × width from the content's left edge, measured from the
         // centre of the content. With content 1380 wide and items 138 wide, index 0 is at -621.
         float itemPos = itemWidth * _index;
-        float item_half = itemWidth * 0.5f;
-		float setting =(n_halfW - (itemPos + item_half));
+        float halfItemWidth = itemWidth * 0.5f;
+		float setting =(halfContentWidth - (itemPos + halfItemWidth));
 		_item.localPosition =  new Vector3(-setting, _item.localPosition.y, _item.localPosition.z);
     }
 
@@ -325,11 +325,11 @@ public class BlockShopScrollView : MonoBehaviour
     /// Appends to the current data without rebuilding. Call InitForToDrop or re-enable the view to
     /// show the new items.
     /// </summary>
-    public void AddData(List<PrefData> currdata2)
+    public void AddData(List<PrefData> addedData)
     {
-        for (int i = 0; i < currdata2.Count; i++)
+        for (int i = 0; i < addedData.Count; i++)
         {
-            _inputPrefDataList.Add(currdata2[i]);
+            _inputPrefDataList.Add(addedData[i]);
         }
     }
     

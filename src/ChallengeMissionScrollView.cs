@@ -54,11 +54,11 @@ public class ChallengeMissionScrollView : MonoBehaviour
         //height : viewport * 2 ... 화면에 딱맞게 하면 : 스크롤중에 양쪽 끝에 공백이 보일수있음으로 더해준다 
         showCount = Mathf.RoundToInt(mRect.rect.height / itemRect.rect.height) + 4;
         // 리스트의 높이를 할당
-        int tempListCount = list.Count;
+        int rowCount = list.Count;
         // Content is never shorter than a full viewport of rows, even when the list is short.
         if(list.Count < showCount - 4)
-            tempListCount = showCount - 4;
-        contentRect.sizeDelta = new Vector2(itemRect.rect.width, itemRect.rect.height * tempListCount);
+            rowCount = showCount - 4;
+        contentRect.sizeDelta = new Vector2(itemRect.rect.width, itemRect.rect.height * rowCount);
 
         mScrollRect.verticalNormalizedPosition = 1;
         // Baseline for the scroll check, offset by half the viewport height from the content's
@@ -173,9 +173,9 @@ public class ChallengeMissionScrollView : MonoBehaviour
         // Content is centred on its pivot, so row n's centre is at half the height minus (n + 0.5)
         // rows. With a content height of 1000 and rows of 100, row 0 sits at 450.
         float originalContentY = contentRect.rect.height * 0.5f;
-        float calcY = itemHeight * _index;
-        float calcItemY = itemHeight * 0.5f;
-        float _posY = originalContentY - (calcY + calcItemY);
+        float rowsAboveHeight = itemHeight * _index;
+        float halfItemHeight = itemHeight * 0.5f;
+        float _posY = originalContentY - (rowsAboveHeight + halfItemHeight);
         _item.localPosition = new Vector3(_item.localPosition.x, _posY, _item.localPosition.z);
     }
 

@@ -60,13 +60,13 @@ public class HorizontalScrollView : MonoBehaviour
         //height : viewport * 2 ... 화면에 딱맞게 하면 : 스크롤중에 양쪽 끝에 공백이 보일수있음으로 더해준다 
         showCount = Mathf.RoundToInt(mRect.rect.width / itemRect.rect.width) + 2;
 
-        int tempListCount = list.Count;
+        int tileCount = list.Count;
 
         print(list.Count + "//" + showCount);
         if (list.Count < showCount - 2)
-            tempListCount = showCount - 2;
+            tileCount = showCount - 2;
 
-        contentRect.sizeDelta = new Vector2(itemRect.rect.width * tempListCount, itemRect.rect.height);
+        contentRect.sizeDelta = new Vector2(itemRect.rect.width * tileCount, itemRect.rect.height);
 
         // Starts at the left end; the baseline is the content's position right after this jump.
         mScrollRect.horizontalNormalizedPosition = 0;
@@ -182,10 +182,10 @@ public class HorizontalScrollView : MonoBehaviour
 
     void itemSetPosition(RectTransform _item, int _index)
     {
-        float originalContentX = contentRect.rect.width * 0.5f;
-        float calcX = itemWidth * _index;
-        float calcItemX = itemWidth * 0.5f;
-        float _posX = originalContentX - (calcX + calcItemX);
+        float halfContentWidth = contentRect.rect.width * 0.5f;
+        float itemsBeforeWidth = itemWidth * _index;
+        float halfItemWidth = itemWidth * 0.5f;
+        float _posX = halfContentWidth - (itemsBeforeWidth + halfItemWidth);
         // Same centring formula as the vertical list, mirrored so that index 0 sits at the left
         // edge and higher indices go right.
         _item.localPosition = new Vector3(-_posX, _item.localPosition.y, _item.localPosition.z);
@@ -216,11 +216,11 @@ public class HorizontalScrollView : MonoBehaviour
     /// <summary>
     /// Appends to the stored data without rebuilding; the tiles update at the next init.
     /// </summary>
-    public void AddData(List<PrefData> currdata2)
+    public void AddData(List<PrefData> addedData)
     {
-        for (int i = 0; i < currdata2.Count; i++)
+        for (int i = 0; i < addedData.Count; i++)
         {
-            _inputPrefDataList.Add(currdata2[i]);
+            _inputPrefDataList.Add(addedData[i]);
         }
     }
 

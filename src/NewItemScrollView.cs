@@ -192,7 +192,7 @@ public class NewItemScrollView : MonoBehaviour {
 			// Pool items are created only on the first init and reused on every later one.
 			for (int i = 0; i < showCount; i++)
 			{
-				GameObject ob = Instantiate(itemPrefab) as GameObject;
+				GameObject ob = Instantiate(itemPrefab);
 				RectTransform trans = ob.GetComponent<RectTransform>();
 				trans.name = string.Format("item_{0}", itemIndex[i]);
 				trans.transform.SetParent(contentRect.transform);
@@ -306,10 +306,10 @@ public class NewItemScrollView : MonoBehaviour {
 	/// <param name="item">아이템</param>
 	/// <param name="index">인덱스</param>
 	private void itemSetPosition(RectTransform _item, int _index) {
-		float center = contentRect.rect.width * 0.5f;
-		float t1 = itemWidth * _index;
-		float t2 = itemWidth * 0.5f;
-		float localX = center - ( t1 + t2 );
+		float halfContentWidth = contentRect.rect.width * 0.5f;
+		float itemsBeforeWidth = itemWidth * _index;
+		float halfItemWidth = itemWidth * 0.5f;
+		float localX = halfContentWidth - ( itemsBeforeWidth + halfItemWidth );
 		
 		// The sign is negated so that index 0 sits at the left. With content 1000 wide and items
 		// 200 wide, index 0 goes to -(500 - 100) = -400 and index 1 to -200.
@@ -352,9 +352,9 @@ public class NewItemScrollView : MonoBehaviour {
 	/// <summary>
 	/// Appends without rebuilding. The items change only on the next init.
 	/// </summary>
-	public void AddData(List<PrefData> currdata2){
-		for(int i = 0; i < currdata2.Count; i++){
-			_inputPrefDataList.Add(currdata2[i]);
+	public void AddData(List<PrefData> addedData){
+		for(int i = 0; i < addedData.Count; i++){
+			_inputPrefDataList.Add(addedData[i]);
 		}
 	}
 

@@ -197,7 +197,7 @@ public class PresentVerticalScrollView : MonoBehaviour {
 		//아이템 조정
 		if (objectPool.Count == 0) {
 			for (int i = 0; i < showCount; i++) {
-				GameObject ob = Instantiate(itemPrefab) as GameObject;
+				GameObject ob = Instantiate(itemPrefab);
 				RectTransform trans = ob.GetComponent<RectTransform>();
 				ob.name = string.Format("item_{0}", itemIndex[i]);
 				trans.transform.SetParent(contentRect.transform);
@@ -294,12 +294,12 @@ public class PresentVerticalScrollView : MonoBehaviour {
 	/// <param name="item">아이템</param>
 	/// <param name="index">인덱스</param>
 	private void itemSetPosition(RectTransform _item, int _index) {
-		float center = contentRect.rect.height * 0.5f;
-		float t1 = itemHeight * _index;
-		float t2 = itemHeight * 0.5f;
+		float halfContentHeight = contentRect.rect.height * 0.5f;
+		float rowsAboveHeight = itemHeight * _index;
+		float halfItemHeight = itemHeight * 0.5f;
 		// With content 800 high and rows 100 high, gift 0 is centred at 400 - 50 = 350 and gift 3
 		// at 50.
-		float localY = center - ( t1 + t2 );
+		float localY = halfContentHeight - ( rowsAboveHeight + halfItemHeight );
 		
 		_item.localPosition = new Vector3(_item.localPosition.x, localY, _item.localPosition.z) ;
 	}

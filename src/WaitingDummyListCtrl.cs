@@ -128,7 +128,7 @@ public class WaitingDummyListCtrl : MonoBehaviour
 	{
 		for(int i=0;i<_dummyPropList.Count;i++)
 		{
-			GameObject createdProp = (GameObject)Instantiate(_dummyPropList[i]);
+			GameObject createdProp = Instantiate(_dummyPropList[i]);
 			createdProp.transform.parent = _createdDummyParent;
 			_createdDummyPropList.Add(createdProp);
 			// Half the sprite width is stored for each block. This list is never cleared in Init,
