@@ -42,10 +42,10 @@ public class ChallengeItemFrame : MonoBehaviour
             
             // Seconds are turned into h:m:s with two digits each; 3725 shows as 01, 02, 05. Hours
             // roll over past 24 because the days part is not shown.
-            TimeSpan tempTimeSpan = new TimeSpan(0, 0, UserDataCtrl.Instance.GetChallengeTime(_currIndex));
-            _hour.text = string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME"), tempTimeSpan.Hours.ToString("D02"),
-                                                                                                      tempTimeSpan.Minutes.ToString("D02"),
-                                                                                                      tempTimeSpan.Seconds.ToString("D02"));
+            TimeSpan remainTimeSpan = new TimeSpan(0, 0, UserDataCtrl.Instance.GetChallengeTime(_currIndex));
+            _hour.text = string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME"), remainTimeSpan.Hours.ToString("D02"),
+                                                                                                      remainTimeSpan.Minutes.ToString("D02"),
+                                                                                                      remainTimeSpan.Seconds.ToString("D02"));
         }
     }
 

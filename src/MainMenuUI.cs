@@ -923,10 +923,10 @@ public class MainMenuUI : BaseUI<MainMenuUI>
 	public  void    OnEvent()
 	{
         ServerRequest._instance.requestEventList(
-            delegate(object response153) {
-                Response153 realObject = (Response153)response153;
+            delegate(object response) {
+                Response153 eventResponse = (Response153)response;
 
-                EventList[] eventList = realObject.EVENT;
+                EventList[] eventList = eventResponse.EVENT;
                 if(eventList.Length > 0)
                 {
                     List<EventList> checkedEventList = new List<EventList>();
@@ -1035,11 +1035,11 @@ public class MainMenuUI : BaseUI<MainMenuUI>
     {
         if( frame._currChallengeMission.MISSION_TYPE == 0 )
         {
-            string[] splitPath1 = frame._currChallengeMission.MAP_URL.Split('/');
-            string split1LastString = splitPath1[splitPath1.Length - 1];
-            string[] splitPath2 = split1LastString.Split('.');
-            string split2LastString = splitPath2[0];
-            string uploadNameOnGoogle = split2LastString + ".bytes";
+            string[] urlParts = frame._currChallengeMission.MAP_URL.Split('/');
+            string urlFileName = urlParts[urlParts.Length - 1];
+            string[] nameParts = urlFileName.Split('.');
+            string mapID = nameParts[0];
+            string convertFileName = mapID + ".bytes";
 
             UserLevelPreviwBoxCtrl.ShowMessage(
                 frame._currChallengeMission.MAP_KEY,
@@ -1050,7 +1050,7 @@ public class MainMenuUI : BaseUI<MainMenuUI>
                 frame._currChallengeMission.SUCCESS_COUNT,
                 frame._currChallengeMission.FAIL_COUNT,
                 frame._currChallengeMission.RATING,
-                uploadNameOnGoogle,
+                convertFileName,
                 delegate(int trophyCnt) {
                     SceneMoveCtrl.Instance.GotoScene(GameScene.USERLEVEL, delegate(){
 
@@ -1181,16 +1181,16 @@ public class MainMenuUI : BaseUI<MainMenuUI>
                                                                 _presentBox.RemovePresentDataAfterGetReward( mailFrame._mailData );
                                                                 _presentBox.SetPresentNewMark();
 
-                                                                Reward tmp = new Reward();
-                                                                tmp._rewardType = mailFrame._mailData.REWARD_TYPE;
-                                                                tmp._index = mailFrame._mailData.ITEM_INDEX;
-                                                                tmp._count = mailFrame._mailData.COUNT;
+                                                                Reward reward = new Reward();
+                                                                reward._rewardType = mailFrame._mailData.REWARD_TYPE;
+                                                                reward._index = mailFrame._mailData.ITEM_INDEX;
+                                                                reward._count = mailFrame._mailData.COUNT;
                                                                 // Mail type 1 shows the reward GUI with its flag
                                                                 // set; the other types use the default.
                                                                 if( mailFrame._mailData.MAIL_TYPE == 1 ) // two rewards each
-                                                                    tmp.ShowGUI(true);
+                                                                    reward.ShowGUI(true);
                                                                 else
-                                                                    tmp.ShowGUI();
+                                                                    reward.ShowGUI();
                                                             });
     }
 
@@ -1262,8 +1262,8 @@ public class MainMenuUI : BaseUI<MainMenuUI>
         ServerRequest._instance.requestProfileInfo(frame._mailData.USERNUM,
                 delegate(object obj) 
                 {
-                    Response145 realObject = (Response145)obj;
-                    UserInfoBoxCtrl.ShowMessage(realObject);
+                    Response145 profile = (Response145)obj;
+                    UserInfoBoxCtrl.ShowMessage(profile);
                 });
     }
 
