@@ -288,11 +288,11 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
         else
         {
             // Reached when the remaining time is 0 or negative; the text is built from that value.
-            System.TimeSpan pastTimeSpan = new System.TimeSpan(0, 0, _remainTime);
+            System.TimeSpan remainTimeSpan = new System.TimeSpan(0, 0, _remainTime);
 
             // Total hours use three digits from 100 up, so 360000 seconds shows as 100 and 3600 as
             // 01.
-            if(pastTimeSpan.Days * 24 + pastTimeSpan.Hours >= 100)
+            if(remainTimeSpan.Days * 24 + remainTimeSpan.Hours >= 100)
             {
                 hourFormat = d03;
             }
@@ -301,8 +301,8 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
                 hourFormat = d02;
             }            
             
-            _myGradeRemainTimeText.text =  string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME2"), (pastTimeSpan.Days * 24 + pastTimeSpan.Hours).ToString(hourFormat), pastTimeSpan.Minutes.ToString("D02"), pastTimeSpan.Seconds.ToString("D02"));
-            _totalRankRemainTimetext.text = string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME"), (pastTimeSpan.Days * 24 + pastTimeSpan.Hours).ToString(hourFormat), pastTimeSpan.Minutes.ToString("D02"), pastTimeSpan.Seconds.ToString("D02"));
+            _myGradeRemainTimeText.text =  string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME2"), (remainTimeSpan.Days * 24 + remainTimeSpan.Hours).ToString(hourFormat), remainTimeSpan.Minutes.ToString("D02"), remainTimeSpan.Seconds.ToString("D02"));
+            _totalRankRemainTimetext.text = string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME"), (remainTimeSpan.Days * 24 + remainTimeSpan.Hours).ToString(hourFormat), remainTimeSpan.Minutes.ToString("D02"), remainTimeSpan.Seconds.ToString("D02"));
         }
     }
 
@@ -310,9 +310,9 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
     {
         while (_remainTime > 0)
         {
-            System.TimeSpan pastTimeSpan = new System.TimeSpan(0, 0, _remainTime);
+            System.TimeSpan remainTimeSpan = new System.TimeSpan(0, 0, _remainTime);
 
-            if(pastTimeSpan.Days * 24 + pastTimeSpan.Hours >= 100)
+            if(remainTimeSpan.Days * 24 + remainTimeSpan.Hours >= 100)
             {
                 hourFormat = d03;
             }
@@ -321,8 +321,8 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
                 hourFormat = d02;
             }            
             
-            _myGradeRemainTimeText.text =  string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME2"), (pastTimeSpan.Days * 24 + pastTimeSpan.Hours).ToString(hourFormat), pastTimeSpan.Minutes.ToString("D02"), pastTimeSpan.Seconds.ToString("D02"));
-            _totalRankRemainTimetext.text = string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME"), (pastTimeSpan.Days * 24 + pastTimeSpan.Hours).ToString(hourFormat), pastTimeSpan.Minutes.ToString("D02"), pastTimeSpan.Seconds.ToString("D02"));
+            _myGradeRemainTimeText.text =  string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME2"), (remainTimeSpan.Days * 24 + remainTimeSpan.Hours).ToString(hourFormat), remainTimeSpan.Minutes.ToString("D02"), remainTimeSpan.Seconds.ToString("D02"));
+            _totalRankRemainTimetext.text = string.Format(LocalizeTableManager.Instance.GetLocalize("ETC_REMAIN_TIME"), (remainTimeSpan.Days * 24 + remainTimeSpan.Hours).ToString(hourFormat), remainTimeSpan.Minutes.ToString("D02"), remainTimeSpan.Seconds.ToString("D02"));
 
             yield return new WaitForSeconds(1);
         }
@@ -350,14 +350,14 @@ public class TrophySceneCtrl : SceneCtrl<TrophySceneCtrl>
     /// </summary>
     IEnumerator RemainTimeUpdate()
     {
-        System.TimeSpan pastTimeSpan = new System.TimeSpan(0, 0, _remainTime);
-        System.DateTime chargeTime = UserDataCtrl.DateTime.Now + pastTimeSpan;
+        System.TimeSpan remainTimeSpan = new System.TimeSpan(0, 0, _remainTime);
+        System.DateTime endTime = UserDataCtrl.DateTime.Now + remainTimeSpan;
 
-        while ( UserDataCtrl.DateTime.Now < chargeTime)
+        while ( UserDataCtrl.DateTime.Now < endTime)
         {
             yield return new WaitForSeconds(1);
 
-            _remainTime = (int)(chargeTime - UserDataCtrl.DateTime.Now).TotalSeconds;
+            _remainTime = (int)(endTime - UserDataCtrl.DateTime.Now).TotalSeconds;
         }
     }
 }
