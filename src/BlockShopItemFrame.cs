@@ -31,7 +31,7 @@ public class BlockShopItemFrame : MonoBehaviour
     {
         get
         {
-            return this.SetWorld(this._prefData.World);
+            return this.CheckWorldOpen(this._prefData.World);
         }
     }
 
@@ -59,7 +59,7 @@ public class BlockShopItemFrame : MonoBehaviour
             SetFrame();
             SetItemImage();
 
-            if (!this.SetWorld(_prefData.World))
+            if (!this.CheckWorldOpen(_prefData.World))
             {
                 if (_lock != null)
                 {
@@ -80,7 +80,7 @@ public class BlockShopItemFrame : MonoBehaviour
 	/// Returns whether the block's world is open. When it is closed, the lock text is set to that
 	/// world's label as a side effect.
 	/// </summary>
-	private bool SetWorld( int world)
+	private bool CheckWorldOpen( int world)
 	{
 		switch((BLOCKSHOPWORLD)world)
 		{
