@@ -17,7 +17,6 @@ public class Send104 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send104>(this);
-        return str;
+        return JsonUtility.Serialize<Send104>(this);
     }
 }

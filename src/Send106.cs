@@ -23,7 +23,6 @@ public class Send106 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send106>(this);
-        return str;
+        return JsonUtility.Serialize<Send106>(this);
     }
 }

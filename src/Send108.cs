@@ -16,7 +16,6 @@ public class Send108 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send108>(this);
-        return str;
+        return JsonUtility.Serialize<Send108>(this);
     }
 }

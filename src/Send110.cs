@@ -16,7 +16,6 @@ public class Send110 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send110>(this);
-        return str;
+        return JsonUtility.Serialize<Send110>(this);
     }
 }

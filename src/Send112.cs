@@ -28,7 +28,6 @@ public class Send112 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send112>(this);
-        return str;
+        return JsonUtility.Serialize<Send112>(this);
     }
 }

@@ -26,7 +26,6 @@ public class Send114 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send114>(this);
-        return str;
+        return JsonUtility.Serialize<Send114>(this);
     }
 }

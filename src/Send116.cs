@@ -25,7 +25,6 @@ public class Send116 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send116>(this);
-        return str;
+        return JsonUtility.Serialize<Send116>(this);
     }
 }

@@ -39,7 +39,6 @@ public class Send118 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send118>(this);
-        return str;
+        return JsonUtility.Serialize<Send118>(this);
     }
 }

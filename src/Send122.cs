@@ -25,7 +25,6 @@ public class Send122 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send122>(this);
-        return str;
+        return JsonUtility.Serialize<Send122>(this);
     }
 }

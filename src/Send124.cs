@@ -15,7 +15,6 @@ public class Send124 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send124>(this);
-        return str;
+        return JsonUtility.Serialize<Send124>(this);
     }
 }

@@ -16,7 +16,6 @@ public class Send126 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send126>(this);
-        return str;
+        return JsonUtility.Serialize<Send126>(this);
     }
 }

@@ -25,7 +25,6 @@ public class Send128 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send128>(this);
-        return str;
+        return JsonUtility.Serialize<Send128>(this);
     }
 }

@@ -21,7 +21,6 @@ public class Send130 : BaseSend
     
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send130>(this);
-        return str;
+        return JsonUtility.Serialize<Send130>(this);
     }
 }

@@ -16,7 +16,6 @@ public class Send134 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send134>(this);
-        return str;
+        return JsonUtility.Serialize<Send134>(this);
     }
 }

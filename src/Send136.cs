@@ -21,7 +21,6 @@ public class Send136 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send136>(this);
-        return str;
+        return JsonUtility.Serialize<Send136>(this);
     }
 }

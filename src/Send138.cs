@@ -20,7 +20,6 @@ public class Send138 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send138>(this);
-        return str;
+        return JsonUtility.Serialize<Send138>(this);
     }
 }

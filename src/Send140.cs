@@ -16,7 +16,6 @@ public class Send140 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send140>(this);
-        return str;
+        return JsonUtility.Serialize<Send140>(this);
     }
 }

@@ -20,7 +20,6 @@ public class Send142 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send142>(this);
-        return str;
+        return JsonUtility.Serialize<Send142>(this);
     }
 }

@@ -15,7 +15,6 @@ public class Send144 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send144>(this);
-        return str;
+        return JsonUtility.Serialize<Send144>(this);
     }
 }

@@ -17,7 +17,6 @@ public class Send146 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send146>(this);
-        return str;
+        return JsonUtility.Serialize<Send146>(this);
     }
 }

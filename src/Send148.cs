@@ -20,7 +20,6 @@ public class Send148 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send148>(this);
-        return str;
+        return JsonUtility.Serialize<Send148>(this);
     }
 }

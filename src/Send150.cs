@@ -16,7 +16,6 @@ public class Send150 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send150>(this);
-        return str;
+        return JsonUtility.Serialize<Send150>(this);
     }
 }

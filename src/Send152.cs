@@ -16,7 +16,6 @@ public class Send152 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send152>(this);
-        return str;
+        return JsonUtility.Serialize<Send152>(this);
     }
 }

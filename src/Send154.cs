@@ -18,7 +18,6 @@ public class Send154 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send154>(this);
-        return str;
+        return JsonUtility.Serialize<Send154>(this);
     }
 }

@@ -18,7 +18,6 @@ public class Send156 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send156>(this);
-        return str;
+        return JsonUtility.Serialize<Send156>(this);
     }
 }

@@ -16,7 +16,6 @@ public class Send158 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send158>(this);
-        return str;
+        return JsonUtility.Serialize<Send158>(this);
     }
 }

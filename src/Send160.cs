@@ -18,7 +18,6 @@ public class Send160 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send160>(this);
-        return str;
+        return JsonUtility.Serialize<Send160>(this);
     }
 }

@@ -18,7 +18,6 @@ public class Send162 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send162>(this);
-        return str;
+        return JsonUtility.Serialize<Send162>(this);
     }
 }

@@ -18,7 +18,6 @@ public class Send164 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send164>(this);
-        return str;
+        return JsonUtility.Serialize<Send164>(this);
     }
 }

@@ -18,7 +18,6 @@ public class Send166 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send166>(this);
-        return str;
+        return JsonUtility.Serialize<Send166>(this);
     }
 }

@@ -16,7 +16,6 @@ public class Send168 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send168>(this);
-        return str;
+        return JsonUtility.Serialize<Send168>(this);
     }
 }

@@ -16,7 +16,6 @@ public class Send170 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send170>(this);
-        return str;
+        return JsonUtility.Serialize<Send170>(this);
     }
 }

@@ -20,7 +20,6 @@ public class Send172 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send172>(this);
-        return str;
+        return JsonUtility.Serialize<Send172>(this);
     }
 }

@@ -16,7 +16,6 @@ public class Send174 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send174>(this);
-        return str;
+        return JsonUtility.Serialize<Send174>(this);
     }
 }

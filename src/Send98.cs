@@ -15,7 +15,6 @@ public class Send98 : BaseSend
 
     public override string convertJson()
     {
-        string str = JsonUtility.Serialize<Send98>(this);
-        return str;
+        return JsonUtility.Serialize<Send98>(this);
     }
 }
