@@ -50,13 +50,13 @@ public class FileIO : MonoBehaviour {
 		if (File.Exists (path)) {
 			BinaryFormatter binaryFormatter = new BinaryFormatter ();
 			FileStream file = File.Open (path, FileMode.Open);
-			UserCustomLevelData p;
+			UserCustomLevelData levelData;
 			try {
-				p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
+				levelData = (UserCustomLevelData)binaryFormatter.Deserialize (file);
 			} finally {
 				file.Close ();
 			}
-			return p;
+			return levelData;
 		} else {
 			D.Log("file name :" + fileName + " is not exist");
 			return null;
@@ -71,13 +71,13 @@ public class FileIO : MonoBehaviour {
 		if (File.Exists (path)) {
 			BinaryFormatter binaryFormatter = new BinaryFormatter ();
 			FileStream file = File.Open (path, FileMode.Open);
-			UserCustomLevelData p;
+			UserCustomLevelData levelData;
 			try {
-				p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
+				levelData = (UserCustomLevelData)binaryFormatter.Deserialize (file);
 			} finally {
 				file.Close ();
 			}
-			return p;
+			return levelData;
 		} else {
 			D.Log("file name :" + fileName + " is not exist");
 			return null;
@@ -128,14 +128,14 @@ public class FileIO : MonoBehaviour {
 				return null;
 			}
 			binaryFormatter.Binder = new LevelDataBinder ();
-			UserCustomLevelData p;
+			UserCustomLevelData levelData;
 			try {
-				p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
+				levelData = (UserCustomLevelData)binaryFormatter.Deserialize (file);
 			} finally {
 				file.Close ();
 			}
 			
-			return p;
+			return levelData;
 		} else {
 			D.Log("file name :" + fileName + " is not exist");
 			return null;
@@ -163,10 +163,10 @@ public class FileIO : MonoBehaviour {
 			BinaryFormatter binaryFormatter = new BinaryFormatter ();
 
 			Stream file = new MemoryStream(textAsset.bytes);
-			UserCustomLevelData p = (UserCustomLevelData)binaryFormatter.Deserialize (file);
+			UserCustomLevelData levelData = (UserCustomLevelData)binaryFormatter.Deserialize (file);
 			file.Close ();
 			
-			return p;
+			return levelData;
 		} else {
 			D.Log("file name :" + fileName + " is not exist");
 			return null;
