@@ -318,8 +318,7 @@ public class ServerDevelopRequest : ServerRequest
 			return null;
 		}
 
-		string str = getNotice.Replace("/", "\n");
-		return str;
+		return getNotice.Replace("/", "\n");
 	}
 
 	public override void requestNickName(string nickname, System.Action<object> complete)
@@ -550,7 +549,7 @@ public class ServerDevelopRequest : ServerRequest
 
 	public override void requestMainStageClear(int clearInfo, int clearLevel, int clearTime, int enterWorld, System.Action<object, int> complete)
 	{
-		requestStageClear(0, clearInfo, clearLevel, 0, clearTime, 0, enterWorld, complete);
+		requestStageClear((int)MODE.MAIN, clearInfo, clearLevel, 0, clearTime, 0, enterWorld, complete);
 	}
 
 	public override void requestStageClear(int modeInfo, int clearInfo, int clearLevel, int mapKey, int clearTime, int trophyCount, int enterWorld, System.Action<object, int> complete)
@@ -569,7 +568,7 @@ public class ServerDevelopRequest : ServerRequest
 				if (data.RESULT == 0)
 				{
 					//받았다!!!
-					if (modeInfo == 0)
+					if (modeInfo == (int)MODE.MAIN)
 					{
 						//본섭이 클리어에 성공했으니 로컬 값 올리고 웹데이터콜에 넣어준다
 						CURRWORLD world = CURRWORLD.ONE;
@@ -647,9 +646,7 @@ public class ServerDevelopRequest : ServerRequest
 	{
 		try
 		{
-			HttpWebResponse WebResp = (HttpWebResponse)request.GetResponse();
-
-			return WebResp;
+			return (HttpWebResponse)request.GetResponse();
 		}
 		catch (WebException ex)
 		{
@@ -724,10 +721,10 @@ public class ServerDevelopRequest : ServerRequest
 		D.Log("content Type" + response.ContentType);
 
 		Stream recieveStream = response.GetResponseStream();
-		StreamReader r = new StreamReader(recieveStream, System.Text.Encoding.UTF8);
-		string jsonStr = r.ReadToEnd();
+		StreamReader reader = new StreamReader(recieveStream, System.Text.Encoding.UTF8);
+		string jsonStr = reader.ReadToEnd();
 		D.Log("Response stream receive : [" + jsonStr + "]");
-		r.Close();
+		reader.Close();
 		recieveStream.Close();
 		response.Close();
 
@@ -814,10 +811,10 @@ public class ServerDevelopRequest : ServerRequest
 		D.Log("content Type" + response.ContentType);
 
 		Stream recieveStream = response.GetResponseStream();
-		StreamReader r = new StreamReader(recieveStream, System.Text.Encoding.UTF8);
-		string jsonStr = r.ReadToEnd();
+		StreamReader reader = new StreamReader(recieveStream, System.Text.Encoding.UTF8);
+		string jsonStr = reader.ReadToEnd();
 		D.Log("Response stream receive : [" + jsonStr + "]");
-		r.Close();
+		reader.Close();
 		recieveStream.Close();
 		response.Close();
 
@@ -1509,23 +1506,23 @@ public class ServerDevelopRequest : ServerRequest
 
 			if ( data.isSuccess )
 			{
-				List<string> str = new List<string>();
+				List<string> titles = new List<string>();
 
 				for(int i=0;i<data.REVIEW.Length;i++)
 				{
-					string temp = data.REVIEW[i].TITLE;
-					int size = 23 - temp.Length;
+					string title = data.REVIEW[i].TITLE;
+					int padding = 23 - title.Length;
 
-					if (size <= 0)
-						size = 3;
+					if (padding <= 0)
+						padding = 3;
 
-					temp = temp.PadRight(temp.Length + size);
-					str.Add(temp);
+					title = title.PadRight(title.Length + padding);
+					titles.Add(title);
 				}
 
 				if ( complete != null )
 				{
-					complete( str , data.CLEAR_TROPY);
+					complete( titles , data.CLEAR_TROPY);
 				}
 			}
 			else
