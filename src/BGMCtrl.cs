@@ -61,12 +61,12 @@ public class BGMCtrl : MonoBehaviour {
     {
         // Returns early when the clip is already assigned, so re-entering the screen doesn't
         // restart the track.
-        if(_audioSource.clip == SoundTableManager.Instance.GetAudioClip(10))
+        if(_audioSource.clip == SoundTableManager.Instance.GetAudioClip(SoundTableManager.IntroBGM))
         {
             return;
         }
 
-        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(10);
+        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.IntroBGM);
         _audioSource.loop = true;
         _audioSource.Play();
     }
@@ -74,12 +74,12 @@ public class BGMCtrl : MonoBehaviour {
 
     public void SetMainMenuBGM()
     {
-       if(_audioSource.clip == SoundTableManager.Instance.GetAudioClip(0))
+       if(_audioSource.clip == SoundTableManager.Instance.GetAudioClip(SoundTableManager.MainBGM))
         {
             return;
         } 
 
-        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(0);
+        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.MainBGM);
         _audioSource.loop = true;
         _audioSource.Play();
     }
@@ -89,9 +89,9 @@ public class BGMCtrl : MonoBehaviour {
     {
         // The int form of Random.Range excludes its upper bound, so this picks from the first five
         // entries. bgmIndex needs at least five entries.
-        int t = Random.Range(0, 5);
-        print(SoundTableManager.Instance.GetAudioClip(bgmIndex[t]).name);
-        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(bgmIndex[t]);
+        int randomIndex = Random.Range(0, 5);
+        print(SoundTableManager.Instance.GetAudioClip(bgmIndex[randomIndex]).name);
+        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(bgmIndex[randomIndex]);
         _audioSource.loop = true;
         _audioSource.Play();
     }
@@ -100,27 +100,27 @@ public class BGMCtrl : MonoBehaviour {
     {
         // Level 1-30 plays clip 1, 31-50 clip 16, 51-70 clip 17, 71-90 clip 24 and 91-100 clip 28.
         // Anything above 100 keeps clip 1.
-        int bgmIndex = 1;
+        int bgmIndex = SoundTableManager.PlayBGM;
 
         if(levelIndex <= 30)
         {
-            bgmIndex = 1;
+            bgmIndex = SoundTableManager.PlayBGM;
         }
         else if(levelIndex > 30 && levelIndex <= 50)
         {
-            bgmIndex = 16;
+            bgmIndex = SoundTableManager.YellowPlayBGM;
         }
         else if(levelIndex > 50 && levelIndex <= 70)
         {
-            bgmIndex = 17;
+            bgmIndex = SoundTableManager.BluePlayBGM;
         }
         else if(levelIndex > 70 && levelIndex <= 90)
         {
-            bgmIndex = 24;
+            bgmIndex = SoundTableManager.GreenPlayBGM;
         }
         else if(levelIndex > 90 && levelIndex <= 100)
         {
-            bgmIndex = 28;
+            bgmIndex = SoundTableManager.HalloweenPlayBGM;
         }
         _audioSource.clip = SoundTableManager.Instance.GetAudioClip(bgmIndex);
         _audioSource.loop = true;
@@ -130,12 +130,12 @@ public class BGMCtrl : MonoBehaviour {
 
     public void SetEditorBGM()
     {
-        if( _audioSource.clip == SoundTableManager.Instance.GetAudioClip(14))
+        if( _audioSource.clip == SoundTableManager.Instance.GetAudioClip(SoundTableManager.EditorBGM))
         {
             return;
         } 
 
-        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(14);
+        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.EditorBGM);
         _audioSource.loop = true;
         _audioSource.Play();
     }
@@ -147,24 +147,24 @@ public class BGMCtrl : MonoBehaviour {
     public void SetFailBGM()
     {
 
-        if(_audioSource.clip == SoundTableManager.Instance.GetAudioClip(18))
+        if(_audioSource.clip == SoundTableManager.Instance.GetAudioClip(SoundTableManager.FailBGM))
         {
             return;
         } 
 
-        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(18);
+        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.FailBGM);
         _audioSource.loop = false;
         _audioSource.Play();
     }
 
     public void SetSuccessBGM()
     {
-        if(_audioSource.clip == SoundTableManager.Instance.GetAudioClip(19))
+        if(_audioSource.clip == SoundTableManager.Instance.GetAudioClip(SoundTableManager.SuccessBGM))
         {
             return;
         } 
 
-        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(19);
+        _audioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.SuccessBGM);
         _audioSource.loop = false;
         _audioSource.Play();
     }
@@ -176,54 +176,54 @@ public class BGMCtrl : MonoBehaviour {
     public void SetButtonSound()
     {    
         // All interface sounds share one source, so a new sound cuts off the one still playing.
-        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(13);
+        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.Button);
         _uiAudioSource.loop = false;
         _uiAudioSource.Play();
     }
     public void SetPurchaseSound()
     {
-        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(23);
+        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.Buy);
         _uiAudioSource.loop = false;
         _uiAudioSource.Play();
     }
     public void SetCrainCloseSound()
     {
-        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(26);
+        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.CrainClose);
         _uiAudioSource.loop = false;
         _uiAudioSource.Play();
     }
 
     public void SetCrainOpenSound()
     {
-        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(27);
+        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.CrainOpen);
         _uiAudioSource.loop = false;
         _uiAudioSource.Play();
     }
 
     public void SetPresentBoxOpenSound()
     {
-        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(29);
+        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.PresentBoxOpen);
         _uiAudioSource.loop = false;
         _uiAudioSource.Play();
     }
 
     public void SetResultCharacterJumpSound()
     {
-        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(30);
+        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.ResultCharacterJump);
         _uiAudioSource.loop = false;
         _uiAudioSource.Play();
     }
 
     public void SetResultSpeechBubbleSound()
     {
-        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(31);
+        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.ResultSpeechBubble);
         _uiAudioSource.loop = false;
         _uiAudioSource.Play();
     }
 
     public void SetResultPopupAppearSound()
     {
-        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(32);
+        _uiAudioSource.clip = SoundTableManager.Instance.GetAudioClip(SoundTableManager.ResultPopupAppear);
         _uiAudioSource.loop = false;
         _uiAudioSource.Play();
     }
