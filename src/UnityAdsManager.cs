@@ -153,7 +153,7 @@ public class UnityAdsManager : MonoBehaviour
             case ADREWARD.HINT:
                 // HINT and ATTENDANCE pass the server's ad indices 3 and 4, not their ordinals:
                 // GIFT never reaches the server, so the server's numbering skips it.
-                ServerRequest._instance.requestAdsReward(3, (obj) =>
+                ServerRequest._instance.requestAdsReward((int)ServerRequest.AdRewardType.ACCELERATION_HINT, (obj) =>
                 {
                     if (completeAction != null) completeAction();
                 });
