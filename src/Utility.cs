@@ -241,10 +241,7 @@ public class Utility : MonoBehaviour
 
 	// 아이템 썸네일 스프라이트 가져옴!
 	public Sprite GetThisSprite(PrefData data) {
-		Sprite temp	= null;
-		temp = data.Sprite;
-		
-		return temp;
+		return data.Sprite;
 	}
 
 	/// <summary>
@@ -265,18 +262,17 @@ public class Utility : MonoBehaviour
 	}
 
 	public CURRWORLD[] GetCURRWORLDArray() {
-		CURRWORLD[] arrWorldCount = Enum.GetValues(typeof(CURRWORLD)) as CURRWORLD[];
-		return arrWorldCount;
+		return Enum.GetValues(typeof(CURRWORLD)) as CURRWORLD[];
 	}
 
 	public CURRWORLD GetBeforeCURRWORLDElement(CURRWORLD currWorld) {
-		CURRWORLD[] arrWorldCount = Enum.GetValues(typeof(CURRWORLD)) as CURRWORLD[];
+		CURRWORLD[] worlds = Enum.GetValues(typeof(CURRWORLD)) as CURRWORLD[];
 		int index = 0;
-		for(int i=0; i<arrWorldCount.Length; i++) {
-			if(arrWorldCount[i] == currWorld) { index = i; }
+		for(int i=0; i<worlds.Length; i++) {
+			if(worlds[i] == currWorld) { index = i; }
 		}
 		// The first value, or one not in the enum, has no world before it and gives the first value.
-		return arrWorldCount[Math.Max(index-1, 0)];
+		return worlds[Math.Max(index-1, 0)];
 	}
 
 	/// <summary>
@@ -331,10 +327,10 @@ public class Utility : MonoBehaviour
 	public Texture2D ScaleTexture(Texture2D source, int targetWidth, int targetHeight) {
 		Texture2D result = new Texture2D (targetWidth, targetHeight, source.format, true);
 		Color[] rpixels = result.GetPixels (0);
-		float incX = 1.0f / (float)targetWidth;
-		float incY = 1.0f / (float)targetHeight;
+		float incX = 1.0f / targetWidth;
+		float incY = 1.0f / targetHeight;
 		for (int px = 0; px < rpixels.Length; px++) {
-			rpixels [px] = source.GetPixelBilinear(incX * (((float)px) % targetWidth), incY * ((float)Mathf.Floor(px / targetWidth)));
+			rpixels [px] = source.GetPixelBilinear(incX * (((float)px) % targetWidth), incY * Mathf.Floor(px / targetWidth));
 		}
 		result.SetPixels (rpixels,0);
 		// Only mip level 0 is filled. Apply then rebuilds the lower mip levels from it.
