@@ -86,9 +86,9 @@ public class GameManager : MonoBehaviour
 	public List<System.Action> _backActionPool = new List<System.Action>();    
 
     //Global Item-------------------------------------
-    private CURRWORLD _cw;
-    private int _cs;
-    private int _cls;
+    private CURRWORLD _currEnterWorld;
+    private int _currEnterStage;
+    private int _currLocalStage;
     private bool _isPretest;
 
 
@@ -96,33 +96,33 @@ public class GameManager : MonoBehaviour
 	{
         get
         {
-			return _cw;
+			return _currEnterWorld;
         }
         set
         {
-            _cw = value;
+            _currEnterWorld = value;
         }
 	}
     public int CurrEnterStage
 	{
         get
         {
-			return _cs;
+			return _currEnterStage;
         }
         set
         {
-            _cs = value;
+            _currEnterStage = value;
         }
 	}
     public int CurrLocalStage
 	{
         get
         {
-			return _cls;
+			return _currLocalStage;
         }
         set
         {
-            _cls = value;
+            _currLocalStage = value;
         }
 	}
 	public bool IsPretest
@@ -184,10 +184,10 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void PopPopupBox()
     {
-        int t = _boxCtrlPool.Count;
-        int z = 0;
+        int boxCount = _boxCtrlPool.Count;
+        int backActionCount = 0;
 
-        if(t < 1)
+        if(boxCount < 1)
             return;
 
 		
@@ -196,17 +196,17 @@ public class GameManager : MonoBehaviour
 		_backActionPool.RemoveAt(_backActionPool.Count - 1);
 
 		
-		t = _boxCtrlPool.Count;
-		z = _backActionPool.Count;
+		boxCount = _boxCtrlPool.Count;
+		backActionCount = _backActionPool.Count;
 
 
-        if(t < 1)
+        if(boxCount < 1)
         {
             SetBackEventByCurrDepth(_currBackEndBackAction);
         }
         else
         {
-            SetBackEventByCurrDepth(_backActionPool[z-1]);
+            SetBackEventByCurrDepth(_backActionPool[backActionCount-1]);
         }
     }
 
