@@ -149,18 +149,18 @@ public class SceneMoveCtrl : MonoBehaviour
                                         // arrives, even when the list is empty. Later entries on
                                         // the same day skip the event request while this stays 1.
                                         LocalDataManager.Instance.IsNoMoreShowEventPopup = 1;
-                                        EventList[] arr = ((Response153)response153).EVENT;
+                                        EventList[] events = ((Response153)response153).EVENT;
                                         // With an empty event list, no event box is shown and the
                                         // flow goes straight to attendance (see the else branch).
-                                        if (arr.Length > 0)
+                                        if (events.Length > 0)
                                         {
-                                            List<EventList> _list = new List<EventList>();
-                                            for (int i = 0; i < arr.Length; i++)
+                                            List<EventList> eventList = new List<EventList>();
+                                            for (int i = 0; i < events.Length; i++)
                                             {
-                                                _list.Add(arr[i]);
+                                                eventList.Add(events[i]);
                                             }
 
-                                            EventBoxCtrl.ShowMessage(_list, delegate ()
+                                            EventBoxCtrl.ShowMessage(eventList, delegate ()
                                             {
                                                 // On a new day, the starter offer depends only on
                                                 // IsShowStarter(). The IsAlreadyEnterMainMenu flag
@@ -389,16 +389,16 @@ public class SceneMoveCtrl : MonoBehaviour
                                         ServerRequest._instance.requestEventList(delegate (object response153)
                                         {
                                             LocalDataManager.Instance.IsNoMoreShowEventPopup = 1;
-                                            EventList[] arr = ((Response153)response153).EVENT;
-                                            if (arr.Length > 0)
+                                            EventList[] events = ((Response153)response153).EVENT;
+                                            if (events.Length > 0)
                                             {
-                                                List<EventList> _list = new List<EventList>();
-                                                for (int i = 0; i < arr.Length; i++)
+                                                List<EventList> eventList = new List<EventList>();
+                                                for (int i = 0; i < events.Length; i++)
                                                 {
-                                                    _list.Add(arr[i]);
+                                                    eventList.Add(events[i]);
                                                 }
 
-                                                EventBoxCtrl.ShowMessage(_list, delegate ()
+                                                EventBoxCtrl.ShowMessage(eventList, delegate ()
                                                 {
                                                     // On repeat entries, the starter offer is shown at
                                                     // most once, guarded by IsAlreadyEnterMainMenu. The
@@ -736,16 +736,16 @@ public class SceneMoveCtrl : MonoBehaviour
                                             // Same rule as the other branch: the event list counts
                                             // as shown as soon as it arrives.
                                             LocalDataManager.Instance.IsNoMoreShowEventPopup = 1;
-                                            EventList[] arr = ((Response153)response153).EVENT;
-                                            if (arr.Length > 0)
+                                            EventList[] events = ((Response153)response153).EVENT;
+                                            if (events.Length > 0)
                                             {
-                                                List<EventList> _list = new List<EventList>();
-                                                for (int i = 0; i < arr.Length; i++)
+                                                List<EventList> eventList = new List<EventList>();
+                                                for (int i = 0; i < events.Length; i++)
                                                 {
-                                                    _list.Add(arr[i]);
+                                                    eventList.Add(events[i]);
                                                 }
 
-                                                EventBoxCtrl.ShowMessage(_list, delegate ()
+                                                EventBoxCtrl.ShowMessage(eventList, delegate ()
                                                 {
                                                     // As in the other new-day branch, only
                                                     // IsShowStarter() gates the starter offer here.
@@ -942,16 +942,16 @@ public class SceneMoveCtrl : MonoBehaviour
                                             ServerRequest._instance.requestEventList(delegate (object response153)
                                             {
                                                 LocalDataManager.Instance.IsNoMoreShowEventPopup = 1;
-                                                EventList[] arr = ((Response153)response153).EVENT;
-                                                if (arr.Length > 0)
+                                                EventList[] events = ((Response153)response153).EVENT;
+                                                if (events.Length > 0)
                                                 {
-                                                    List<EventList> _list = new List<EventList>();
-                                                    for (int i = 0; i < arr.Length; i++)
+                                                    List<EventList> eventList = new List<EventList>();
+                                                    for (int i = 0; i < events.Length; i++)
                                                     {
-                                                        _list.Add(arr[i]);
+                                                        eventList.Add(events[i]);
                                                     }
 
-                                                    EventBoxCtrl.ShowMessage(_list, delegate ()
+                                                    EventBoxCtrl.ShowMessage(eventList, delegate ()
                                                     {
                                                         // Starter offer at most once, flagged before it
                                                         // opens.
@@ -1454,8 +1454,8 @@ public class SceneMoveCtrl : MonoBehaviour
                         // Trophy data is loaded in two steps: user data first, then nation data.
                         // Only then does the screen get its BGM and lift the fader. Until both
                         // answer, the fader stays on.
-                        ServerRequest._instance.requestGetUserTrophyInfo(delegate (object obj1) {
-                            ServerRequest._instance.requestGetNationTrophyInfo(delegate (object obj2) {
+                        ServerRequest._instance.requestGetUserTrophyInfo(delegate (object userTrophyInfo) {
+                            ServerRequest._instance.requestGetNationTrophyInfo(delegate (object nationTrophyInfo) {
                                 BGMCtrl.Instance.SetMainMenuBGM();
 
                                 // 기간 이벤트 체크
@@ -1480,8 +1480,8 @@ public class SceneMoveCtrl : MonoBehaviour
                                         {
                                             // The winner box opens before complete runs and before
                                             // the fader is lifted.
-                                            WinnerTrophy[] _arr = (WinnerTrophy[])trophyArr;
-                                            TrophyWinnerBox.ShowMessage(_arr);
+                                            WinnerTrophy[] winners = (WinnerTrophy[])trophyArr;
+                                            TrophyWinnerBox.ShowMessage(winners);
                                             if (complete != null)
                                             {
                                                 complete();
