@@ -6,12 +6,12 @@ public class ControllingCameraAspectScript : MonoBehaviour {
 	void Start () {
 	
 		//target aspect ratio
-		float difaspect = 1.7777778f;
+		float targetaspect = 1.7777778f;
 
 
 		float windowaspect= (float)Screen.width/(float)Screen.height;
 		// current viewport height should be scaled by this amount
-		float scaleheight = windowaspect / difaspect;
+		float scaleheight = windowaspect / targetaspect;
 
 		Camera camera = gameObject.GetComponent<Camera> ();
 

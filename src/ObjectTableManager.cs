@@ -221,11 +221,11 @@ public class ObjectTableManager : XMLParser
     public PrefData GetPrefData(int index)
     {
 
-        PrefData pd = FindMatchedPrefab(index.ToString());
+        PrefData prefData = FindMatchedPrefab(index.ToString());
 
-        if (pd != null)
+        if (prefData != null)
         {
-            return pd;
+            return prefData;
         }
 
         D.Log("Index " + index + " item PrefData was null");

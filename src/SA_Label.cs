@@ -21,8 +21,8 @@ public class SA_Label : MonoBehaviour {
 				return;
 			}
 			
-			TextMesh[] _array = gameObject.GetComponentsInChildren<TextMesh>();
-			foreach(TextMesh _TextMesh in _array) {
+			TextMesh[] _textMeshes = gameObject.GetComponentsInChildren<TextMesh>();
+			foreach(TextMesh _TextMesh in _textMeshes) {
 				if(_TextMesh != null) {
 					_TextMesh.text = value;
 				}

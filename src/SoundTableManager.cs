@@ -73,13 +73,13 @@ public class SoundTableManager : XMLParser
 
     private void LoadSoundResource()
     {
-        foreach (KeyValuePair<int,SoundData> dic in _soundDataDic) 
+        foreach (KeyValuePair<int,SoundData> entry in _soundDataDic) 
         {
             // Resources.Load gives null for a missing path, so an entry can hold a null clip
             // without any log.
-            AudioClip audioClip = (AudioClip)Resources.Load(dic.Value._path, typeof(AudioClip));
+            AudioClip audioClip = (AudioClip)Resources.Load(entry.Value._path, typeof(AudioClip));
 
-            dic.Value._audioClip = audioClip;
+            entry.Value._audioClip = audioClip;
         }
     }
 
