@@ -45,23 +45,23 @@ public class AttendanceTableManager : XMLParser
         {
             if (node.HasChildNodes)
             {
-                AttendData achieveData = new AttendData();
+                AttendData attendData = new AttendData();
 
                 // Each row must have day, reward1 and reward2 elements holding whole numbers, or
                 // int.Parse throws and loading stops partway.
-                achieveData._day = int.Parse(node["day"].InnerText);
-                achieveData._coinCount = int.Parse(node["reward1"].InnerText);
-                achieveData._heartCount = int.Parse(node["reward2"].InnerText);
+                attendData._day = int.Parse(node["day"].InnerText);
+                attendData._coinCount = int.Parse(node["reward1"].InnerText);
+                attendData._heartCount = int.Parse(node["reward2"].InnerText);
 
                 // On a repeated day the first row wins and later ones are only logged.
-                if (_attendDataDic.ContainsKey(achieveData._day))
+                if (_attendDataDic.ContainsKey(attendData._day))
                 {
-                    D.Log("Already has same key in the Attendance dictionary, index is " + _attendDataDic[achieveData._day]._day + " , reward1 is "
-                        + _attendDataDic[achieveData._day]._coinCount);
+                    D.Log("Already has same key in the Attendance dictionary, index is " + _attendDataDic[attendData._day]._day + " , reward1 is "
+                        + _attendDataDic[attendData._day]._coinCount);
                 }
                 else
                 {
-                    _attendDataDic.Add(achieveData._day, achieveData);
+                    _attendDataDic.Add(attendData._day, attendData);
                 }
             }
         }
