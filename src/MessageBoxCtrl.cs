@@ -103,7 +103,7 @@ public class MessageBoxCtrl : BoxCtrl<MessageBoxCtrl>
 		if (_instance == null)
 		{
 			GameObject prefabBox = Resources.Load("UI/MessageBox", typeof(GameObject)) as GameObject;
-			GameObject createBox = GameObject.Instantiate(prefabBox) as GameObject;
+			GameObject createBox = GameObject.Instantiate(prefabBox);
 			
 			// Passing false keeps the prefab's local layout instead of preserving its world
 			// position under the canvas.
