@@ -917,8 +917,8 @@ public class UserDataCtrl : MonoBehaviour {
         // Turns the stored remaining seconds into an absolute deadline, so each tick recomputes
         // from the clock rather than subtracting 1. A tick that lands late therefore cannot make
         // the count drift.
-        TimeSpan pastTimeSpan = new TimeSpan (0, 0, _userData._heartRemainTime);
-        System.DateTime chargeTime = UserDataCtrl.DateTime.Now + pastTimeSpan;
+        TimeSpan remainTimeSpan = new TimeSpan (0, 0, _userData._heartRemainTime);
+        System.DateTime chargeTime = UserDataCtrl.DateTime.Now + remainTimeSpan;
 
         while (UserDataCtrl.DateTime.Now < chargeTime) {
             yield return new WaitForSeconds (1f);
@@ -942,8 +942,8 @@ public class UserDataCtrl : MonoBehaviour {
 
     IEnumerator presentTimeUpdate ()
     {
-        TimeSpan pastTimeSpan = new TimeSpan (0, 0, _userData._presentRemainTime);
-        System.DateTime chargeTime = UserDataCtrl.DateTime.Now + pastTimeSpan;
+        TimeSpan remainTimeSpan = new TimeSpan (0, 0, _userData._presentRemainTime);
+        System.DateTime chargeTime = UserDataCtrl.DateTime.Now + remainTimeSpan;
 
         while (UserDataCtrl.DateTime.Now < chargeTime) {
             yield return new WaitForSeconds (1f);
@@ -972,8 +972,8 @@ public class UserDataCtrl : MonoBehaviour {
                 // The deadline is rebuilt from the current value on every tick, so chargeTime
                 // minus Now is just that value again. The net effect is a decrement of exactly 1
                 // per pass, whatever the real time between ticks.
-                TimeSpan pastTimeSpan = new TimeSpan (0, 0, _challengeTime [i]);
-                System.DateTime chargeTime = UserDataCtrl.DateTime.Now + pastTimeSpan;
+                TimeSpan remainTimeSpan = new TimeSpan (0, 0, _challengeTime [i]);
+                System.DateTime chargeTime = UserDataCtrl.DateTime.Now + remainTimeSpan;
                 _challengeTime [i] = (int)((chargeTime - UserDataCtrl.DateTime.Now).TotalSeconds - 1);
             }
         }
@@ -994,8 +994,8 @@ public class UserDataCtrl : MonoBehaviour {
 
     IEnumerator freeHeartUpdate ()
     {
-        TimeSpan pastTimeSpan = new TimeSpan (0, 0, _userData._freeHeartTime);
-        System.DateTime chargeTime = UserDataCtrl.DateTime.Now + pastTimeSpan;
+        TimeSpan remainTimeSpan = new TimeSpan (0, 0, _userData._freeHeartTime);
+        System.DateTime chargeTime = UserDataCtrl.DateTime.Now + remainTimeSpan;
 
         while (UserDataCtrl.DateTime.Now < chargeTime) {
             yield return new WaitForSeconds (1f);
