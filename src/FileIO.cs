@@ -49,14 +49,9 @@ public class FileIO : MonoBehaviour {
 		string path = pathForDocumentsFile (fileName);
 		if (File.Exists (path)) {
 			BinaryFormatter binaryFormatter = new BinaryFormatter ();
-			FileStream file = File.Open (path, FileMode.Open);
-			UserCustomLevelData levelData;
-			try {
-				levelData = (UserCustomLevelData)binaryFormatter.Deserialize (file);
-			} finally {
-				file.Close ();
+			using (FileStream file = File.Open (path, FileMode.Open)) {
+				return (UserCustomLevelData)binaryFormatter.Deserialize (file);
 			}
-			return levelData;
 		} else {
 			D.Log("file name :" + fileName + " is not exist");
 			return null;
@@ -70,14 +65,9 @@ public class FileIO : MonoBehaviour {
 		string path = pathForDocumentsFile (fileName);
 		if (File.Exists (path)) {
 			BinaryFormatter binaryFormatter = new BinaryFormatter ();
-			FileStream file = File.Open (path, FileMode.Open);
-			UserCustomLevelData levelData;
-			try {
-				levelData = (UserCustomLevelData)binaryFormatter.Deserialize (file);
-			} finally {
-				file.Close ();
+			using (FileStream file = File.Open (path, FileMode.Open)) {
+				return (UserCustomLevelData)binaryFormatter.Deserialize (file);
 			}
-			return levelData;
 		} else {
 			D.Log("file name :" + fileName + " is not exist");
 			return null;
